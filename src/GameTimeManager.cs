@@ -1,0 +1,262 @@
+using UnityEngine;
+
+/// <summary>
+/// Class used to manage the time of the game.
+/// </summary>
+public class GameTimeManager
+{
+    // Values used for the time of the game.
+    float time;
+    bool initialized;
+    System.TimeSpan initialTime;
+    float deltaTime;
+    bool manual;
+    float altitudeDifference;
+    float speedDifference;
+    float speedLevel = defaultSpeed;
+    float[] speedfactorAdjustment;
+    float[] landingSpeedFactorDecraese;
+
+    // Values for speed factors.
+    private const float defaultSpeed = 1.0f;
+    private const float minSpeedFactor = 1.0f;
+    private const float maxSpeedFactor = 25.0f;
+
+    // Values for altitudes.
+    private const float minAltitude = 100;
+    private const float maxAltitude = 2000;
+
+    // Helper values.
+    private const float manualSpeedfactor = 100f;
+    private const float startHour = 6;
+    private const float scaleforTime = 2.5f;
+
+
+    public GameTimeManager(System.TimeSpan initialTime)
+    {
+        this.initialTime = initialTime;
+        this.time = 0;
+        this.altitudeDifference = maxAltitude - minAltitude;
+        this.speedDifference = maxSpeedFactor - minSpeedFactor;
+        this.initialized = true;
+
+        this.speedfactorAdjustment = new float[System.Enum.GetNames(typeof(PlaneName)).Length];
+        speedfactorAdjustment[(int)PlaneName.AirBusA320] = 1.5f;
+        speedfactorAdjustment[(int)PlaneName.AirBusA350] = 1f;
+        speedfactorAdjustment[(int)PlaneName.AirBusAzobuddiumJumbo] = 1f;
+        speedfactorAdjustment[(int)PlaneName.BoeingWorkerAir] = 1f;
+        speedfactorAdjustment[(int)PlaneName.French147Military] = 1f;
+        speedfactorAdjustment[(int)PlaneName.LothaiHilaiUtilityAircraft] = 1f;
+        speedfactorAdjustment[(int)PlaneName.MarakesiMaruisLargetransportMilitary] = 1f;
+        speedfactorAdjustment[(int)PlaneName.Mythsbishmaru] = 1f;
+        speedfactorAdjustment[(int)PlaneName.WMedium10] = 1f;
+        speedfactorAdjustment[(int)PlaneName.Wx16] = 1f;
+        speedfactorAdjustment[(int)PlaneName.LycaylAicraft] = 1f;
+        speedfactorAdjustment[(int)PlaneName.M147A] = 1f;
+        speedfactorAdjustment[(int)PlaneName.M147B] = 1f;
+        speedfactorAdjustment[(int)PlaneName.Concord] = 1f;
+        speedfactorAdjustment[(int)PlaneName.Super90] = 1f;
+
+        this.landingSpeedFactorDecraese = new float[speedfactorAdjustment.Length];
+        landingSpeedFactorDecraese[(int)PlaneName.AirBusA320] = 3f;
+        landingSpeedFactorDecraese[(int)PlaneName.AirBusA350] = 5f;
+        landingSpeedFactorDecraese[(int)PlaneName.AirBusAzobuddiumJumbo] = 5f;
+        landingSpeedFactorDecraese[(int)PlaneName.BoeingWorkerAir] = 4f;
+        landingSpeedFactorDecraese[(int)PlaneName.French147Military] = 5f;
+        landingSpeedFactorDecraese[(int)PlaneName.LothaiHilaiUtilityAircraft] = 4f;
+        landingSpeedFactorDecraese[(int)PlaneName.MarakesiMaruisLargetransportMilitary] = 5f;
+        landingSpeedFactorDecraese[(int)PlaneName.Mythsbishmaru] = 6f;
+        landingSpeedFactorDecraese[(int)PlaneName.WMedium10] = 4f;
+        landingSpeedFactorDecraese[(int)PlaneName.Wx16] = 3f;
+        landingSpeedFactorDecraese[(int)PlaneName.LycaylAicraft] = 3f;
+        landingSpeedFactorDecraese[(int)PlaneName.M147A] = 4f;
+        landingSpeedFactorDecraese[(int)PlaneName.M147B] = 5f;
+        landingSpeedFactorDecraese[(int)PlaneName.Concord] = 5f;
+        landingSpeedFactorDecraese[(int)PlaneName.Super90] = 5f;
+    }
+
+    /// <summary>
+    /// Sets the Initialized boolean to false so the time will not be updated.
+    /// </summary>
+    public void Disable()
+    {
+        initialized = false;
+    }
+
+    /// <summary>
+    /// Sets the Initialized boolean to true so the time will be updated.
+    /// </summary>
+    public void Enable()
+    {
+        initialized = true;
+    }
+
+    /// <summary>
+    /// Called when delta time is needed.
+    /// </summary>
+    /// <param name="altitude">
+    /// The altitude of the player.
+    /// </param>
+    public void UpdateTimeManager(float altitude)
+    {
+
+        if (initialized)
+        {
+            speedLevel= SetSpeedLevel(altitude);
+            deltaTime = Time.deltaTime * speedLevel * scaleforTime;
+            time = time + deltaTime;
+        }
+        
+    }
+
+    /// <summary>
+    /// Sets the speed level depending on the altitude of the player.
+    /// </summary>
+    /// <param name="altitude">
+    /// The altitude of the player.
+    /// </param>
+    /// <returns> 
+    /// Returns the coresponding speed factor depending on the altitude.
+    /// </returns>
+    private float SetSpeedLevel(float altitude)
+    {
+        if (altitude < minAltitude)
+            return defaultSpeed;
+
+        else if(manual)
+            return manualSpeedfactor;
+
+        else
+        {
+            if (altitude > maxAltitude)
+                return maxSpeedFactor;
+            else
+                return altitude * speedDifference / altitudeDifference;
+        }
+    }
+
+    /// <summary>
+    /// Called when the deltaTime of the game is needed.
+    /// </summary>
+    /// <returns> 
+    /// Returns the deltaTime value if the game is not paused.
+    /// </returns>
+    public float GetDeltaTime()
+    {
+        
+
+        if (LevelManager.Instance.isPaused)
+            return 0;
+        return deltaTime;
+    
+    }
+
+    /// <summary>
+    /// Called when the time of the game is needed.
+    /// </summary>
+    /// <returns> 
+    /// Returns the time of the game.
+    /// </returns>
+    public System.TimeSpan GetGameTime()
+    {
+        return initialTime.Add(System.TimeSpan.FromSeconds(time));
+    }
+
+    /// <summary>
+    /// Called when the time of the day of the game is needed.
+    /// </summary>
+    /// <returns> 
+    /// Returns the time of the day.
+    /// </returns>
+    public string GetTimeOfTheDay()
+    {
+        System.TimeSpan timeSpan = initialTime.Add(System.TimeSpan.FromSeconds(time));
+        System.DateTime dateTime = new System.DateTime(timeSpan.Ticks);
+        dateTime += new System.TimeSpan(12, 0, 0);
+        if (GameManager.Instance.SettingsManager.Metric == Metrics.Metric)
+             return dateTime.ToString("HH:mm");
+        else
+            return dateTime.ToString("h:mm tt");
+    }
+
+    /// <summary>
+    /// Called when the hour of the day of the game is needed.
+    /// </summary>
+    /// <returns> 
+    /// Returns the hour of the day.
+    /// </returns>
+    public float GetHourOfDay()
+    {
+        System.TimeSpan timeSpan = initialTime.Add(System.TimeSpan.FromSeconds(time));
+        double timeHour = (startHour + timeSpan.TotalHours) % 24;
+        return (float)timeHour;
+    }
+
+    /// <summary>
+    /// Called when the speed of the game is needed.
+    /// </summary>
+    /// <returns> 
+    /// Returns the speed factor.
+    /// </returns>
+    public float GetSpeedLevel()
+    {
+        return speedLevel;
+    }
+
+    /// <summary>
+    /// Called when the speed value is needed.
+    /// </summary>
+    /// <returns> 
+    /// Returns the increment value for the speed of the game.
+    /// </returns>
+    public float GetMaxSpeedFactor()
+    {
+        return maxSpeedFactor;
+    }
+
+    /// <summary>
+    /// Called when the correction speed value is needed.
+    /// </summary>
+    /// <returns> 
+    /// Returns the speed factor needed as the plane needs to maintain the same speed at all altitudes.
+    /// </returns>
+    public float GetSpeedFactorAdjustment(PlaneName plane)
+    {
+        return speedfactorAdjustment[(int)plane];
+    }
+
+    /// <summary>
+    /// Called when the decrease speed value is needed.
+    /// </summary>
+    /// <returns> 
+    /// Returns the speed factor needed to land the plane at the correct speed.
+    /// </returns>
+    public float GetLandingSpeedFactorDecraese(PlaneName plane)
+    {
+        return landingSpeedFactorDecraese[(int)plane];
+    }
+
+    /// <summary>
+    /// Sets the boolean for the speed to the value needed.
+    /// </summary>
+    /// <param name="val">
+    /// The new value for speed.
+    /// </param>
+    public void SetManualSpeedFactor(bool val)
+    {
+        manual = val;
+        if (manual)
+            speedLevel = manualSpeedfactor;
+    }
+
+    /// <summary>
+    /// Called when the speed is manual.
+    /// </summary>
+    /// <returns> 
+    /// Returns true if speed is manual and false if speed is automatic.
+    /// </returns>
+    public bool IsManual()
+    {
+        return manual;
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Overall flight handling mode: normal or simulation.
+/// </summary>
+public enum GeneralControlType
+{
+    Normal,
+    Simulation
+
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Three directions for a hand: bottom, left or right.
+/// </summary>
+public enum HandDirection
+{
+    Bottom,
+    Left,
+    Right
+}

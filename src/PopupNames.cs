@@ -1,0 +1,55 @@
+/// <summary>
+/// Every popup the interface can open, from general dialogs to the tutorial steps and subscription
+/// screens. Values run implicitly from 0, so adding or moving an entry renumbers all later ones.
+/// Several Tutorial names also appear in ShowOneTime, but the two enums number them differently, so
+/// casting one to the other picks the wrong entry.
+/// </summary>
+public enum PopupNames
+{
+    ParentPopup,
+    ExitPopup,
+    InstallGamesPopup,
+    LevelCompletePopup,
+    LevelFailPopup,
+    SaveLoadCloudPopup,
+    CloudPopup,
+    SettingsPopup,
+    DollarsShopPopup,
+    DailyRewardPopup,
+    AboutPopup,
+    SubscribePopup,
+    RatePopup,
+    InGameMenuPopup,
+    SelectMissionPopup,
+    ServicesPopup,
+    MapPopup,
+    SOSPopup,
+    StatisticsPopup,
+    AreYouSurePopup,
+    LandingOptionsPopup,
+    TutorialGetLicence,
+    TutorialAcceleration,
+    TutorialGotoTakeOff,
+    TutorialTakeOff,
+    TutorialPressArrowToLift,
+    TutorialCloseLandingGear,
+    TutorialOpenLandingGear,
+    TutorialRadar,
+    TutorialSkipTime,
+    TutorialFollowCircles,
+    TutorialReduceSpeed,
+    TutorialVSpeed,
+    TutorialFollowArrows,
+    TutorialComplete,
+    TutorialBrake,
+    TutorialReduceSpeedGreen,
+    TutorialPausePopup,
+    TutorialControlSelect,
+    TutorialPressJoystickToLift,
+    TutorialPressTiltToLift,
+    TutorialSimulation,
+    CalibrateTiltPopup,
+    SpecialOfferPopup,
+    SubscriptionPopup,
+    SubscriptionDetails
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Environment sound effects: ambience, rain levels, turbulence, air brake and landing wind.
+/// </summary>
+public enum SoundEffectType
+{
+    AmbientAirport,
+    AmbientWind,
+    RainLight,
+    RainMedium,
+    RainHeavy,
+    RainWind,
+    Turbulence,
+    AirBrake,
+    LandingWind
+ 
+}

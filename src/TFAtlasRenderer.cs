@@ -1,0 +1,9 @@
+/*
+ * Declares a component that has no fields and no behaviour.
+ */
+using Framework.Managers;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TFAtlasRenderer : MonoBehaviour {
+}

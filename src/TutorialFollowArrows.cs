@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TutorialFollowArrows : GenericPopup
+{
+    [SerializeField] private Text mainText;
+
+    public override void Start()
+    {
+        base.Start();
+        mainText.text = TextLoaderManager.GetText(TextIds.TutorialFollowArrows.ToString(),true);
+    }
+
+    public override void PerformClickActionsPopup(GameObject button, int id = 0)
+    {
+        base.PerformClickActionsPopup(button,id);
+        if (button.name == "CloseButton")
+        {
+            LevelManager.Instance.ReduceToGreen();
+            ClosePopup();
+        }
+    }
+}

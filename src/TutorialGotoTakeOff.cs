@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TutorialGotoTakeOff : GenericPopup
+{
+    [SerializeField] private Text mainText;
+
+    public override void Start()
+    {
+        base.Start();
+        mainText.text = TextLoaderManager.GetText(TextIds.GotoTakeOff.ToString(),true);
+    }
+
+    public override void PerformClickActionsPopup(GameObject button, int id = 0)
+    {
+        base.PerformClickActionsPopup(button,id);
+        if (button.name == "CloseButton")
+        {
+            ClosePopup();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TutorialPressArrowToLift : GenericPopup
+{
+    [SerializeField]
+    private Text mainText;
+
+    public override void Start()
+    {
+        base.Start();
+        mainText.text = TextLoaderManager.GetText(TextIds.PressArrowToLift.ToString(), true);
+      
+    }
+
+    public override void PerformClickActionsPopup(GameObject button, int id = 0)
+    {
+        base.PerformClickActionsPopup(button,id);
+
+       
+        if (button.name == "CloseButton")
+        {
+
+            ClosePopup();
+        }
+    }
+}

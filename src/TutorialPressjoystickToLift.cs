@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TutorialPressjoystickToLift : GenericPopup
+{
+    [SerializeField]
+    private Text mainText;
+
+    public override void Start()
+    {
+        base.Start();
+        mainText.text = TextLoaderManager.GetText(TextIds.PressJoystickToLift.ToString(), true);
+    }
+
+    public override void PerformClickActionsPopup(GameObject button, int id = 0)
+    {
+        base.PerformClickActionsPopup(button, id);
+
+
+        if (button.name == "CloseButton")
+        {
+
+            ClosePopup();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TutorialSkipTime : GenericPopup
+{
+    [SerializeField] private Text mainText;
+
+    public override void Start()
+    {
+        base.Start();
+        mainText.text = TextLoaderManager.GetText(TextIds.TutorialSkipTime.ToString(),true);
+    }
+
+    public override void PerformClickActionsPopup(GameObject button, int id = 0)
+    {
+        base.PerformClickActionsPopup(button,id);
+        if (button.name == "CloseButton")
+        {
+            ClosePopup();
+        }
+    }
+
+    public override void OnDestroy()
+    {
+        LevelManager.Instance.SkipToDestination();
+        base.OnDestroy();
+    }
+}
