@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 
-public enum LoadingType {Scene, Interface};
-public enum InterfaceLoadingType { UseLoadingScreen, InstantTransition, PreviousFrameAsScreenshot, HideCurrentInterface};
 
 public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
 
@@ -99,7 +97,7 @@ public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
 		LoadingAnimation.StartInterfaceTransition (null, interfaceLoadingType, "LoadingPrefab");
 	}
 
-	public void Load (string popupName, GenericInterfaceController parent) {
+	public void Load (string popupName, GenericInterfaceController parent = null) {
 		if (parent)
 		{
 			currentPopup = Instantiate (Resources.Load ("Popups/" + popupName)) as GameObject;

@@ -9,5 +9,9 @@ public enum CustomLayerNames
     Low = 12,
     Medium = 13,
     High = 14,
-    Garage = 15
+    Garage = 15,
+    Level_2 = Props,
+    Level_3 = Low,
+    Level_4 = Medium,
+    Level_5 = High
 }

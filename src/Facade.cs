@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameAnalyticsSDK;
 
-public enum LevelStatus {FailOnFinish, Fail, Complete};
 
 public class AnalyticsManager : MonoBehaviour, ICustomAnalytics {
 	

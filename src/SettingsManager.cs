@@ -61,14 +61,14 @@ public class SettingsManager : MonoBehaviour {
             // The screen size at this moment is kept as the default resolution, and later
             // resolution changes always scale from it rather than from the current size, so
             // repeated calls do not shrink the screen further.
-            SettingsProperties newSettings = new SettingsProperties(soundVolume: 1f,
-                                                                        metric: Metrics.Knots,
-                                                                        defaultResolution: new DeviceResolution(Screen.width, Screen.height),
-                                                                        quality: new Quality(GraphicQualityLevelAtStart(), ResolutionLevelAtStart()),
-                                                                        language: SetDefaultLanguage(),
-                                                                        input: InputOptions.Arrows,
-                                                                        tiltSensitivity: 1f,
-                                                                        controlType: GeneralControlType.Normal);
+            SettingsProperties newSettings = new SettingsProperties(_soundVolume: 1f,
+                                                                        _metric: Metrics.Knots,
+                                                                        _defaultDeviceResolution: new DeviceResolution(Screen.width, Screen.height),
+                                                                        _quality: new Quality(GraphicQualityLevelAtStart(), ResolutionLevelAtStart()),
+                                                                        _language: SetDefaultLanguage(),
+                                                                        _input: InputOptions.Arrows,
+                                                                        _tiltSensitivity: 1f,
+                                                                        _controlType: GeneralControlType.Normal);
             // These calls recompute the levels from the same device values, so they match what was
             // stored.
             Singleton<GameManager>.Instance.Analytics.NewDesignEvent("DefaultQualityLevel:" + GraphicQualityLevelAtStart());

@@ -1,0 +1,160 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Base of every popup. The popup is moved into place and shown, hears the button taps inside its own tree and
+/// the back button, and on closing re-enables the interface that opened it.
+/// </summary>
+public class GenericPopup : MonoBehaviour
+{
+    public GenericInterfaceController parent;
+
+    GameStatusTracker gameStatus;
+    AssetsLoaderManager assetsLoader;
+    SoundLoaderManager soundLoader;
+    SettingsManager settingsManager;
+    bool closing;
+
+    public GameStatusTracker GameStatus
+    {
+        get
+        {
+            if (gameStatus == null)
+            {
+                gameStatus = GameManager.Instance.GameStatus;
+            }
+            return gameStatus;
+        }
+    }
+
+    public AssetsLoaderManager AssetsLoader
+    {
+        get
+        {
+            if (assetsLoader == null)
+            {
+                assetsLoader = GameManager.Instance.AssetsLoader;
+            }
+            return assetsLoader;
+        }
+    }
+
+    public SoundLoaderManager SoundLoader
+    {
+        get
+        {
+            if (soundLoader == null)
+            {
+                soundLoader = GameManager.Instance.SoundLoader;
+            }
+            return soundLoader;
+        }
+    }
+
+    public SettingsManager SettingsManager
+    {
+        get
+        {
+            if (settingsManager == null)
+            {
+                settingsManager = GameManager.Instance.SettingsManager;
+            }
+            return settingsManager;
+        }
+    }
+
+    public void SetParent(GenericInterfaceController parent)
+    {
+        this.parent = parent;
+    }
+
+    public virtual void Start()
+    {
+        UserInputManager.onButtonClick += ButtonClicked;
+        UserInputManager.onBackButtonPressed += BackButtonPressed;
+        transform.localPosition = Vector3.zero;
+        OpenPopupSound();
+        EnablePopup();
+    }
+
+    public virtual void OpenPopupSound()
+    {
+        SoundLoader.AddFxSound(SoundNames.PopupOpen);
+    }
+
+    public virtual void TapButtonSound()
+    {
+        SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
+    }
+
+    public virtual void EnablePopup()
+    {
+        GetComponent<CanvasGroup>().interactable = true;
+    }
+
+    public virtual void DisablePopup()
+    {
+        GetComponent<CanvasGroup>().interactable = false;
+    }
+
+    void ButtonClicked(GameObject button, int id)
+    {
+        if (button != null && button.transform.IsChildOf(transform))
+        {
+            PerformClickActionsPopup(button, id);
+        }
+    }
+
+    public virtual void PerformClickActionsPopup(GameObject button, int id)
+    {
+        TapButtonSound();
+    }
+
+    void BackButtonPressed()
+    {
+        if (!closing && AssetsLoader.CurrentPopUp() == gameObject && GetComponent<CanvasGroup>().interactable)
+        {
+            BackButtonPresssed();
+        }
+    }
+
+    public virtual void BackButtonPresssed()
+    {
+        ClosePopup();
+    }
+
+    public virtual void ClosePopup(bool _enableInterface = true, UnityAction actionWhenPopupCLoses = null)
+    {
+        if (closing)
+        {
+            return;
+        }
+        closing = true;
+        DisablePopup();
+        SoundLoader.AddFxSound(SoundNames.PopupClose);
+        if (_enableInterface)
+        {
+            if (parent != null)
+            {
+                parent.EnableButtons();
+            }
+            AssetsLoaderManager.TriggerPopupWasClosedEvent(gameObject.name);
+        }
+        DestroyPopup();
+        Destroy(gameObject);
+        if (actionWhenPopupCLoses != null)
+        {
+            actionWhenPopupCLoses();
+        }
+    }
+
+    public virtual void DestroyPopup()
+    {
+    }
+
+    public virtual void OnDestroy()
+    {
+        UserInputManager.onButtonClick -= ButtonClicked;
+        UserInputManager.onBackButtonPressed -= BackButtonPressed;
+    }
+}

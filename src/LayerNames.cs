@@ -1,0 +1,8 @@
+/// <summary>
+/// Names of the Unity layers the code looks up with LayerMask.NameToLayer.
+/// </summary>
+public enum LayerNames
+{
+    Default,
+    Garage
+}

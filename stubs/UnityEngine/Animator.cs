@@ -1,0 +1,112 @@
+// Stand-in for Unity's Animator: clips are art and are not played. A trigger enters the state an animator's data names for
+// it (Animator.states, given by a prefab file); the state lasts its length and on exit calls its StateMachineBehaviours'
+// OnStateExit, as the interface Show/Hide states do with AnimatorManager. Parameters keep their values.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public struct AnimatorStateInfo
+    {
+        internal string stateName;
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public bool IsName(string name) { return stateName == name; }
+        public int shortNameHash { get { return (stateName ?? "").GetHashCode(); } }
+    }
+
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    public class RuntimeAnimatorController : Object { }
+
+    /// <summary>A state of an animator: the trigger that enters it, its name, its length and its behaviours' class names.</summary>
+    [Serializable]
+    public class AnimatorState
+    {
+        public string trigger;
+        public string name;
+        public float length = 0.5f;
+        public List<string> behaviours = new List<string>();
+    }
+
+    public class Animator : Behaviour
+    {
+        static readonly List<Animator> playing = new List<Animator>();
+        public List<AnimatorState> states = new List<AnimatorState>();
+        public float speed = 1f;
+        public bool applyRootMotion;
+        public RuntimeAnimatorController runtimeAnimatorController;
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        AnimatorState current;
+        float stateTime;
+
+        public void SetTrigger(string name)
+        {
+            AnimatorState next = states.FirstOrDefault(s => s.trigger == name);
+            if (next != null) Enter(next);
+        }
+        public void ResetTrigger(string name) { }
+        public void Play(string stateName) { Play(stateName, 0); }
+        public void Play(string stateName, int layer)
+        {
+            AnimatorState next = states.FirstOrDefault(s => s.name == stateName);
+            if (next != null) Enter(next);
+        }
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
+        public void Rebind() { current = null; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            if (current == null) return new AnimatorStateInfo { normalizedTime = 1f };
+            return Info(current);
+        }
+
+        AnimatorStateInfo Info(AnimatorState s)
+        {
+            return new AnimatorStateInfo { stateName = s.name, length = s.length, normalizedTime = s.length > 0f ? stateTime / s.length : 1f };
+        }
+
+        void Enter(AnimatorState next)
+        {
+            if (current != null) Exit();
+            current = next;
+            stateTime = 0f;
+            if (!playing.Contains(this)) playing.Add(this);
+        }
+
+        void Exit()
+        {
+            AnimatorState done = current;
+            current = null;
+            AnimatorStateInfo info = Info(done);
+            foreach (string b in done.behaviours)
+            {
+                StateMachineBehaviour behaviour = (StateMachineBehaviour)Activator.CreateInstance(Resources.FindType(b, typeof(StateMachineBehaviour)) ?? typeof(StateMachineBehaviour));
+                try { behaviour.OnStateExit(this, info, 0); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+
+        /// <summary>Moves the playing states on; called by the player loop each frame.</summary>
+        internal static void Advance(float dt)
+        {
+            foreach (Animator a in playing.ToArray())
+            {
+                if (a.destroyed || a.current == null) { playing.Remove(a); continue; }
+                if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
+                a.stateTime += dt * a.speed;
+                if (a.stateTime >= a.current.length) { playing.Remove(a); a.Exit(); }
+            }
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for Unity's audio: clips are blank, sources and the listener keep their state only (playing, volume, loop...).
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length { get; set; } = 1f;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        public float spatialBlend;
+        public float time;
+        bool playing;
+        float startedAt;
+        /// <summary>A clip that does not loop stops after its length, as it would when heard.</summary>
+        public bool isPlaying { get { return playing && (loop || Time.time - startedAt < clip.length / Mathf.Max(pitch, 0.01f)); } }
+        public void Play() { playing = clip != null; startedAt = Time.time; time = 0f; }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+        public void Stop() { playing = false; }
+        public void Pause() { playing = false; }
+        public void UnPause() { playing = clip != null; }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for Unity's SceneManager: LoadScene at the end of the frame destroys what is not DontDestroyOnLoad,
+// lets the host build the new scene's objects (Engine.SceneBuilder) and fires sceneLoaded.
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public int buildIndex { get; internal set; }
+        public bool IsValid() { return name != null; }
+    }
+
+    public static class SceneManager
+    {
+        static Scene active;
+        static string pending;
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        public static Scene GetActiveScene() { return active; }
+        public static void LoadScene(string sceneName) { pending = sceneName; }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { pending = sceneName; }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { pending = sceneName; return new AsyncOperation(); }
+
+        /// <summary>Opens the first scene at start, as the player does.</summary>
+        public static void Open(string sceneName) { pending = sceneName; LoadPending(); }
+
+        internal static void LoadPending()
+        {
+            if (pending == null) return;
+            string sceneName = pending;
+            pending = null;
+            active = new Scene { name = sceneName };
+            Engine.ChangeScene(sceneName);
+            Time.LevelLoaded();
+            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
+        }
+
+        internal static void Reset() { pending = null; active = default(Scene); sceneLoaded = null; }
+    }
+}
+

@@ -1,0 +1,148 @@
+// Stand-in for Unity's Time, Input, Screen, Application, SystemInfo, QualitySettings, Handheld and Debug: plain state.
+// The host sets Input and Application.persistentDataPath; Debug writes to standard output; OpenURL and Quit are logged.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+        static float frameDelta, levelLoadTime;
+        internal static bool inFixedStep;
+
+        internal static void Advance(float dt)
+        {
+            unscaledDeltaTime = dt;
+            unscaledTime += dt;
+            realtimeSinceStartup += dt;
+            frameDelta = dt * timeScale;
+            time += frameDelta;
+            frameCount++;
+        }
+        internal static void LevelLoaded() { levelLoadTime = time; }
+        internal static void Reset() { time = unscaledTime = realtimeSinceStartup = frameDelta = levelLoadTime = 0f; frameCount = 0; timeScale = 1f; }
+    }
+
+    public enum KeyCode { None, A, D, E, L, Q, R, S, W, X, Z, Space, Escape, LeftShift, LeftControl, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> pressedAt = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> releasedAt = new HashSet<KeyCode>();
+        static int pressFrame = -1;
+        public static List<Touch> touches = new List<Touch>();
+        public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
+        public static Vector3 mousePosition { get; set; }
+        public static bool[] mouseButtons = new bool[3];
+        public static Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        /// <summary>The host presses or releases a key; GetKeyDown answers true in the next frame.</summary>
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (pressFrame != Time.frameCount) { pressedAt.Clear(); releasedAt.Clear(); pressFrame = Time.frameCount; }
+            if (down && held.Add(key)) pressedAt.Add(key);
+            if (!down && held.Remove(key)) releasedAt.Add(key);
+        }
+        public static bool GetKey(KeyCode key) { return held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return pressFrame == Time.frameCount - 1 && pressedAt.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return pressFrame == Time.frameCount - 1 && releasedAt.Contains(key); }
+        public static bool GetMouseButton(int button) { return mouseButtons[button]; }
+        public static bool GetMouseButtonDown(int button) { return mouseButtons[button]; }
+        public static float GetAxis(string axis) { return axes.TryGetValue(axis, out float v) ? v : 0f; }
+        public static int touchCount { get { return touches.Count; } }
+        public static Touch GetTouch(int index) { return touches[index]; }
+        internal static void Reset() { held.Clear(); pressedAt.Clear(); releasedAt.Clear(); touches.Clear(); axes.Clear(); mouseButtons = new bool[3]; acceleration = new Vector3(0f, 0f, -1f); }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public enum ScreenOrientation { Portrait, LandscapeLeft, LandscapeRight, AutoRotation }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; set; } = true;
+        public static int sleepTimeout { get; set; }
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+    }
+
+    public enum RuntimePlatform { WindowsEditor, OSXEditor, OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
+    public enum SystemLanguage { English, French, German, Italian, Portuguese, Spanish, Unknown }
+
+    public static class Application
+    {
+        public static string persistentDataPath { get; set; } = System.IO.Path.Combine(Environment.CurrentDirectory, "data");
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static int targetFrameRate { get; set; }
+        public static bool isPlaying { get { return true; } }
+        public static string version { get { return "1.0"; } }
+        /// <summary>Called by Quit; the host ends its run here.</summary>
+        public static Action quitting;
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        public static void Quit() { Debug.Log("Application.Quit"); quitting?.Invoke(); }
+    }
+
+    public static class SystemInfo
+    {
+        public static int systemMemorySize { get; set; } = 4096;
+        public static int graphicsMemorySize { get; set; } = 2048;
+        public static int graphicsShaderLevel { get; set; } = 50;
+        public static string deviceUniqueIdentifier { get { return "host-device"; } }
+    }
+
+    public static class QualitySettings
+    {
+        public static int currentLevel { get; private set; }
+        public static void SetQualityLevel(int index) { currentLevel = index; }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { currentLevel = index; }
+    }
+
+    public static class Handheld
+    {
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
+        public static void Vibrate() { }
+    }
+
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Debug
+    {
+        /// <summary>Where the log goes: standard output, unless a test points it elsewhere.</summary>
+        public static Action<string, LogType> sink = (m, t) => Console.WriteLine(t == LogType.Log ? m : t + ": " + m);
+        public static void Log(object message) { sink(message == null ? "Null" : message.ToString(), LogType.Log); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogWarning(object message) { sink(message?.ToString(), LogType.Warning); }
+        public static void LogError(object message) { sink(message?.ToString(), LogType.Error); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogException(Exception e) { sink(e.ToString(), LogType.Exception); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void Break() { }
+    }
+}
