@@ -27,7 +27,7 @@ namespace UnityEngine
         /// <summary>Forgets every object and timer: a fresh start for a new run.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in all) go.destroyed = true;
+            foreach (GameObject go in LiveObjects().Where(g => g.transform.parent == null)) DestroyNow(go);
             all.Clear(); invokes.Clear(); coroutines.Clear(); pendingWake.Clear(); pendingDestroy.Clear();
             Resources.cache.Clear();
             Time.Reset(); Input.Reset();
@@ -36,6 +36,10 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) { all.Add(go); }
+        /// <summary>Marks a scene object that stands for scene data nobody wrote: it gives any component or child asked of it.</summary>
+        public static void MakePlaceholder(GameObject go) { go.lenient = true; }
+        /// <summary>True for a placeholder, which may be given a blank button the host is asked to press.</summary>
+        public static bool IsPlaceholder(GameObject go) { return go.lenient; }
         internal static IEnumerable<GameObject> LiveObjects() { return all.Where(g => !g.destroyed).ToArray(); }
         internal static int RootIndex(GameObject go) { return all.Where(g => !g.destroyed && g.transform.parent == null).ToList().IndexOf(go); }
 

@@ -104,7 +104,6 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            if (p != null && p.gameObject.lenient) gameObject.lenient = true;
             Engine.Reparented(gameObject, wasActive);
         }
 

@@ -1,0 +1,50 @@
+// The scenes' scripted objects that no code creates: Unity would load them from the scene files, which nobody wrote.
+// They are placeholders (lenient); only the values the code needs to run are set on them.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+    public static void Build(string scene)
+    {
+        Placeholder("InterfaceCanvas");
+        Placeholder("PopupCanvas");
+        switch (scene)
+        {
+            case "MainScene":
+                GameObject manager = Placeholder("GameManager");
+                AllSounds sounds = manager.AddComponent<AllSounds>();
+                sounds.soundStructure = new List<SoundsStructure>();
+                foreach (SoundNames name in Enum.GetValues(typeof(SoundNames)))
+                {
+                    sounds.soundStructure.Add(new SoundsStructure { soundName = name.ToString(), soundNameString = name.ToString(), soundNameAudioClip = new AudioClip { name = name.ToString() } });
+                }
+                GameManager game = manager.AddComponent<GameManager>();
+                game.showTitleScreen = true;
+                game.runGameFromStart = true;
+                Placeholder("AudioListener").transform.SetParent(manager.transform, false);
+                break;
+            case "TitleScreen":
+                Placeholder("FS_Airport_Garage_Ground").AddComponent<PIDI_PlanarReflection>();
+                break;
+            case "Game":
+                Placeholder("LevelManager").AddComponent<LevelManager>();
+                Placeholder("SoundsEffects").AddComponent<SoundsEffects>();
+                Placeholder("CanvasCamera");
+                break;
+            case "ARScene":
+                GameObject target = Placeholder("ImageTarget");
+                target.AddComponent<Vuforia.TrackableBehaviour>();
+                target.AddComponent<DefaultTrackableEventHandler>();
+                break;
+        }
+    }
+
+    static GameObject Placeholder(string name)
+    {
+        GameObject go = new GameObject(name);
+        Engine.MakePlaceholder(go);
+        return go;
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A run of the game from the host on a fresh data folder, as a user starts it.</summary>
+public sealed class GameRun : IDisposable
+{
+    public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    public Host Host;
+
+    public GameRun()
+    {
+        Start();
+    }
+
+    /// <summary>Starts (or restarts) the game on the same data folder and waits for the title screen.</summary>
+    public void Start()
+    {
+        Host = new Host(DataPath);
+        Host.Wait(3f);
+    }
+
+    public string Run(params string[] lines)
+    {
+        string output = "";
+        foreach (string line in lines)
+        {
+            output += Host.Run(line);
+        }
+        return output;
+    }
+
+    public void Dispose()
+    {
+        UnityEngine.Engine.Reset();
+        if (Directory.Exists(DataPath))
+        {
+            Directory.Delete(DataPath, true);
+        }
+    }
+}
