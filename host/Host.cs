@@ -52,7 +52,7 @@ public class Host
     {
         GameObject front = Front();
         if (front == null) throw new InvalidOperationException("no screen in front");
-        Transform found = front.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);
+        Transform found = name.Contains("/") ? front.transform.Find(name) : front.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);
         if (found == null)
         {
             if (!Engine.IsPlaceholder(front)) throw new InvalidOperationException(name + " is not on " + front.name);
@@ -87,9 +87,9 @@ public class Host
             CanvasGroup group = screen.GetComponent<CanvasGroup>();
             text.AppendLine((screen == Popup() ? "popup: " : "interface: ") + screen.name + (group != null && group.interactable ? "" : " (not interactable)"));
             foreach (Text t in screen.GetComponentsInChildren<Text>())
-                text.AppendLine("  " + t.name + ": " + t.text);
+                text.AppendLine("  " + Path(t.transform, screen.transform) + ": " + t.text);
             foreach (TMPro.TMP_Text t in screen.GetComponentsInChildren<TMPro.TMP_Text>())
-                text.AppendLine("  " + t.name + ": " + t.text);
+                text.AppendLine("  " + Path(t.transform, screen.transform) + ": " + t.text);
         }
         return text.ToString();
     }
@@ -130,6 +130,11 @@ public class Host
         }
         Engine.Tick(Step);
         return output;
+    }
+
+    static string Path(Transform t, Transform root)
+    {
+        return t.parent == root || t.parent == null ? t.name : Path(t.parent, root) + "/" + t.name;
     }
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -4,5 +4,6 @@
 public enum AccelerationType
 {
     Rotaton,
-    Linear
+    Linear,
+    Rotate = Rotaton
 }

@@ -5,5 +5,6 @@ public enum ControlType
 {
     Yoke, 
     Joystick,
-    Combined
+    Combined,
+    Steerwheel
 }

@@ -198,7 +198,7 @@ public class GameStatusTracker : MonoBehaviour
     }
 
     // Take a mission
-    public void SaveMission(bool hasDestination, AirportsEnum airportName, int prize, int missionDistance,int windSpeed,int windAngle)
+    public void SaveMission(bool hasDestination = false, AirportsEnum airportName = default(AirportsEnum), int prize = 0, int missionDistance = 0,int windSpeed = 0,int windAngle = 0)
     {
         missionInfo = new List<MissionInfo>();
         if (!hasDestination)

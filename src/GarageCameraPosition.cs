@@ -7,5 +7,6 @@ public enum GarageCameraPosition
     LeftWing,
     RightWing,
     Body,
-    Tail
+    Tail,
+    Start = Default
 }

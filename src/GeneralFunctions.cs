@@ -252,7 +252,7 @@ public static class GeneralFunctions
 
 
     #region Colored text
-    public static string ColoredText(object initialString, Color color)
+    public static string ColoredText(this object initialString, Color color)
     {
         // Alpha is ignored. Red, green and blue are scaled to 0–255 and written as two hex digits
         // each, so Color.red gives <color=#FF0000>.

@@ -5,5 +5,6 @@ public enum HandDirection
 {
     Bottom,
     Left,
-    Right
+    Right,
+    Up
 }

@@ -6,5 +6,7 @@ public enum LandingType
     None,
     Autoland,
     Guided,
-    NoHelp
+    NoHelp,
+    Unguided = None,
+    ILS
 }

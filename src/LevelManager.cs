@@ -265,7 +265,7 @@ public class LevelManager : Singleton<LevelManager>
             ActivateHelp();
         }
     }
-	internal void ChangeToManualTimeScale(bool val)
+	internal void ChangeToManualTimeScale(bool val = false)
     {
         gameTimeManager.SetManualSpeedFactor(val);
     }

@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine.UI;
 
 
-public enum Wheels  { NOSE,RIGHT,LEFT};
+public enum Wheels  { NOSE,RIGHT,LEFT, BackRight = RIGHT, BackLeft = LEFT};
 
 [System.Serializable]
 public class AxleInfo {

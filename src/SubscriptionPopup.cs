@@ -36,7 +36,7 @@ public class SubscriptionPopup : GenericPopup
 
     void BuyComplete(PurchaseStatus status, string error, ShopElement shopElement)
     {
-        if (status == PurchaseStatus.Suceess)
+        if (status == PurchaseStatus.Success)
         {
             GameStatus.TotalCoins += GameManager.Instance.Purchaser.GetItemValue(ShopProductNames.JuniorPackHard);
             GameStatus.Subscription = true;

@@ -355,11 +355,12 @@ namespace UnityEngine
                     f.SetValue(target, holder.Find(f.Name).gameObject.GetComponent(ft));
                 else if (ft.IsArray && value == null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && value == null) f.SetValue(target, Activator.CreateInstance(ft));
-                else if (nesting < 2 && ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft != typeof(string) && !typeof(Delegate).IsAssignableFrom(ft)
-                    && ft.Namespace == null && ft.GetConstructor(Type.EmptyTypes) != null)
+                else if (nesting < 2 && ft.IsSerializable && ft.Namespace == null && !ft.IsEnum && !ft.IsPrimitive
+                    && (ft.IsValueType || ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
                 {
-                    if (value == null) f.SetValue(target, value = Activator.CreateInstance(ft));
+                    if (value == null) value = Activator.CreateInstance(ft);
                     Fill(value, holder.Find(f.Name), null, nesting + 1);
+                    f.SetValue(target, value);
                 }
             }
         }
@@ -434,7 +435,7 @@ namespace UnityEngine
                 return copy;
             }
             if (value is Events.UnityEventBase) return Activator.CreateInstance(value.GetType());
-            if (value.GetType().IsValueType || stub || !value.GetType().IsSerializable) return value;
+            if (stub || !value.GetType().IsSerializable || value.GetType().Namespace != null) return value;
             object clone = Activator.CreateInstance(value.GetType(), true);
             foreach (FieldInfo f in Fields(value.GetType(), null).Where(Serialized)) f.SetValue(clone, CopyValue(f.GetValue(value), map, false));
             return clone;

@@ -12,7 +12,7 @@ namespace UnityEngine
         public Status status { get; set; } = Status.Visible;
         public bool active { get; set; } = true;
 
-        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false)
+        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false)
         {
             current = new TouchScreenKeyboard { text = text };
             return current;

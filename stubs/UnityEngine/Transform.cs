@@ -1,5 +1,6 @@
 // Stand-in for Unity's Transform and RectTransform: the hierarchy with local and world position, rotation and scale,
 // Find (a placeholder adds a blank child it is asked for), GetChild and sibling order.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -133,7 +134,7 @@ namespace UnityEngine
         {
             if (parentValue == null) return;
             parentValue.children.Remove(this);
-            parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this);
+            parentValue.children.Insert(Math.Max(0, Math.Min(index, parentValue.children.Count)), this);
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }

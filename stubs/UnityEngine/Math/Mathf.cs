@@ -17,6 +17,9 @@ namespace UnityEngine
         public static float Tan(float f) => (float)Math.Tan(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 
+        // Halves round to the even neighbour, as in Unity.
+        public static float Round(float f) => (float)Math.Round(f);
+
         // 1 for zero and positive values, -1 for negative ones.
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
