@@ -6,44 +6,20 @@ using UnityEngine;
 /// </summary>
 public class GenericInterfaceController : MonoBehaviour
 {
-    GameStatusTracker gameStatus;
-    AssetsLoaderManager assetsLoader;
-    SoundLoaderManager soundLoader;
 
     public GameStatusTracker GameStatus
     {
-        get
-        {
-            if (gameStatus == null)
-            {
-                gameStatus = GameManager.Instance.GameStatus;
-            }
-            return gameStatus;
-        }
+        get { return GameManager.Instance.GameStatus; }
     }
 
     public AssetsLoaderManager AssetsLoader
     {
-        get
-        {
-            if (assetsLoader == null)
-            {
-                assetsLoader = GameManager.Instance.AssetsLoader;
-            }
-            return assetsLoader;
-        }
+        get { return GameManager.Instance.AssetsLoader; }
     }
 
     public SoundLoaderManager SoundLoader
     {
-        get
-        {
-            if (soundLoader == null)
-            {
-                soundLoader = GameManager.Instance.SoundLoader;
-            }
-            return soundLoader;
-        }
+        get { return GameManager.Instance.SoundLoader; }
     }
 
     public virtual void Awake()

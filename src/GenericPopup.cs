@@ -7,60 +7,29 @@ using UnityEngine.Events;
 /// </summary>
 public class GenericPopup : MonoBehaviour
 {
+    [System.NonSerialized]
     public GenericInterfaceController parent;
 
-    GameStatusTracker gameStatus;
-    AssetsLoaderManager assetsLoader;
-    SoundLoaderManager soundLoader;
-    SettingsManager settingsManager;
     bool closing;
 
     public GameStatusTracker GameStatus
     {
-        get
-        {
-            if (gameStatus == null)
-            {
-                gameStatus = GameManager.Instance.GameStatus;
-            }
-            return gameStatus;
-        }
+        get { return GameManager.Instance.GameStatus; }
     }
 
     public AssetsLoaderManager AssetsLoader
     {
-        get
-        {
-            if (assetsLoader == null)
-            {
-                assetsLoader = GameManager.Instance.AssetsLoader;
-            }
-            return assetsLoader;
-        }
+        get { return GameManager.Instance.AssetsLoader; }
     }
 
     public SoundLoaderManager SoundLoader
     {
-        get
-        {
-            if (soundLoader == null)
-            {
-                soundLoader = GameManager.Instance.SoundLoader;
-            }
-            return soundLoader;
-        }
+        get { return GameManager.Instance.SoundLoader; }
     }
 
     public SettingsManager SettingsManager
     {
-        get
-        {
-            if (settingsManager == null)
-            {
-                settingsManager = GameManager.Instance.SettingsManager;
-            }
-            return settingsManager;
-        }
+        get { return GameManager.Instance.SettingsManager; }
     }
 
     public void SetParent(GenericInterfaceController parent)

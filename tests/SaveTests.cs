@@ -4,22 +4,30 @@ using Xunit;
 
 public class SaveTests
 {
+    static GameStatusTracker SaveAndLoadAgain(GameRun run, bool deleteFiles)
+    {
+        GameStatusTracker status = GameManager.Instance.GameStatus;
+        status.TotalCoins = 123456;
+        status.SaveGameStatus(true);
+        foreach (string file in Directory.GetFiles(run.DataPath))
+        {
+            Assert.DoesNotContain("123456", File.ReadAllText(file));
+            if (deleteFiles)
+            {
+                File.Delete(file);
+            }
+        }
+        GameStatusTracker loaded = new GameObject("Loader").AddComponent<GameStatusTracker>();
+        loaded.LoadGameStatus();
+        return loaded;
+    }
+
     [Fact]
     public void SavedStatusIsReadBackEncrypted()
     {
         using (GameRun run = new GameRun())
         {
-            GameStatusTracker status = GameManager.Instance.GameStatus;
-            status.TotalCoins = 123456;
-            status.SaveGameStatus(true);
-            foreach (string file in Directory.GetFiles(run.DataPath))
-            {
-                Assert.DoesNotContain("123456", File.ReadAllText(file));
-            }
-
-            GameStatusTracker loaded = new GameObject("Loader").AddComponent<GameStatusTracker>();
-            loaded.LoadGameStatus();
-            Assert.Equal(123456, loaded.TotalCoins);
+            Assert.Equal(123456, SaveAndLoadAgain(run, false).TotalCoins);
         }
     }
 
@@ -28,16 +36,7 @@ public class SaveTests
     {
         using (GameRun run = new GameRun())
         {
-            GameStatusTracker status = GameManager.Instance.GameStatus;
-            status.TotalCoins = 99;
-            status.SaveGameStatus(true);
-            foreach (string file in Directory.GetFiles(run.DataPath))
-            {
-                File.Delete(file);
-            }
-
-            GameStatusTracker loaded = new GameObject("Loader").AddComponent<GameStatusTracker>();
-            loaded.LoadGameStatus();
+            GameStatusTracker loaded = SaveAndLoadAgain(run, true);
             Assert.False(loaded.HasSave());
             Assert.Equal(new SavedPlayerProperties().totalCoins, loaded.TotalCoins);
         }

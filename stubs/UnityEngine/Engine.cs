@@ -355,11 +355,11 @@ namespace UnityEngine
                     f.SetValue(target, holder.Find(f.Name).gameObject.GetComponent(ft));
                 else if (ft.IsArray && value == null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && value == null) f.SetValue(target, Activator.CreateInstance(ft));
-                else if (nesting < 2 && ft.IsSerializable && ft.Namespace == null && !ft.IsEnum && !ft.IsPrimitive
-                    && (ft.IsValueType || ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
+                else if (nesting < 2 && ft.IsSerializable && !ft.IsEnum && !ft.IsPrimitive && ft != typeof(string)
+                    && (ft.IsValueType ? ft.Namespace == null : !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
                 {
                     if (value == null) value = Activator.CreateInstance(ft);
-                    Fill(value, holder.Find(f.Name), null, nesting + 1);
+                    if (ft.Namespace == null) Fill(value, holder.Find(f.Name), null, nesting + 1);
                     f.SetValue(target, value);
                 }
             }

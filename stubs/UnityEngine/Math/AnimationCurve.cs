@@ -1,6 +1,5 @@
 // Stand-in for Unity's AnimationCurve and Keyframe (UnityEngine): keys joined by cubic Hermite segments using their tangents, only the members the game calls.
 using System;
-using Newtonsoft.Json;
 
 namespace UnityEngine
 {
@@ -11,37 +10,12 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-        }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
     public class AnimationCurve
     {
         private Keyframe[] points = new Keyframe[0];
-
-        public AnimationCurve()
-        {
-        }
-
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys;
-        }
 
         public Keyframe[] keys
         {
@@ -51,26 +25,6 @@ namespace UnityEngine
                 points = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
                 Array.Sort(points, (p, q) => p.time.CompareTo(q.time));
             }
-        }
-
-        [JsonIgnore]
-        public int length => points.Length;
-
-        // Adds a flat key; returns its index, or -1 when a key already sits at that time.
-        public int AddKey(float time, float value)
-        {
-            for (int i = 0; i < points.Length; i++)
-            {
-                if (points[i].time == time)
-                {
-                    return -1;
-                }
-            }
-            Keyframe[] grown = new Keyframe[points.Length + 1];
-            Array.Copy(points, grown, points.Length);
-            grown[points.Length] = new Keyframe(time, value);
-            keys = grown;
-            return Array.FindIndex(points, k => k.time == time);
         }
 
         // Value at time; before the first key and after the last the end values hold. No keys give 0.

@@ -48,12 +48,6 @@ namespace UnityEngine
             set { alphas = Sorted(value, k => k.time); }
         }
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
-        }
-
         // Colour at time (clamped to 0..1): each channel blends linearly between the keys around it.
         public Color Evaluate(float time)
         {

@@ -49,10 +49,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Positive(ex * Mathf.Rad2Deg), Positive(ey * Mathf.Rad2Deg), Positive(ez * Mathf.Rad2Deg));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         // Rotates z degrees about Z, then x about X, then y about Y.
