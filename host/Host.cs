@@ -72,9 +72,16 @@ public class Host
         Selectable button = Control<Selectable>(name);
         if (!button.IsInteractable()) { Debug.Log(name + " is not interactable"); return; }
         PointerEventData data = new PointerEventData();
-        if (down) foreach (IPointerDownHandler h in button.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
-        if (up) foreach (IPointerUpHandler h in button.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
-        if (down && up) foreach (IPointerClickHandler h in button.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+        if (down) foreach (IPointerDownHandler h in button.GetComponents<IPointerDownHandler>()) Execute(() => h.OnPointerDown(data));
+        if (up) foreach (IPointerUpHandler h in button.GetComponents<IPointerUpHandler>()) Execute(() => h.OnPointerUp(data));
+        if (down && up) foreach (IPointerClickHandler h in button.GetComponents<IPointerClickHandler>()) Execute(() => h.OnPointerClick(data));
+    }
+
+    /// <summary>Runs a pointer handler as Unity's event system does: an exception is logged and the game goes on.</summary>
+    static void Execute(Action handler)
+    {
+        try { handler(); }
+        catch (Exception e) { Debug.LogException(e); }
     }
 
     /// <summary>The interface and popup in front with every text under them.</summary>

@@ -94,13 +94,7 @@ public class GenericPopup : MonoBehaviour
 
     public virtual void ClosePopup(bool _enableInterface = true, UnityAction actionWhenPopupCLoses = null)
     {
-        if (closing)
-        {
-            return;
-        }
-        closing = true;
         DisablePopup();
-        SoundLoader.AddFxSound(SoundNames.PopupClose);
         if (_enableInterface)
         {
             if (parent != null)
@@ -109,8 +103,13 @@ public class GenericPopup : MonoBehaviour
             }
             AssetsLoaderManager.TriggerPopupWasClosedEvent(gameObject.name);
         }
-        DestroyPopup();
-        Destroy(gameObject);
+        if (!closing)
+        {
+            closing = true;
+            SoundLoader.AddFxSound(SoundNames.PopupClose);
+            DestroyPopup();
+            Destroy(gameObject);
+        }
         if (actionWhenPopupCLoses != null)
         {
             actionWhenPopupCLoses();

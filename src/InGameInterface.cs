@@ -165,7 +165,7 @@ public class InGameInterface : GenericInterfaceController
         {
             return;
         }
-        if (ShowOnce(ShowOneTime.TutorialControlType, PopupNames.TutorialSimulation))
+        if (ShowOnce(ShowOneTime.TutorialControlType, PopupNames.TutorialSimulationPopup))
         {
             return;
         }
@@ -452,7 +452,7 @@ public class InGameInterface : GenericInterfaceController
 
     public void LevelFail()
     {
-        AssetsLoader.Load(PopupNames.LevelFailPopup.ToString(), this);
+        AssetsLoader.Load(PopupNames.LevelFailedPopup.ToString(), this);
     }
 
     public void SelectMission()

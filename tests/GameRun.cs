@@ -9,9 +9,11 @@ public sealed class GameRun : IDisposable
 {
     public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
     public Host Host;
+    public readonly System.Text.StringBuilder Log = new System.Text.StringBuilder();
 
     public GameRun()
     {
+        UnityEngine.Debug.sink = (message, type) => Log.AppendLine(message);
         Start();
     }
 
@@ -30,6 +32,20 @@ public sealed class GameRun : IDisposable
             output += Host.Run(line);
         }
         return output;
+    }
+
+    /// <summary>Gives the player a save (time played), as after a first flight, and starts again on it.</summary>
+    public GameRun WithSave()
+    {
+        Status.GameTime = System.TimeSpan.FromMinutes(10);
+        Status.SaveGameStatus(true);
+        Start();
+        return this;
+    }
+
+    public GameStatusTracker Status
+    {
+        get { return GameManager.Instance.GameStatus; }
     }
 
     public void Dispose()

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Animator: clips are art and are not played. A trigger enters the state an animator's data names for
-// it (Animator.states, given by a prefab file); the state lasts its length and on exit calls its StateMachineBehaviours'
-// OnStateExit, as the interface Show/Hide states do with AnimatorManager. Parameters keep their values.
+// it (Animator.states, given by a prefab file), and a state without a trigger is the default one, entered when the animator
+// is enabled; the state lasts its length and on exit calls its StateMachineBehaviours' OnStateExit, as the interface
+// Show/Hide states do with AnimatorManager. Parameters keep their values.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,6 +52,11 @@ namespace UnityEngine
             if (next != null) Enter(next);
         }
         public void ResetTrigger(string name) { }
+        internal void EnterDefaultState()
+        {
+            AnimatorState first = states.FirstOrDefault(s => string.IsNullOrEmpty(s.trigger));
+            if (first != null) Enter(first);
+        }
         public void Play(string stateName) { Play(stateName, 0); }
         public void Play(string stateName, int layer)
         {

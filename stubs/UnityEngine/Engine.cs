@@ -74,6 +74,7 @@ namespace UnityEngine
         static void Call(Component c, string name)
         {
             if (c is MonoBehaviour mb && !c.destroyed) CallMessage(mb, name, null);
+            else if (c is Animator a && name == "OnEnable" && !c.destroyed) a.EnterDefaultState();
         }
 
         internal static void Added(Component c)

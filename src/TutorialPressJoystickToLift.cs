@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TutorialPressjoystickToLift : GenericPopup
+public class TutorialPressJoystickToLift : GenericPopup
 {
     [SerializeField]
     private Text mainText;

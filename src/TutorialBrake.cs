@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TutorialBreak : GenericPopup
+public class TutorialBrake : GenericPopup
 {
     [SerializeField] private Text mainText;
     [SerializeField] private Transform hand;
