@@ -29,7 +29,7 @@ public static class Scenes
                 Placeholder("FS_Airport_Garage_Ground").AddComponent<PIDI_PlanarReflection>();
                 break;
             case "Game":
-                Placeholder("LevelManager").AddComponent<LevelManager>();
+                Set(Placeholder("LevelManager").AddComponent<LevelManager>(), "buildingsMaterials", new[] { new Material((Material)null) });
                 Placeholder("SoundsEffects").AddComponent<SoundsEffects>();
                 Placeholder("CanvasCamera");
                 break;
@@ -39,6 +39,12 @@ public static class Scenes
                 target.AddComponent<DefaultTrackableEventHandler>();
                 break;
         }
+    }
+
+    /// <summary>Sets a serialized field, as the scene file would.</summary>
+    static void Set(object component, string field, object value)
+    {
+        component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
     }
 
     static GameObject Placeholder(string name)

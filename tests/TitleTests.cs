@@ -151,6 +151,8 @@ public class TitleTests
             Assert.Contains("popup: AreYouSurePopup", run.Run("screen"));
             Assert.Contains("popup: MapPopup", run.Run("click YesButton", "wait 1", "screen"));
             Assert.Equal(new SavedPlayerProperties().totalCoins, run.Status.TotalCoins);
+            Assert.Contains("interface: InGameInterface", run.Run("click London", "wait 10", "screen"));
+            Assert.Equal(AirportsEnum.London.ToString(), run.Status.GetCurrentAirport());
         }
     }
 
