@@ -77,6 +77,35 @@ public class Host
         if (down && up) foreach (IPointerClickHandler h in button.GetComponents<IPointerClickHandler>()) Execute(() => h.OnPointerClick(data));
     }
 
+    static readonly System.Collections.Generic.Dictionary<int, GameObject> touched = new System.Collections.Generic.Dictionary<int, GameObject>();
+
+    /// <summary>Finger ID goes down at X Y (on the control NAME, which it holds until it lifts), moves there (dragging
+    /// what it holds), or lifts (`up`).</summary>
+    static void Touch(int finger, string[] args)
+    {
+        PointerEventData data = new PointerEventData { pointerId = finger };
+        if (args[1] != "up")
+        {
+            data.position = new Vector2(F(args[1]), F(args[2]));
+            Input.SetTouch(finger, data.position);
+        }
+        if (args.Length > 3)
+        {
+            touched[finger] = Control<Selectable>(args[3]).gameObject;
+            foreach (IPointerDownHandler h in touched[finger].GetComponents<IPointerDownHandler>()) Execute(() => h.OnPointerDown(data));
+        }
+        else if (touched.TryGetValue(finger, out GameObject control) && control != null)
+        {
+            if (args[1] != "up") foreach (IDragHandler h in control.GetComponents<IDragHandler>()) Execute(() => h.OnDrag(data));
+            else foreach (IPointerUpHandler h in control.GetComponents<IPointerUpHandler>()) Execute(() => h.OnPointerUp(data));
+        }
+        if (args[1] == "up")
+        {
+            touched.Remove(finger);
+            Input.EndTouch(finger);
+        }
+    }
+
     /// <summary>Runs a pointer handler as Unity's event system does: an exception is logged and the game goes on.</summary>
     static void Execute(Action handler)
     {
@@ -117,13 +146,15 @@ public class Host
                 case "down": Press(arg, true, false); break;
                 case "up": Press(arg, false, true); break;
                 case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), args[0]), args[1] == "down"); break;
+                case "tilt": Input.acceleration = new Vector3(F(args[0]), F(args[1]), F(args[2])); break;
+                case "touch": Touch(int.Parse(args[0]), args); break;
                 case "type":
                     if (TouchScreenKeyboard.current == null) Debug.Log("no keyboard is open");
                     else TouchScreenKeyboard.current.Type(arg);
                     break;
                 case "slide": Control<Slider>(args[0]).value = float.Parse(args[1], CultureInfo.InvariantCulture); break;
                 case "pick":
-                    Control<uCPf.ColorPicker>("ColorPicker").color = new Color(F(args[0]), F(args[1]), F(args[2]));
+                    Control<uCPf.ColorPicker>("colorPicker").color = new Color(F(args[0]), F(args[1]), F(args[2]));
                     break;
                 case "wait": Wait(F(arg)); return "";
                 case "screen": output = Screen(); break;

@@ -30,8 +30,16 @@ public static class Scenes
                 break;
             case "Game":
                 Set(Placeholder("LevelManager").AddComponent<LevelManager>(), "buildingsMaterials", new[] { new Material((Material)null) });
-                Placeholder("SoundsEffects").AddComponent<SoundsEffects>();
-                Placeholder("CanvasCamera");
+                List<SoundsEffects.SoundEffectClips> effects = new List<SoundsEffects.SoundEffectClips>();
+                foreach (SoundEffectType type in Enum.GetValues(typeof(SoundEffectType)))
+                {
+                    effects.Add(new SoundsEffects.SoundEffectClips { effectType = type, audioClip = new AudioClip { name = type.ToString() } });
+                }
+                Set(Placeholder("SoundsEffects").AddComponent<SoundsEffects>(), "soundsEffect", effects);
+                // The HUD's canvas camera: orthographic over the canvas height where the throttle lever slides (AccelerationScript).
+                Camera canvasCamera = Placeholder("CanvasCamera").AddComponent<Camera>();
+                canvasCamera.orthographic = true;
+                canvasCamera.transform.position = new Vector3(0f, 97.1f, 0f);
                 break;
             case "ARScene":
                 GameObject target = Placeholder("ImageTarget");

@@ -495,7 +495,7 @@ public class BuyPlanesInterface : GenericInterfaceController
 
 	void FacebookShareSuccess()
 	{
-		if (GameStatus.OwnedPlane(PlaneName.Fokker) == false)
+		if (currentPlane == PlaneName.Fokker && GameStatus.OwnedPlane(PlaneName.Fokker) == false)
 		{
 			GameStatus.ShareOnFacebook = true;
 

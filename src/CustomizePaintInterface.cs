@@ -310,7 +310,7 @@ public class CustomizePaintInterface : GenericInterfaceController
     {
         DisableButtons(false);
 
-        planeUpgradeVisual.bodyColor = defaultBodyColorList;
+        planeUpgradeVisual.bodyColor = new List<CustomColor>(defaultBodyColorList);
 
         GameStatus.SetMyPlaneVisualUpgrade(planeUpgradeVisual);
         GameStatus.SaveGameStatus();      

@@ -269,8 +269,8 @@ public class GarageProperties : Singleton<GarageProperties>
 		TweenManager moveTween = new TweenManager();
 		TweenManager rotateTween = new TweenManager();
 
-		moveTween.MakeTween(MoveTween.MoveTo, cameraHolder.gameObject, pos.x, pos.y, pos.z, time);
-		rotateTween.MakeTween(MoveTween.RotateTo, cameraHolder.gameObject, rot.x, rot.y, rot.z, time);
+		moveTween.MakeTween(MoveTween.MoveTo, cameraHolder.gameObject, pos.x, pos.y, pos.z, time, iTween.EaseType.linear, true);
+		rotateTween.MakeTween(MoveTween.RotateTo, cameraHolder.gameObject, rot.x, rot.y, rot.z, time, iTween.EaseType.linear, true);
 	}
 
 	IEnumerator ResetCameraSmooth()

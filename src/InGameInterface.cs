@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The flight HUD: gauges, radar, attitude display, messages, blinking warnings, the controls of the chosen input,
-/// and the buttons to the garage, the cameras, the pause menu, the map, SOS and the time speed-up.
+/// and the buttons to the garage, the cameras, the pause menu, the map and the time speed-up.
 /// </summary>
 public class InGameInterface : GenericInterfaceController
 {
@@ -30,6 +30,8 @@ public class InGameInterface : GenericInterfaceController
     private Text drivingPhaseText;
     [SerializeField]
     private Text timeSpeedText;
+    [SerializeField]
+    private Text distanceText;
     [SerializeField]
     private GameObject engineFailure;
 
@@ -91,7 +93,6 @@ public class InGameInterface : GenericInterfaceController
     private List<HudMessage> waitingMessages = new List<HudMessage>();
     private List<ClippingType> blinkingParts = new List<ClippingType>();
     private bool blinkVisible;
-    private bool initialized;
     private bool gaugesShown;
     private bool lastSeatBeltOn;
     private bool keepPausedOnClose;
@@ -126,11 +127,6 @@ public class InGameInterface : GenericInterfaceController
     /// </summary>
     public void Initialize(AsyncLoadManager asyncLoadManager)
     {
-        if (initialized)
-        {
-            return;
-        }
-        initialized = true;
         radarManager.Initialize(asyncLoadManager);
         displayManager.Initialize();
         displayManager.ShowDislpay(false);
@@ -255,17 +251,10 @@ public class InGameInterface : GenericInterfaceController
         drivingPhaseText.text = GeneralFunctions.AddSpaceInString(drivingPhase.ToString());
 
         timeSpeedText.text = "x" + (int)levelManager.gameTimeManager.GetSpeedLevel() + (manualTime ? " " + TextLoaderManager.GetText(TextIds.On.ToString(), true) : string.Empty);
+        distanceText.text = radarManager.GetDistanceToDestination();
         speedLock.SetActive(!haveSpeedFactor);
 
-        if (brakeButton.activeSelf != grounded)
-        {
-            if (!grounded)
-            {
-                // A button hidden while held never reports its release.
-                UserInputManager.TriggerButtonUpEvent(brakeButton, -1);
-            }
-            brakeButton.SetActive(grounded);
-        }
+        brakeButton.SetActive(grounded);
 
         if (gaugesShown && seatBeltOn && !lastSeatBeltOn)
         {
@@ -523,12 +512,6 @@ public class InGameInterface : GenericInterfaceController
             SoundLoader.AddFxSound(SoundNames.ButtonGenericTap, false);
             OpenPausingPopup(PopupNames.MapPopup);
         }
-
-        if (button.name == "SosButton")
-        {
-            SoundLoader.AddFxSound(SoundNames.ButtonGenericTap, false);
-            OpenPausingPopup(PopupNames.SOSPopup);
-        }
     }
 
     private void SpeedFactorVideoWatched(bool complete)
@@ -547,16 +530,6 @@ public class InGameInterface : GenericInterfaceController
         if (levelManager.inGameInterface != this)
         {
             return;
-        }
-
-        if (name == PopupNames.SOSPopup.ToString() && levelManager.SOS)
-        {
-            // Rescued: the plane goes back to its airport, as when coming back from the garage after SOS.
-            levelManager.SOS = false;
-            levelManager.LandingTypeProperty = LandingType.None;
-            levelManager.DeactivateHelp();
-            levelManager.controlTower.ResetPath();
-            levelManager.ResetLevel(true);
         }
 
         if (ResumeAfterPopup(name, levelManager))

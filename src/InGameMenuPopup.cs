@@ -8,7 +8,8 @@ public class InGameMenuPopup : GenericPopup
 		base.PerformClickActionsPopup (button, id);
 
 		if (button.name == "GarageButton") {
-			AssetsLoader.Load (SceneNames.Garage.ToString (), GUIInterfaceNames.GarageInterface.ToString (), InterfaceLoadingType.UseLoadingScreen);
+			Singleton<LevelManager>.Instance.EnableGarage ();
+			AssetsLoader.Load (GUIInterfaceNames.GarageInterface.ToString (), LoadingType.Interface, InterfaceLoadingType.UseLoadingScreen, false);
 		}
 		if (button.name == "ResumeButton") {
 			ClosePopup (true);

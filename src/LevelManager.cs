@@ -92,8 +92,6 @@ public class LevelManager : Singleton<LevelManager>
         StartCoroutine(TurbulentZone());
         StartCoroutine(UFOAppear());
 
-        ambientWind = PlaneIsGrounded();
-        ambientAirport = PlaneIsGrounded();
         if (GameStatus.CanShow(ShowOneTime.IntroCamera) && planeVisuals.tutorialIntroCamera != null)
         {
             tutorialIsActive = true;
@@ -1415,6 +1413,7 @@ public class LevelManager : Singleton<LevelManager>
                 ResetLevel(true);
             }
             GameStatus.currentLoadingOption = LoadGameOptions.Default;
+            SOS = false;
         }
         AssetsLoaderManager.onMiddleTransitionReached -= DeActivateGarageCamera;
     }

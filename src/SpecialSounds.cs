@@ -9,6 +9,7 @@ public class SpecialSounds
 {
     public AudioClip audioClip;
     public AudioSource audioSource;
+    float volume;
 
     public SpecialSounds(AudioClip _name, AudioSource _audioSource = null)
     {
@@ -56,13 +57,14 @@ public class SpecialSounds
     public void SetVolume(float volume)
     {
         // Scales the requested volume by the effects volume: 0.5 with an effects volume of 0.8
-        // sets 0.4, and GetVolume returns that scaled value.
+        // sets 0.4, and GetVolume returns the requested 0.5.
+        this.volume = volume;
         audioSource.volume = volume * GameManager.Instance.SoundLoader.GetFxVolume();
     }
 
     public float GetVolume()
     {
-        return audioSource.volume;
+        return volume;
     }
 
     public bool IsPlaying()

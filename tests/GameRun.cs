@@ -20,6 +20,11 @@ public sealed class GameRun : IDisposable
     /// <summary>Starts (or restarts) the game on the same data folder and waits for the title screen.</summary>
     public void Start()
     {
+        // A restart is a new process: the store connection the game keeps in static fields starts over.
+        foreach (System.Reflection.FieldInfo f in typeof(Purchaser).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+        {
+            f.SetValue(null, null);
+        }
         Host = new Host(DataPath);
         Host.Wait(3f);
     }
@@ -40,6 +45,13 @@ public sealed class GameRun : IDisposable
         Status.GameTime = System.TimeSpan.FromMinutes(10);
         Status.SaveGameStatus(true);
         Start();
+        return this;
+    }
+
+    /// <summary>Starts a new game from London and closes its first-flight tutorial popups: the HUD in front.</summary>
+    public GameRun Fly()
+    {
+        Run("click CareerButton", "wait 1", "click London", "wait 10", "click CloseButton", "wait 1", "click ArrowsButton", "wait 1", "click NormalMode", "wait 1", "click CloseButton", "wait 1");
         return this;
     }
 

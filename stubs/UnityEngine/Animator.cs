@@ -1,7 +1,8 @@
 // Stand-in for Unity's Animator: clips are art and are not played. A trigger enters the state an animator's data names for
 // it (Animator.states, given by a prefab file), and a state without a trigger is the default one, entered when the animator
 // is enabled; the state lasts its length and on exit calls its StateMachineBehaviours' OnStateExit, as the interface
-// Show/Hide states do with AnimatorManager. Parameters keep their values.
+// Show/Hide states do with AnimatorManager. A state's events, at their times, call their methods on the animator's object, as
+// the events of a clip do. Parameters keep their values.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,6 +34,15 @@ namespace UnityEngine
         public string name;
         public float length = 0.5f;
         public List<string> behaviours = new List<string>();
+        public List<AnimationEvent> events = new List<AnimationEvent>();
+    }
+
+    /// <summary>An event of a state's clip: the method called on the animator's object at that time of the state.</summary>
+    [Serializable]
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
     }
 
     public class Animator : Behaviour
@@ -110,8 +120,11 @@ namespace UnityEngine
             {
                 if (a.destroyed || a.current == null) { playing.Remove(a); continue; }
                 if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
+                AnimatorState state = a.current;
+                float before = a.stateTime;
                 a.stateTime += dt * a.speed;
-                if (a.stateTime >= a.current.length) { playing.Remove(a); a.Exit(); }
+                foreach (AnimationEvent e in state.events.Where(e => e.time > before && e.time <= a.stateTime).ToArray()) a.SendMessage(e.functionName);
+                if (a.current == state && a.stateTime >= state.length) { playing.Remove(a); a.Exit(); }
             }
         }
     }

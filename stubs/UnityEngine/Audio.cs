@@ -16,16 +16,17 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public float spatialBlend;
         public float time;
-        bool playing;
+        bool playing, paused;
         float startedAt;
         /// <summary>A clip that does not loop stops after its length, as it would when heard.</summary>
         public bool isPlaying { get { return playing && (loop || Time.time - startedAt < clip.length / Mathf.Max(pitch, 0.01f)); } }
-        public void Play() { playing = clip != null; startedAt = Time.time; time = 0f; }
+        public void Play() { playing = clip != null; paused = false; startedAt = Time.time; time = 0f; }
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
-        public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
-        public void UnPause() { playing = clip != null; }
+        public void Stop() { playing = paused = false; }
+        /// <summary>Only a playing source pauses, and only a paused one resumes.</summary>
+        public void Pause() { paused = playing; playing = false; }
+        public void UnPause() { playing = paused; paused = false; }
     }
 
     public class AudioListener : Behaviour

@@ -41,6 +41,7 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
+        internal int frame;
     }
 
     public static class Input
@@ -69,7 +70,25 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return mouseButtons[button]; }
         public static float GetAxis(string axis) { return axes.TryGetValue(axis, out float v) ? v : 0f; }
         public static int touchCount { get { return touches.Count; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
+        /// <summary>A touch's deltaPosition holds in the frame after the host moved it, as Unity's does in the frame it moved.</summary>
+        public static Touch GetTouch(int index)
+        {
+            Touch touch = touches[index];
+            if (touch.frame != Time.frameCount - 1) touch.deltaPosition = Vector2.zero;
+            return touch;
+        }
+        /// <summary>The host puts a finger down at position, or moves it there.</summary>
+        public static void SetTouch(int fingerId, Vector2 position)
+        {
+            int i = touches.FindIndex(t => t.fingerId == fingerId);
+            Touch touch = i < 0 ? new Touch { fingerId = fingerId, position = position } : touches[i];
+            touch.deltaPosition = position - touch.position;
+            touch.position = position;
+            touch.frame = Time.frameCount;
+            if (i < 0) touches.Add(touch);
+            else touches[i] = touch;
+        }
+        public static void EndTouch(int fingerId) { touches.RemoveAll(t => t.fingerId == fingerId); }
         internal static void Reset() { held.Clear(); pressedAt.Clear(); releasedAt.Clear(); touches.Clear(); axes.Clear(); mouseButtons = new bool[3]; acceleration = new Vector3(0f, 0f, -1f); }
     }
 
