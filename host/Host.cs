@@ -52,7 +52,8 @@ public class Host
     {
         GameObject front = Front();
         if (front == null) throw new InvalidOperationException("no screen in front");
-        Transform found = name.Contains("/") ? front.transform.Find(name) : front.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);
+        Transform found = name.Contains("/") ? front.transform.Find(name) : front.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
+        if (found != null && !found.gameObject.activeInHierarchy) throw new InvalidOperationException(name + " is not shown");
         if (found == null)
         {
             if (!Engine.IsPlaceholder(front)) throw new InvalidOperationException(name + " is not on " + front.name);

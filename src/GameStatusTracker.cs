@@ -218,6 +218,7 @@ public class GameStatusTracker : MonoBehaviour
         savedPlayerProperties.checkpointInformation.windAngle = windAngle;
         savedPlayerProperties.checkpointInformation.prize = prize;
         savedPlayerProperties.checkpointInformation.missionDistance = missionDistance;
+        saveGameRequested = true;
         RadarManager.TriggerDestinationChangedEvent();
     }
 

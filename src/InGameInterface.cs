@@ -93,7 +93,6 @@ public class InGameInterface : GenericInterfaceController
     private List<HudMessage> waitingMessages = new List<HudMessage>();
     private List<ClippingType> blinkingParts = new List<ClippingType>();
     private bool blinkVisible;
-    private bool gaugesShown;
     private bool lastSeatBeltOn;
     private bool keepPausedOnClose;
 
@@ -256,12 +255,11 @@ public class InGameInterface : GenericInterfaceController
 
         brakeButton.SetActive(grounded);
 
-        if (gaugesShown && seatBeltOn && !lastSeatBeltOn)
+        if (seatBeltOn && !lastSeatBeltOn)
         {
             levelManager.GivePrizeForSeatBeltOn();
         }
         lastSeatBeltOn = seatBeltOn;
-        gaugesShown = true;
     }
 
     private string OnOffText(bool value)

@@ -221,6 +221,10 @@ public class LandingOptionsPopup : GenericPopup
                 LevelManager.Instance.PutYourSeatBelt();
                 LevelManager.Instance.StartLandingSounds();
             }
+            else
+            {
+                AssetsLoader.Load(PopupNames.TutorialFollowCircles.ToString(), parent);
+            }
 
             if (Mathf.Abs(GameStatus.CheckpointInformation.windSpeed) > 25)
                 SoundsEffects.Instance.PlaySound(SoundEffectType.LandingWind,

@@ -20,13 +20,28 @@ public sealed class GameRun : IDisposable
     /// <summary>Starts (or restarts) the game on the same data folder and waits for the title screen.</summary>
     public void Start()
     {
-        // A restart is a new process: the store connection the game keeps in static fields starts over.
-        foreach (System.Reflection.FieldInfo f in typeof(Purchaser).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
-        {
-            f.SetValue(null, null);
-        }
+        UnityEngine.Engine.Reset();
+        FreshStatics();
         Host = new Host(DataPath);
         Host.Wait(3f);
+    }
+
+    /// <summary>
+    /// A restart is a new process: the game's static events lose the listeners of the run before, and the store
+    /// connection the game keeps in static fields starts over.
+    /// </summary>
+    static void FreshStatics()
+    {
+        foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+        {
+            foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                if (type.Namespace == null && !type.IsGenericTypeDefinition && (typeof(Delegate).IsAssignableFrom(field.FieldType) || type == typeof(Purchaser)) && !field.IsInitOnly)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+        }
     }
 
     public string Run(params string[] lines)

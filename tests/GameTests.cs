@@ -1,18 +1,9 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The flight HUD, garage, SOS and map jobs, each driven with the host's commands.</summary>
 public class GameTests
 {
-    /// <summary>A new game from London, its first-flight tutorials closed: the HUD in front.</summary>
-    static GameRun Fly()
-    {
-        GameRun run = new GameRun();
-        run.Run("click CareerButton", "wait 1", "click London", "wait 10", "click CloseButton", "wait 1", "click ArrowsButton", "wait 1", "click NormalMode", "wait 1", "click CloseButton", "wait 1");
-        return run;
-    }
-
     /// <summary>A field of LevelManager the game keeps internal.</summary>
     static T Level<T>(string field)
     {
@@ -24,17 +15,10 @@ public class GameTests
         get { return Level<InGameInterface>("inGameInterface"); }
     }
 
-    const string Escape = "key Escape down\nkey Escape up";
-
-    static string[] Lines(params string[] commands)
-    {
-        return string.Join("\n", commands).Split('\n');
-    }
-
     [Fact]
     public void HudShowsMessagesInTurnByPriority()
     {
-        using (GameRun run = Fly())
+        using (GameRun run = new GameRun().Fly())
         {
             InGameInterface.TriggerShowTextEvent("LOW", 1, SoundNames.WarningNormal);
             InGameInterface.TriggerShowTextEvent("HIGH", 100, SoundNames.WarningNormal);
@@ -50,7 +34,7 @@ public class GameTests
     [Fact]
     public void HudBlinksUntilTheSwitchIsUsed()
     {
-        using (GameRun run = Fly())
+        using (GameRun run = new GameRun().Fly())
         {
             GameObject blink = Hud.transform.Find("seatBeltBlink").gameObject;
             Hud.StartBlinking(ClippingType.SeatBeltBlinking);
@@ -68,7 +52,7 @@ public class GameTests
     [Fact]
     public void HudGaugesFollowItsSwitchesAndSpeedUp()
     {
-        using (GameRun run = Fly())
+        using (GameRun run = new GameRun().Fly())
         {
             string screen = run.Run("click Lights", "click LandingGear", "click SeatBelt", "wait 1", "screen");
             Assert.Contains("lightsText: ON", screen);
@@ -81,15 +65,19 @@ public class GameTests
     }
 
     [Fact]
-    public void CameraButtonSwitchesViewsAndTheNoseShowsTheDisplay()
+    public void RadarTurnsAndTheNoseCameraShowsTheDisplay()
     {
-        using (GameRun run = Fly())
+        using (GameRun run = new GameRun().Fly())
         {
+            Transform detector = Hud.radarManager.transform.Find("radarDetector");
+            float angle = detector.localEulerAngles.z;
+            run.Run("wait 0.5");
+            Assert.NotEqual(angle, detector.localEulerAngles.z);
             int first = LevelManager.Instance.GetIntCameraNumber();
             run.Run("click CameraButton", "click CameraButton", "wait 1");
             Assert.NotEqual(first, LevelManager.Instance.GetIntCameraNumber());
             Assert.Contains("displayManager/gradationSpeed/indicatorText: 0 KN", run.Run("screen"));
-            run.Run("click ResetCameraButton", "click CameraButton", "wait 1");
+            run.Run("click CameraButton", "wait 1");
             Assert.DoesNotContain("displayManager", run.Run("screen"));
         }
     }
@@ -97,7 +85,7 @@ public class GameTests
     [Fact]
     public void PauseMenuReachesTheGarageResumesAndChangesInput()
     {
-        using (GameRun run = Fly())
+        using (GameRun run = new GameRun().Fly())
         {
             LevelManager.Instance.tutorialIsActive = false;
             Assert.Contains("popup: InGameMenuPopup", run.Run("click PauseButton", "screen"));
@@ -116,7 +104,7 @@ public class GameTests
     /// <summary>The flight's garage, entered with the HUD's garage button.</summary>
     static GameRun Garage()
     {
-        GameRun run = Fly();
+        GameRun run = new GameRun().Fly();
         run.Run("click GarageButton", "wait 3");
         return run;
     }
@@ -131,9 +119,10 @@ public class GameTests
             Assert.Contains("creditsValueText: " + run.Status.TotalCoins.ToString("N0"), screen);
             Assert.Contains("</color>" + run.Status.TotalXP.ToString("N0"), screen);
             Assert.Contains("watchText: WATCH VIDEO", screen);
-            screen = run.Run("click WatchVideoButton", "click ShowVideoButton", "click CancelButton", "wait 1", "screen");
+            // The video's timer is saved: the garage shows it again when entered later.
+            screen = run.Run("click WatchVideoButton", "wait 1", "click ShowVideoButton", "click CancelButton", "click FlyButton", "wait 3", "click GarageButton", "wait 3", "screen");
             Assert.Contains("coinsValueText: 50,000", screen);
-            Assert.Matches("  watchText: 0[56]:[0-9]{2}:[0-9]{2}", screen);
+            Assert.Matches("  watchText: 05:[0-9]{2}:[0-9]{2}", screen);
         }
     }
 
@@ -146,7 +135,7 @@ public class GameTests
                 new[] { "WatchVideoButton", "DailyRewardPopup" }, new[] { "CreditsButton", "DollarsShopPopup" }, new[] { "CoinsButton", "DollarsShopPopup" } })
             {
                 Assert.Contains("popup: " + pair[1], run.Run("click " + pair[0], "wait 1", "screen"));
-                Assert.DoesNotContain("popup:", run.Run(Lines(Escape, "wait 1", "screen")));
+                Assert.DoesNotContain("popup:", run.Run("key Escape down", "key Escape up", "wait 1", "screen"));
             }
             Assert.Contains("interface: BuyPlanesInterface", run.Run("click ChangePlaneButton", "wait 3", "screen"));
             run.Run("click BackButton", "wait 3");
@@ -177,7 +166,7 @@ public class GameTests
     [Fact]
     public void SosRescueTakesCoinsRepairsAndBringsThePlaneHomeOnce()
     {
-        using (GameRun run = Fly())
+        using (GameRun run = new GameRun().Fly())
         {
             LevelManager.Instance.GetPlaneTransform().position += new Vector3(300f, 0f, 0f);
             run.Status.TotalDollars = 15000;
@@ -206,7 +195,7 @@ public class GameTests
     [Fact]
     public void MapInFlightDrawsPlaneDestinationAndRoute()
     {
-        using (GameRun run = Fly())
+        using (GameRun run = new GameRun().Fly())
         {
             Hud.SelectMission();
             run.Run("wait 1", "click AirportButton", "wait 1", "click CloseButton", "wait 1");
@@ -225,7 +214,7 @@ public class GameTests
     [Fact]
     public void GearAndBrakeTutorialsPointAtTheHudControls()
     {
-        using (GameRun run = Fly())
+        using (GameRun run = new GameRun().Fly())
         {
             foreach (string popup in new[] { "TutorialCloseLandingGear", "TutorialOpenLandingGear", "TutorialBrake" })
             {

@@ -144,7 +144,7 @@ public class TitleTests
     [Fact]
     public void NewGameClearsProgressAndOpensMap()
     {
-        using (GameRun run = new GameRun())
+        using (GameRun run = new GameRun().WithSave())
         {
             run.Status.TotalCoins = 999;
             run.Run("click NewGameButton");

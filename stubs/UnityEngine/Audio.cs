@@ -25,7 +25,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { playing = paused = false; }
         /// <summary>Only a playing source pauses, and only a paused one resumes.</summary>
-        public void Pause() { paused = playing; playing = false; }
+        public void Pause() { paused = paused || playing; playing = false; }
         public void UnPause() { playing = paused; paused = false; }
     }
 

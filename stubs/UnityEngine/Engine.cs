@@ -30,7 +30,7 @@ namespace UnityEngine
             foreach (GameObject go in LiveObjects().Where(g => g.transform.parent == null)) DestroyNow(go);
             all.Clear(); invokes.Clear(); coroutines.Clear(); pendingWake.Clear(); pendingDestroy.Clear();
             Resources.cache.Clear();
-            Time.Reset(); Input.Reset();
+            Time.Reset(); Input.Reset(); Random.Reset(); Screen.Reset();
             fixedClock = 0f;
             SceneManagement.SceneManager.Reset();
         }

@@ -103,6 +103,7 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        internal static void Reset() { SetResolution(1920, 1080, true); }
     }
 
     public enum RuntimePlatform { WindowsEditor, OSXEditor, OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }

@@ -3,7 +3,13 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static readonly System.Random rng = new System.Random();
+        private static System.Random rng = new System.Random();
+
+        // A fresh start draws the same numbers each run, so a run can be repeated.
+        internal static void Reset()
+        {
+            rng = new System.Random(0);
+        }
 
         // Integers: min included, max excluded; equal bounds give min, reversed bounds are swapped.
         public static int Range(int min, int max)
