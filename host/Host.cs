@@ -85,6 +85,7 @@ public class Host
     static void Touch(int finger, string[] args)
     {
         PointerEventData data = new PointerEventData { pointerId = finger };
+        GameObject control = args.Length > 3 ? Control<Selectable>(args[3]).gameObject : touched.TryGetValue(finger, out GameObject held) ? held : null;
         if (args[1] != "up")
         {
             data.position = new Vector2(F(args[1]), F(args[2]));
@@ -92,10 +93,10 @@ public class Host
         }
         if (args.Length > 3)
         {
-            touched[finger] = Control<Selectable>(args[3]).gameObject;
-            foreach (IPointerDownHandler h in touched[finger].GetComponents<IPointerDownHandler>()) Execute(() => h.OnPointerDown(data));
+            touched[finger] = control;
+            foreach (IPointerDownHandler h in control.GetComponents<IPointerDownHandler>()) Execute(() => h.OnPointerDown(data));
         }
-        else if (touched.TryGetValue(finger, out GameObject control) && control != null)
+        else if (control != null)
         {
             if (args[1] != "up") foreach (IDragHandler h in control.GetComponents<IDragHandler>()) Execute(() => h.OnDrag(data));
             else foreach (IPointerUpHandler h in control.GetComponents<IPointerUpHandler>()) Execute(() => h.OnPointerUp(data));

@@ -172,7 +172,7 @@ public class GameTimeManager
     {
         System.TimeSpan timeSpan = initialTime.Add(System.TimeSpan.FromSeconds(time));
         System.DateTime dateTime = new System.DateTime(timeSpan.Ticks);
-        dateTime += new System.TimeSpan(12, 0, 0);
+        dateTime += System.TimeSpan.FromHours(startHour);
         if (GameManager.Instance.SettingsManager.Metric == Metrics.Metric)
              return dateTime.ToString("HH:mm");
         else

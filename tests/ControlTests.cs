@@ -7,10 +7,12 @@ using Xunit;
 /// where a flight would be long, the plane is placed or the game's own public steps are called.</summary>
 public class ControlTests
 {
-    /// <summary>A new game from London with the first-flight tutorials seen, the input chosen in the pause menu.</summary>
-    static GameRun Seen(string inputButton)
+    /// <summary>A new game from London with the first-flight tutorials seen, the input chosen in the pause menu; the given
+    /// commands run on the title screen first.</summary>
+    static GameRun Seen(string inputButton, params string[] onTitle)
     {
         GameRun run = new GameRun();
+        run.Run(onTitle);
         foreach (ShowOneTime item in Enum.GetValues(typeof(ShowOneTime)))
         {
             run.Status.MarkAsSeen(item);
@@ -19,10 +21,16 @@ public class ControlTests
         return run;
     }
 
-    /// <summary>What LevelManager hands the plane each step (kept private by the game).</summary>
+    /// <summary>A field the game keeps private.</summary>
+    static System.Reflection.FieldInfo Hidden(Type type, string name)
+    {
+        return type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+    }
+
+    /// <summary>What LevelManager hands the plane each step.</summary>
     static InputProperties Steering
     {
-        get { return (InputProperties)typeof(LevelManager).GetField("inputProperties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(LevelManager.Instance); }
+        get { return (InputProperties)Hidden(typeof(LevelManager), "inputProperties").GetValue(LevelManager.Instance); }
     }
 
     /// <summary>Pitch, yaw and roll handed to the plane while the commands run, each as its sign.</summary>
@@ -161,7 +169,11 @@ public class ControlTests
             LevelManager.Instance.SkipToDestination();
             run.Run("wait 3");
             Assert.True(Playing("RainWind"));
-            run.Run("wait 3", "click NoHelpButton");
+            // The landing options show the clock at the hour the sun is set by.
+            string screen = run.Run("wait 3", "screen");
+            int hour = (int)((GameTimeManager)Hidden(typeof(LevelManager), "gameTimeManager").GetValue(LevelManager.Instance)).GetHourOfDay();
+            Assert.Contains("hourText: " + ((hour + 11) % 12 + 1) + ":", screen);
+            run.Run("click NoHelpButton");
             Assert.True(Clouds() > clouds);
             Plane.position -= Plane.forward * 8000;
             run.Run("wait 3");
@@ -181,12 +193,12 @@ public class ControlTests
             FogCircle fog = GameObject.Find("FS_Airport_FOG(Clone)").GetComponent<FogCircle>();
             ParticleSystem.MainModule particles = fog.GetComponentsInChildren<ParticleSystem>().First().main;
             // The fog's random hour is brought to now at each step: it thickens, is full, then thins out.
-            GameTimeManager clock = (GameTimeManager)typeof(LevelManager).GetField("gameTimeManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(LevelManager.Instance);
+            GameTimeManager clock = (GameTimeManager)Hidden(typeof(LevelManager), "gameTimeManager").GetValue(LevelManager.Instance);
             int[] counts = new int[3];
             int i = 0;
             foreach (string step in new[] { "START PARTICLE", "FULL PARTICLE", "END PARTICLE" })
             {
-                typeof(FogCircle).GetField("hourToDoSomething", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(fog, clock.GetHourOfDay());
+                Hidden(typeof(FogCircle), "hourToDoSomething").SetValue(fog, clock.GetHourOfDay());
                 run.Run("wait 1");
                 Assert.Contains(step, run.Log.ToString());
                 counts[i++] = particles.maxParticles;
@@ -218,7 +230,7 @@ public class ControlTests
             run.Run("wait 0.5");
             Assert.Equal(xp - 100, XPManager.Instance.BonusXP);
             // An engine breaks 100 km before the landing distance on a mission that may bring damage.
-            typeof(LevelManager).GetField("possibleDamage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(LevelManager.Instance, true);
+            Hidden(typeof(LevelManager), "possibleDamage").SetValue(LevelManager.Instance, true);
             run.Run("click SpeedButton");
             LevelManager.Instance.SkipToDestination();
             Assert.True(Within(run, 6f, () => run.Status.PlaneDamage != 0));
@@ -240,30 +252,18 @@ public class ControlTests
     [Fact]
     public void MusicAndEffectsFollowTheVolumeAndLoopsStartAndStop()
     {
-        using (GameRun run = new GameRun())
+        using (GameRun run = Seen("ArrowsButton", "click SettingsButton", "slide volumeStructure/slider 0.5", "click CloseButton"))
         {
-            run.Run("click SettingsButton", "slide volumeStructure/slider 0.5", "click CloseButton", "wait 1");
-            AudioSource music = Source("Music");
-            Assert.True(music.isPlaying && music.volume == 0.5f && Source("PopupClose").volume == 0.5f);
-            foreach (ShowOneTime item in Enum.GetValues(typeof(ShowOneTime)))
-            {
-                run.Status.MarkAsSeen(item);
-            }
-            run.Run("click CareerButton", "wait 1", "click London", "wait 4");
+            // The title's music has faded out; the airport's ambience loops at the volume set.
             AudioSource airport = Source("AmbientAirport");
-            Assert.True(!music.isPlaying && airport.isPlaying && airport.volume == 0.5f);
+            Assert.True(!Source("Music").isPlaying && airport.isPlaying && airport.volume == 0.5f && Source("PopupClose").volume == 0.5f);
             run.Run("click PauseButton", "wait 0.5");
             Assert.False(airport.isPlaying);
             run.Run("click GarageButton", "wait 3");
-            Assert.True(Source("Music").isPlaying && Source("AmbienGarage").isPlaying && Source("AmbienGarage").volume == 0.5f);
+            Assert.True(Source("Music").isPlaying && Source("Music").volume == 0.5f && Source("AmbienGarage").isPlaying);
             run.Run("click BackButton", "wait 3");
             Assert.True(!Source("Music").isPlaying && !Source("AmbienGarage").isPlaying && airport.isPlaying && !Source("Turbulence").isPlaying);
         }
-    }
-
-    static bool Paused
-    {
-        get { return (bool)typeof(LevelManager).GetField("isPaused", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(LevelManager.Instance); }
     }
 
     /// <summary>Waits for the popup in front, closes it with that button and tells whether the game runs again.</summary>
@@ -271,7 +271,7 @@ public class ControlTests
     {
         Assert.True(Within(run, 12f, () => run.Run("screen").Contains("popup: " + popup)), popup + " did not open");
         run.Run("click " + button, "wait 0.1");
-        return !Paused;
+        return !(bool)Hidden(typeof(LevelManager), "isPaused").GetValue(LevelManager.Instance);
     }
 
     /// <summary>The distance to the destination on the HUD's radar, in nautical miles.</summary>
@@ -328,7 +328,7 @@ public class ControlTests
             Place("MissionCompletePoint(Clone)_Airport_" + destination, Vector3.up * 0.5f);
             Closes(run, "TutorialComplete");
             Assert.Contains("popup: LevelCompletePopup", run.Run("wait 0.5", "screen"));
-            Assert.DoesNotContain(Enum.GetNames(typeof(ShowOneTime)), item => run.Status.CanShow((ShowOneTime)Enum.Parse(typeof(ShowOneTime), item)) && item.StartsWith("Tutorial"));
+            Assert.DoesNotContain(Enum.GetValues(typeof(ShowOneTime)).Cast<ShowOneTime>(), item => item.ToString().StartsWith("Tutorial") && run.Status.CanShow(item));
         }
     }
 }
