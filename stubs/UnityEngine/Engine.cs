@@ -140,11 +140,6 @@ namespace UnityEngine
             Call(b, b.enabled ? "OnEnable" : "OnDisable");
         }
 
-        internal static void Reparented(GameObject go, bool wasActive)
-        {
-            ActiveChanged(go, wasActive);
-        }
-
         internal static void Destroy(Object obj, float delay)
         {
             if (ReferenceEquals(obj, null)) return;
@@ -337,7 +332,7 @@ namespace UnityEngine
 
         /// <summary>Fills a placeholder component's empty serialized references with blank objects named after the field;
         /// a serializable class field is made and filled under a child of its name, as Unity always makes one.</summary>
-        internal static void FillReferences(Component c, int depth)
+        internal static void FillReferences(Component c)
         {
             if (fillDepth >= 2 || c.GetType().Namespace != null) return;
             fillDepth++;

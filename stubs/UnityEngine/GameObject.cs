@@ -68,7 +68,7 @@ namespace UnityEngine
             foreach (RequireComponent r in type.GetCustomAttributes<RequireComponent>(true))
                 foreach (Type req in new[] { r.m_Type0, r.m_Type1 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
-            if (lenient) Engine.FillReferences(c, 1);
+            if (lenient) Engine.FillReferences(c);
             Engine.Added(c);
             return c;
         }

@@ -105,7 +105,7 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            Engine.Reparented(gameObject, wasActive);
+            Engine.ActiveChanged(gameObject, wasActive);
         }
 
         public Transform GetChild(int index)
