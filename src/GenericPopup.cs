@@ -1,9 +1,11 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
 /// Base of every popup. The popup is moved into place and shown, hears the button taps inside its own tree and
-/// the back button, and on closing re-enables the interface that opened it.
+/// the back button, and on closing re-enables the interface that opened it, is hidden at once and is destroyed, with the
+/// action given, the frame after.
 /// </summary>
 public class GenericPopup : MonoBehaviour
 {
@@ -107,9 +109,16 @@ public class GenericPopup : MonoBehaviour
         {
             closing = true;
             SoundLoader.AddFxSound(SoundNames.PopupClose);
-            DestroyPopup();
-            Destroy(gameObject);
+            transform.localPosition = new Vector3(0, 5000, 0);
+            StartCoroutine(PopupClosed(actionWhenPopupCLoses));
         }
+    }
+
+    IEnumerator PopupClosed(UnityAction actionWhenPopupCLoses)
+    {
+        yield return null;
+        DestroyPopup();
+        Destroy(gameObject);
         if (actionWhenPopupCLoses != null)
         {
             actionWhenPopupCLoses();
