@@ -92,6 +92,8 @@ public class LevelManager : Singleton<LevelManager>
         StartCoroutine(TurbulentZone());
         StartCoroutine(UFOAppear());
 
+        ambientWind = PlaneIsGrounded();
+        ambientAirport = PlaneIsGrounded();
         if (GameStatus.CanShow(ShowOneTime.IntroCamera) && planeVisuals.tutorialIntroCamera != null)
         {
             tutorialIsActive = true;
