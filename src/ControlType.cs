@@ -1,5 +1,5 @@
 /// <summary>
-/// Steering control scheme: yoke, joystick, or the two combined.
+/// Steering control scheme: yoke, joystick, the two combined, or steering wheel.
 /// </summary>
 public enum ControlType
 {

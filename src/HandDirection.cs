@@ -1,5 +1,5 @@
 /// <summary>
-/// Three directions for a hand: bottom, left or right.
+/// Four directions for a hand: bottom, left, right or up.
 /// </summary>
 public enum HandDirection
 {

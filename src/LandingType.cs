@@ -1,5 +1,5 @@
 /// <summary>
-/// Landing assistance level: none set, autoland, guided, or no help.
+/// Landing assistance level: none set (also unguided), autoland, guided, no help, or ILS.
 /// </summary>
 public enum LandingType
 {
