@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): FB.Init, a log-in that succeeds at once with a local user
-// and an access token, a share that succeeds, a Graph API answered from the local user (name and id, no friends,
+// and an access token, a share that succeeds, a Graph API answered from the local user (id and name; no friends,
 // no scores, no picture), and the app events written to the log. Every callback is called at once.
 using System;
 using System.Collections.Generic;
@@ -27,12 +27,11 @@ namespace Facebook.Unity
 
     sealed class FacebookResult : ILoginResult, IShareResult, IGraphResult
     {
-        public string Error { get; private set; }
+        public string Error { get { return null; } }
         public bool Cancelled { get { return false; } }
         public string RawResult { get; private set; }
 
         public static FacebookResult Answer(object body) { return new FacebookResult { RawResult = JsonConvert.SerializeObject(body) }; }
-        public static FacebookResult Failed(string error) { return new FacebookResult { Error = error, RawResult = string.Empty }; }
     }
 
     public class AccessToken
@@ -83,11 +82,6 @@ namespace Facebook.Unity
 
         static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            if (!IsInitialized)
-            {
-                callback?.Invoke(FacebookResult.Failed("FB.Init has not been called"));
-                return;
-            }
             IEnumerable<string> asked = (permissions ?? Enumerable.Empty<string>()).SelectMany(p => p.Split(',')).Select(p => p.Trim()).Where(p => p.Length > 0);
             IEnumerable<string> held = AccessToken.CurrentAccessToken == null ? Enumerable.Empty<string>() : AccessToken.CurrentAccessToken.Permissions;
             AccessToken token = new AccessToken(LocalUserId, held.Union(asked));
@@ -101,50 +95,17 @@ namespace Facebook.Unity
 
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
         {
-            if (!IsInitialized)
-            {
-                callback?.Invoke(FacebookResult.Failed("FB.Init has not been called"));
-                return;
-            }
             Debug.Log("FB: shared " + contentURL + " \"" + contentTitle + "\"");
             callback?.Invoke(FacebookResult.Answer(new Dictionary<string, object> { { "postId", Guid.NewGuid().ToString("N") } }));
         }
 
-        /// <summary>Answers a Graph query from what this device knows: the local user, who has no friends, no scores and no picture.</summary>
+        /// <summary>Answers a Graph query from the local user: "me" gives its id and name, any other query (friends, scores,
+        /// picture) an empty list.</summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
-            callback?.Invoke(Graph(query));
-        }
-
-        static FacebookResult Graph(string query)
-        {
-            if (!IsLoggedIn) return FacebookResult.Failed("An active access token must be used to query information about the current user.");
-            string[] parts = query.Split(new[] { '?' }, 2);
-            string[] path = parts[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            string node = path.Length == 0 ? string.Empty : path[0];
-            string edge = path.Length > 1 ? path[1] : null;
-            bool self = node == "me" || node == LocalUserId;
-            if (self && edge == null)
-            {
-                var user = new Dictionary<string, object> { { "id", LocalUserId } };
-                IEnumerable<string> fields = Query(parts, "fields")?.Split(',') ?? new[] { "name" };
-                if (fields.Contains("name")) user["name"] = LocalUserName;
-                return FacebookResult.Answer(user);
-            }
-            if ((self && edge == "friends") || path.LastOrDefault() == "scores") return FacebookResult.Answer(new Dictionary<string, object> { { "data", new object[0] } });
-            if (self && edge == "picture") return FacebookResult.Failed("The local user has no picture.");
-            return FacebookResult.Failed("Unknown path components: /" + parts[0].TrimStart('/'));
-        }
-
-        static string Query(string[] parts, string key)
-        {
-            if (parts.Length < 2) return null;
-            foreach (string pair in parts[1].Split('&'))
-            {
-                string[] kv = pair.Split(new[] { '=' }, 2);
-                if (kv[0] == key) return kv.Length > 1 ? Uri.UnescapeDataString(kv[1]) : string.Empty;
-            }
-            return null;
+            callback?.Invoke(FacebookResult.Answer(query.Split('?')[0] == "me"
+                ? new Dictionary<string, object> { { "id", LocalUserId }, { "name", LocalUserName } }
+                : new Dictionary<string, object> { { "data", new object[0] } }));
         }
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)

@@ -1,7 +1,7 @@
-// Stand-in for the PlayFab client SDK (namespace PlayFab): log-in with Facebook, account linking, user data and server
-// time, kept in a local JSON file (playfab_userdata.json under Application.persistentDataPath) so a cloud save made in
-// one run can be loaded in a later one. A Facebook token is resolved to its user through the Facebook stand-in's
-// current access token, as PlayFab asks Facebook. Every callback is called at once.
+// Stand-in for the PlayFab client SDK (namespace PlayFab): log-in with Facebook (the account made on the first one),
+// account linking, user data and server time, kept in a local JSON file (playfab_userdata.json under
+// Application.persistentDataPath) so a cloud save made in one run can be loaded in a later one. The account is found
+// from the Facebook stand-in's local user, the holder of the current access token. Every callback is called at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,9 +19,7 @@ namespace PlayFab
 
     public class PlayFabError
     {
-        public string ApiEndpoint;
         public string ErrorMessage;
-        public string GenerateErrorReport() { return ApiEndpoint + ": " + ErrorMessage; }
     }
 
     public static class PlayFabClientAPI
@@ -31,37 +29,21 @@ namespace PlayFab
 
         public static void LoginWithFacebook(LoginWithFacebookRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            const string api = "/Client/LoginWithFacebook";
-            string facebookUser = FacebookUser(request.AccessToken);
-            if (facebookUser == null) { Fail(api, "Invalid Facebook token", errorCallback); return; }
             Store store = Store.Load();
-            string id;
-            if (!store.Accounts.TryGetValue("facebook:" + facebookUser, out id))
+            if (!store.Accounts.TryGetValue(FacebookUser(), out session))
             {
-                if (request.CreateAccount != true) { Fail(api, "User not found", errorCallback); return; }
-                id = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant();
-                store.Accounts["facebook:" + facebookUser] = id;
+                session = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant();
+                store.Accounts[FacebookUser()] = session;
                 store.Save();
             }
-            session = id;
-            Debug.Log("PlayFab: logged in as " + id);
-            resultCallback?.Invoke(new LoginResult { PlayFabId = id });
+            Debug.Log("PlayFab: logged in as " + session);
+            resultCallback?.Invoke(new LoginResult { PlayFabId = session });
         }
 
         public static void LinkFacebookAccount(LinkFacebookAccountRequest request, Action<LinkFacebookAccountResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            const string api = "/Client/LinkFacebookAccount";
-            if (session == null) { Fail(api, "Must be logged in to call this method", errorCallback); return; }
-            string facebookUser = FacebookUser(request.AccessToken);
-            if (facebookUser == null) { Fail(api, "Invalid Facebook token", errorCallback); return; }
             Store store = Store.Load();
-            string linked;
-            if (store.Accounts.TryGetValue("facebook:" + facebookUser, out linked) && linked != session && request.ForceLink != true)
-            {
-                Fail(api, "This Facebook account is already linked to another player", errorCallback);
-                return;
-            }
-            store.Accounts["facebook:" + facebookUser] = session;
+            store.Accounts[FacebookUser()] = session;
             store.Save();
             Debug.Log("PlayFab: Facebook account linked to " + session);
             resultCallback?.Invoke(new LinkFacebookAccountResult());
@@ -69,8 +51,6 @@ namespace PlayFab
 
         public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            const string api = "/Client/GetUserData";
-            if (session == null) { Fail(api, "Must be logged in to call this method", errorCallback); return; }
             Dictionary<string, UserDataRecord> records;
             Store.Load().UserData.TryGetValue(request.PlayFabId ?? session, out records);
             var data = (records ?? new Dictionary<string, UserDataRecord>())
@@ -82,8 +62,6 @@ namespace PlayFab
 
         public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            const string api = "/Client/UpdateUserData";
-            if (session == null) { Fail(api, "Must be logged in to call this method", errorCallback); return; }
             Store store = Store.Load();
             Dictionary<string, UserDataRecord> records;
             if (!store.UserData.TryGetValue(session, out records)) store.UserData[session] = records = new Dictionary<string, UserDataRecord>();
@@ -96,21 +74,13 @@ namespace PlayFab
 
         public static void GetTime(GetTimeRequest request, Action<GetTimeResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            if (session == null) { Fail("/Client/GetTime", "Must be logged in to call this method", errorCallback); return; }
             resultCallback?.Invoke(new GetTimeResult { Time = DateTime.UtcNow });
         }
 
-        /// <summary>The Facebook user a token belongs to: the holder of the current access token, if it is that token.</summary>
-        static string FacebookUser(string token)
+        /// <summary>The Facebook user whose account is looked for: the holder of the current access token.</summary>
+        static string FacebookUser()
         {
-            Facebook.Unity.AccessToken current = Facebook.Unity.AccessToken.CurrentAccessToken;
-            return current != null && !string.IsNullOrEmpty(token) && current.TokenString == token ? current.UserId : null;
-        }
-
-        static void Fail(string api, string message, Action<PlayFabError> errorCallback)
-        {
-            Debug.Log("PlayFab: " + api + " failed: " + message);
-            errorCallback?.Invoke(new PlayFabError { ApiEndpoint = api, ErrorMessage = message });
+            return "facebook:" + Facebook.Unity.AccessToken.CurrentAccessToken.UserId;
         }
 
         /// <summary>The local file: which account each Facebook user logs in to, and each account's user data.</summary>
