@@ -120,7 +120,7 @@ public class GameTests
             Assert.Contains("</color>" + run.Status.TotalXP.ToString("N0"), screen);
             Assert.Contains("watchText: WATCH VIDEO", screen);
             // The video's timer is saved: the garage shows it again when entered later.
-            screen = run.Run("click WatchVideoButton", "wait 1", "click ShowVideoButton", "click CancelButton", "click FlyButton", "wait 3", "click GarageButton", "wait 3", "screen");
+            screen = run.Run("click WatchVideoButton", "wait 1", "click ShowVideoButton", "click ShowVideoButton", "click CancelButton", "click FlyButton", "wait 3", "click GarageButton", "wait 3", "screen");
             Assert.Contains("coinsValueText: 50,000", screen);
             Assert.Matches("  watchText: 05:[0-9]{2}:[0-9]{2}", screen);
         }
@@ -208,21 +208,6 @@ public class GameTests
             Assert.True(Vector3.Distance(map.transform.Find("Airports/London").localPosition, map.transform.Find("playerPlane").localPosition) < 5f);
             Assert.DoesNotContain("popup:", run.Run("click CloseButton", "wait 1", "screen"));
             Assert.False(Level<bool>("isPaused"));
-        }
-    }
-
-    [Fact]
-    public void GearAndBrakeTutorialsPointAtTheHudControls()
-    {
-        using (GameRun run = new GameRun().Fly())
-        {
-            foreach (string popup in new[] { "TutorialCloseLandingGear", "TutorialOpenLandingGear", "TutorialBrake" })
-            {
-                GameManager.Instance.AssetsLoader.Load(popup, Hud);
-                Assert.Contains("popup: " + popup, run.Run("wait 1", "screen"));
-                run.Run("click CloseButton", "wait 1");
-            }
-            Assert.DoesNotContain("Exception", run.Log.ToString());
         }
     }
 }

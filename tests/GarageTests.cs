@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>The plane catalogue, paint and plane texts, each driven with the host's commands from the garage.</summary>
@@ -103,39 +102,6 @@ public class GarageTests
             run.Run("click RightArrowButton", "wait 1", "click RightArrowButton", "wait 1", "click RightArrowButton", "wait 1");
             Assert.True(run.Status.OwnedPlane(PlaneName.Fokker));
             Assert.Equal(2, run.Status.GetMyOwnedPlaneNumber());
-        }
-    }
-
-    [Fact]
-    public void SubscriptionPlaneAsksForTheSubscriptionAndStaysLockedUnpaid()
-    {
-        using (GameRun run = InGarage())
-        {
-            run.Run("click ChangePlaneButton", "wait 1", "click LeftArrowButton", "wait 1", "click SubscribeButton", "wait 1");
-            Assert.Contains("popup: SubscriptionPopup", run.Run("screen"));
-            run.Run("click SubscribeButton", "click CloseButton", "wait 1");
-            Assert.False(run.Status.Subscription);
-            Assert.False(run.Status.OwnedPlane(PlaneName.AirForceOne));
-            Assert.Equal(PlaneName.Ev55, run.Status.SelectedPlane);
-        }
-    }
-
-    [Fact]
-    public void PaidSubscriptionLetsTheSubscriptionPlaneBeSelected()
-    {
-        using (GameRun run = InGarage())
-        {
-            StoreStandIn.AnswerPaid = product => product.definition.type == ProductType.Subscription;
-            try
-            {
-                run.Run("click ChangePlaneButton", "wait 1", "click LeftArrowButton", "wait 1", "click SubscribeButton", "wait 1", "click SubscribeButton", "wait 1", "click SelectPlaneButton", "wait 2");
-                Assert.Equal(PlaneName.AirForceOne, run.Status.SelectedPlane);
-                Assert.Contains("interface: GarageInterface", run.Run("screen"));
-            }
-            finally
-            {
-                StoreStandIn.AnswerPaid = null;
-            }
         }
     }
 

@@ -78,33 +78,23 @@ public class ShopTests
     }
 
     [Fact]
-    public void DailyRewardVideoStartsGarageTimer()
-    {
-        using (GameRun run = GarageRun())
-        {
-            int dollars = run.Status.TotalDollars;
-            run.Run("click WatchVideoButton", "wait 1", "click ShowVideoButton", "click ShowVideoButton", "click CancelButton");
-            Assert.Equal(dollars + 50000, run.Status.TotalDollars);
-            Assert.Contains("watchText: 05:59:5", run.Run("wait 1", "screen"));
-        }
-    }
-
-    [Fact]
     public void SubscriptionFailsUnpaidAndPaysWhenPaid()
     {
         using (GameRun run = GarageRun())
         {
-            run.Run("click ChangePlaneButton", "wait 3", "click SubscribeButton", "wait 1", "click SubscribeButton", "click SubscribeIOSButton", "click SubscribeButton");
+            run.Run("click ChangePlaneButton", "wait 3", "click LeftArrowButton", "wait 1", "click SubscribeButton", "wait 1", "click SubscribeButton", "click SubscribeIOSButton", "click SubscribeButton");
             Assert.False(run.Status.Subscription);
+            Assert.False(run.Status.OwnedPlane(PlaneName.AirForceOne));
             Assert.Contains("popup: SubscriptionDetails", run.Run("screen"));
             Assert.DoesNotContain("popup:", run.Run("click CloseButton", "wait 1", "screen"));
             int coins = run.Status.TotalCoins;
             StoreStandIn.AnswerPaid = product => product.definition.type == ProductType.Subscription;
             try
             {
-                run.Run("click SubscribeButton", "wait 1", "click SubscribeButton");
+                run.Run("click SubscribeButton", "wait 1", "click SubscribeButton", "wait 1", "click SelectPlaneButton", "wait 2");
                 Assert.True(run.Status.Subscription);
                 Assert.Equal(coins + 25000, run.Status.TotalCoins);
+                Assert.Equal(PlaneName.AirForceOne, run.Status.SelectedPlane);
             }
             finally
             {
