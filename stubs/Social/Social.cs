@@ -9,14 +9,11 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface IUserProfile
     {
-        string userName { get; }
-        string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
     }
 
     public interface ISocialPlatform
@@ -36,7 +33,6 @@ namespace UnityEngine.SocialPlatforms
             readonly string platform;
             public LocalUser(string platform) { this.platform = platform; }
             public string userName { get { return "Local Player"; } }
-            public string id { get { return "local-player"; } }
             public bool authenticated { get; private set; }
             public void Authenticate(Action<bool> callback)
             {

@@ -15,16 +15,13 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public bool IsName(string name) { return stateName == name; }
-        public int shortNameHash { get { return (stateName ?? "").GetHashCode(); } }
     }
 
     public class StateMachineBehaviour : ScriptableObject
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
-    public class RuntimeAnimatorController : Object { }
 
     /// <summary>A state of an animator: the trigger that enters it, its name, its length and its behaviours' class names.</summary>
     [Serializable]
@@ -50,9 +47,6 @@ namespace UnityEngine
         static readonly List<Animator> playing = new List<Animator>();
         public List<AnimatorState> states = new List<AnimatorState>();
         public float speed = 1f;
-        public bool applyRootMotion;
-        public RuntimeAnimatorController runtimeAnimatorController;
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         AnimatorState current;
         float stateTime;
 
@@ -61,25 +55,11 @@ namespace UnityEngine
             AnimatorState next = states.FirstOrDefault(s => s.trigger == name);
             if (next != null) Enter(next);
         }
-        public void ResetTrigger(string name) { }
         internal void EnterDefaultState()
         {
             AnimatorState first = states.FirstOrDefault(s => string.IsNullOrEmpty(s.trigger));
             if (first != null) Enter(first);
         }
-        public void Play(string stateName) { Play(stateName, 0); }
-        public void Play(string stateName, int layer)
-        {
-            AnimatorState next = states.FirstOrDefault(s => s.name == stateName);
-            if (next != null) Enter(next);
-        }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
-        public void Rebind() { current = null; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

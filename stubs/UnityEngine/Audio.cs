@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio: clips are blank, sources and the listener keep their state only (playing, volume, loop...).
+// Stand-in for Unity's audio: clips are blank, sources keep their state only (playing, volume, loop...).
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -12,9 +12,7 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
-        public float spatialBlend;
         public float time;
         bool playing, paused;
         float startedAt;
@@ -22,16 +20,9 @@ namespace UnityEngine
         public bool isPlaying { get { return playing && (loop || Time.time - startedAt < clip.length / Mathf.Max(pitch, 0.01f)); } }
         public void Play() { playing = clip != null; paused = false; startedAt = Time.time; time = 0f; }
         public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { playing = paused = false; }
         /// <summary>Only a playing source pauses, and only a paused one resumes.</summary>
         public void Pause() { paused = paused || playing; playing = false; }
         public void UnPause() { playing = paused; paused = false; }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

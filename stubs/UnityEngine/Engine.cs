@@ -248,12 +248,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sends a message such as OnApplicationPause to every running script.</summary>
-        public static void Broadcast(string message, object value = null)
-        {
-            foreach (MonoBehaviour mb in Running().ToArray()) CallMessage(mb, message, value);
-        }
-
         /// <summary>Runs one frame of dt seconds of real time.</summary>
         public static void Tick(float dt)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's GameObject: components, a Transform, active state, Find by name or tag, SendMessage.
+// Stand-in for Unity's GameObject: components, a Transform, active state, Find by name, SendMessage.
 // A placeholder (lenient) object, standing for a prefab or scene object nobody wrote, adds a blank component or child when asked for one.
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public sealed class GameObject : Object
     {
@@ -31,16 +30,13 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return transformValue; } }
-        public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {
             get { return activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
 
         public void SetActive(bool value)
         {
@@ -50,7 +46,6 @@ namespace UnityEngine
             Engine.ActiveChanged(this, was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
 
         internal IEnumerable<Component> AllComponents()
         {
@@ -65,9 +60,6 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);
-            foreach (RequireComponent r in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
             if (lenient) Engine.FillReferences(c);
             Engine.Added(c);
             return c;
@@ -80,9 +72,7 @@ namespace UnityEngine
             return found;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type) { return AllComponents().FirstOrDefault(c => c.GetType().Name == type); }
         public T[] GetComponents<T>() { return AllComponents().OfType<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return AllComponents().Where(type.IsInstanceOfType).ToArray(); }
 
         internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
         {
@@ -93,7 +83,6 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type) { return SelfAndDescendants(false).SelectMany(g => g.AllComponents()).FirstOrDefault(type.IsInstanceOfType); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -118,17 +107,7 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
-        public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -136,10 +115,5 @@ namespace UnityEngine
                 received |= Engine.CallMessage(mb, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject go in SelfAndDescendants(false)) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
-    }
+        }    }
 }

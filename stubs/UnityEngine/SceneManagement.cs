@@ -9,8 +9,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
@@ -19,10 +17,7 @@ namespace UnityEngine.SceneManagement
         static string pending;
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static Scene GetActiveScene() { return active; }
         public static void LoadScene(string sceneName) { pending = sceneName; }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { pending = sceneName; }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { pending = sceneName; return new AsyncOperation(); }
 
         /// <summary>Opens the first scene at start, as the player does.</summary>
         public static void Open(string sceneName) { pending = sceneName; LoadPending(); }
@@ -34,7 +29,6 @@ namespace UnityEngine.SceneManagement
             pending = null;
             active = new Scene { name = sceneName };
             Engine.ChangeScene(sceneName);
-            Time.LevelLoaded();
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 

@@ -12,11 +12,10 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        static float frameDelta, levelLoadTime;
+        static float frameDelta;
         internal static bool inFixedStep;
 
         internal static void Advance(float dt)
@@ -28,19 +27,16 @@ namespace UnityEngine
             time += frameDelta;
             frameCount++;
         }
-        internal static void LevelLoaded() { levelLoadTime = time; }
-        internal static void Reset() { time = unscaledTime = realtimeSinceStartup = frameDelta = levelLoadTime = 0f; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { time = unscaledTime = realtimeSinceStartup = frameDelta = 0f; frameCount = 0; timeScale = 1f; }
     }
 
     public enum KeyCode { None, A, D, E, L, Q, R, S, W, X, Z, Space, Escape, LeftShift, LeftControl, UpArrow, DownArrow, LeftArrow, RightArrow }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
         internal int frame;
     }
 
@@ -65,7 +61,6 @@ namespace UnityEngine
         }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return pressFrame == Time.frameCount - 1 && pressedAt.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return pressFrame == Time.frameCount - 1 && releasedAt.Contains(key); }
         public static bool GetMouseButton(int button) { return mouseButtons[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseButtons[button]; }
         public static float GetAxis(string axis) { return axes.TryGetValue(axis, out float v) ? v : 0f; }
@@ -92,8 +87,7 @@ namespace UnityEngine
         internal static void Reset() { held.Clear(); pressedAt.Clear(); releasedAt.Clear(); touches.Clear(); axes.Clear(); mouseButtons = new bool[3]; acceleration = new Vector3(0f, 0f, -1f); }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-    public enum ScreenOrientation { Portrait, LandscapeLeft, LandscapeRight, AutoRotation }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
@@ -101,7 +95,6 @@ namespace UnityEngine
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
         public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         internal static void Reset() { SetResolution(1920, 1080, true); }
     }
@@ -115,8 +108,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; }
-        public static bool isPlaying { get { return true; } }
-        public static string version { get { return "1.0"; } }
         /// <summary>Called by Quit; the host ends its run here.</summary>
         public static Action quitting;
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
@@ -128,21 +119,18 @@ namespace UnityEngine
         public static int systemMemorySize { get; set; } = 4096;
         public static int graphicsMemorySize { get; set; } = 2048;
         public static int graphicsShaderLevel { get; set; } = 50;
-        public static string deviceUniqueIdentifier { get { return "host-device"; } }
     }
 
     public static class QualitySettings
     {
         public static int currentLevel { get; private set; }
         public static void SetQualityLevel(int index) { currentLevel = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { currentLevel = index; }
     }
 
     public static class Handheld
     {
         public static void StartActivityIndicator() { }
         public static void StopActivityIndicator() { }
-        public static void Vibrate() { }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -152,17 +140,10 @@ namespace UnityEngine
         /// <summary>Where the log goes: standard output, unless a test points it elsewhere.</summary>
         public static Action<string, LogType> sink = (m, t) => Console.WriteLine(t == LogType.Log ? m : t + ": " + m);
         public static void Log(object message) { sink(message == null ? "Null" : message.ToString(), LogType.Log); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { sink(message?.ToString(), LogType.Warning); }
         public static void LogError(object message) { sink(message?.ToString(), LogType.Error); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { sink(e.ToString(), LogType.Exception); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
     }
 }

@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         public string url { get; private set; }
         public Texture2D texture { get; private set; }
-        public bool isDone { get { return true; } }
-        public string error { get { return null; } }
         public override bool keepWaiting { get { return false; } }
 
         public WWW(string url)

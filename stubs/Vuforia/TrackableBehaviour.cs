@@ -7,7 +7,6 @@ namespace Vuforia
 {
     public interface ITrackableEventHandler
     {
-        void OnTrackableStateChanged(TrackableBehaviour.Status previousStatus, TrackableBehaviour.Status newStatus);
     }
 
     public class TrackableBehaviour : MonoBehaviour

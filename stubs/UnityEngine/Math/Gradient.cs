@@ -36,18 +36,6 @@ namespace UnityEngine
         private GradientColorKey[] colors = { new GradientColorKey(new Color(1f, 1f, 1f, 1f), 0f), new GradientColorKey(new Color(1f, 1f, 1f, 1f), 1f) };
         private GradientAlphaKey[] alphas = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-        public GradientColorKey[] colorKeys
-        {
-            get { return (GradientColorKey[])colors.Clone(); }
-            set { colors = Sorted(value, k => k.time); }
-        }
-
-        public GradientAlphaKey[] alphaKeys
-        {
-            get { return (GradientAlphaKey[])alphas.Clone(); }
-            set { alphas = Sorted(value, k => k.time); }
-        }
-
         // Colour at time (clamped to 0..1): each channel blends linearly between the keys around it.
         public Color Evaluate(float time)
         {
@@ -104,12 +92,5 @@ namespace UnityEngine
         }
 
         private static float Fraction(float t0, float t1, float time) => t1 > t0 ? (time - t0) / (t1 - t0) : 0f;
-
-        private static T[] Sorted<T>(T[] keys, Func<T, float> timeOf)
-        {
-            T[] copy = keys == null ? new T[0] : (T[])keys.Clone();
-            Array.Sort(copy, (p, q) => timeOf(p).CompareTo(timeOf(q)));
-            return copy;
-        }
     }
 }

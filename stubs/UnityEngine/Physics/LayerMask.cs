@@ -1,5 +1,5 @@
-// Stand-in for Unity's LayerMask: a mask of layers and the names of the layers, which are Unity's built-in ones and the
-// game's own list (the enum CustomLayerNames, whose values are the layer indices; the first name of an index is its name).
+// Stand-in for Unity's LayerMask: the names of the layers, which are Unity's built-in ones and the
+// game's own list (the enum CustomLayerNames, whose values are the layer indices).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,11 +10,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         static List<KeyValuePair<string, int>> names;
-        int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
 
         static List<KeyValuePair<string, int>> Names()
         {
@@ -37,6 +32,5 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer) { return Names().FirstOrDefault(n => n.Value == layer).Key ?? ""; }
     }
 }

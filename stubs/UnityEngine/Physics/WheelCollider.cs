@@ -27,7 +27,6 @@ namespace UnityEngine
 
         internal override bool Solid { get { return false; } }
         public bool isGrounded { get { return ground.collider != null; } }
-        public float rpm { get { return wheelRpm; } }
 
         public bool GetGroundHit(out WheelHit hit)
         {

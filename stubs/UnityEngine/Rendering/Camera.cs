@@ -27,7 +27,7 @@ namespace UnityEngine
             {
                 all.RemoveAll(c => c.destroyed || c.gameObject.destroyed);
                 Camera[] live = all.Where(c => c.enabled && !c.gameObject.isAsset && c.gameObject.activeInHierarchy).ToArray();
-                return live.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? live.FirstOrDefault();
+                return live.FirstOrDefault(c => c.tag == "MainCamera") ?? live.FirstOrDefault();
             }
         }
 

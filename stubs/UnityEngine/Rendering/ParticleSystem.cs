@@ -18,7 +18,6 @@ namespace UnityEngine
         public ShapeModule shape { get { return new ShapeModule(this); } }
         public ForceOverLifetimeModule forceOverLifetime { get { return new ForceOverLifetimeModule(this); } }
         public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(this); } }
-        public bool isPlaying { get { return playing; } }
 
         // Plays this system and the ones under it.
         public void Play()

@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Texture : Object
     {
         public int width { get; set; }
-        public int height { get; set; }
     }
 
     public class Texture2D : Texture { }
