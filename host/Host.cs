@@ -47,19 +47,28 @@ public class Host
         return Popup() ?? Interface();
     }
 
-    /// <summary>The control NAME on the screen in front; a placeholder screen is given a blank one it lacks.</summary>
+    /// <summary>The control NAME (in any case) on the screen in front, or its Nth shown one ("NAME N") in the order `screen`
+    /// lists them; a placeholder screen is given a blank one it lacks.</summary>
     static T Control<T>(string name) where T : Component
     {
         GameObject front = Front();
         if (front == null) throw new InvalidOperationException("no screen in front");
-        Transform found = name.Contains("/") ? front.transform.Find(name) : front.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
-        if (found != null && !found.gameObject.activeInHierarchy) throw new InvalidOperationException(name + " is not shown");
+        string[] words = name.Split(' ');
+        int nth = words.Length > 1 ? int.Parse(words[1]) : 1;
+        name = words[0];
+        Transform[] all = name.Contains("/") ? new[] { front.transform.Find(name) }.Where(t => t != null).ToArray()
+            : front.GetComponentsInChildren<Transform>(true).Where(t => string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase)).ToArray();
+        Transform[] shown = all.Where(t => t.gameObject.activeInHierarchy).ToArray();
+        if (all.Length > 0 && shown.Length == 0) throw new InvalidOperationException(name + " is not shown");
+        if (shown.Length > 0 && shown.Length < nth) throw new InvalidOperationException("only " + shown.Length + " " + name + " shown");
+        Transform found = shown.Length > 0 ? shown[nth - 1] : null;
         if (found == null)
         {
-            if (!Engine.IsPlaceholder(front)) throw new InvalidOperationException(name + " is not on " + front.name);
+            if (!Engine.IsPlaceholder(front) || nth > 1) throw new InvalidOperationException(name + " is not on " + front.name);
             found = new GameObject(name).transform;
             Engine.MakePlaceholder(found.gameObject);
             found.SetParent(front.transform, false);
+            Debug.Log("host: a blank " + name + " placed on " + front.name);
         }
         T control = found.GetComponents<T>().FirstOrDefault();
         if (control == null && Engine.IsPlaceholder(found.gameObject))
@@ -129,8 +138,55 @@ public class Host
             foreach (TMPro.TMP_Text t in screen.GetComponentsInChildren<TMPro.TMP_Text>())
                 text.AppendLine("  " + Path(t.transform, screen.transform) + ": " + t.text);
         }
+        World(text);
         return text.ToString();
     }
+
+    /// <summary>In flight, what a player sees and hears beyond the texts: the camera that renders, the plane, where the
+    /// navigation leads (the line on the ground, else the radar), the nearest runway, the sky and the sounds playing.
+    /// Angles are from the plane's nose, positive to the right.</summary>
+    static void World(StringBuilder text)
+    {
+        PlaneEngine engine = UnityEngine.Object.FindObjectOfType<PlaneEngine>();
+        if (engine == null) return;
+        Transform plane = engine.transform;
+        foreach (GenericCameraScript view in UnityEngine.Object.FindObjectsOfType<GenericCameraScript>().Where(c => c.myCamera != null && c.myCamera.enabled))
+        {
+            Vector3 away = view.myCamera.transform.position - plane.position;
+            text.AppendLine("  camera: " + view.name + (away.magnitude < 0.05f ? " in the plane" : ", " + N(away.magnitude) + " m from the plane at " + Bearing(plane, away) + ", " + N((float)Math.Asin(away.y / away.magnitude) * Mathf.Rad2Deg) + "° up") + ", field of view " + N(view.myCamera.fieldOfView) + "°");
+        }
+        text.AppendLine("  plane: heading " + N((plane.eulerAngles.y + 360f) % 360f) + "°, pitch " + N(-Mathf.DeltaAngle(0f, plane.eulerAngles.x)) + "°, roll " + N(Mathf.DeltaAngle(0f, plane.eulerAngles.z)) + "°");
+        LineRenderer line = GameObject.Find("LineRendererGuidance(Clone)")?.GetComponent<LineRenderer>();
+        RadarManager radar = UnityEngine.Object.FindObjectOfType<RadarManager>();
+        if (line != null && line.positionCount > 1)
+            text.AppendLine("  route: " + string.Join(", then ", Enumerable.Range(1, line.positionCount - 1).Select(i => Place(plane, line.GetPosition(i)))));
+        else if (radar != null && radar.GetDistanceToDestination() != "-")
+            text.AppendLine("  radar: " + radar.GetDistanceToDestination() + " at " + N(radar.GetAngleToDestination()) + "°");
+        GameObject runway = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("Runway(Clone)")).OrderBy(t => Vector3.Distance(t.position, plane.position)).FirstOrDefault()?.gameObject;
+        if (runway != null)
+            text.AppendLine("  " + runway.name.Replace("(Clone)", "") + ": " + Place(plane, runway.transform.position) + ", " + N(plane.position.y - runway.transform.position.y) + " m above it, its axis at " + Bearing(plane, runway.transform.right));
+        WeatherManager weather = UnityEngine.Object.FindObjectOfType<WeatherManager>();
+        if (weather != null && weather.GetDirectionalLight() != null)
+        {
+            WeatherProperties sky = weather.GetWeatherProperties();
+            text.AppendLine("  sky: sun " + N((float)Math.Asin(-weather.GetDirectionalLight().transform.forward.y) * Mathf.Rad2Deg) + "° up, weather " + sky.weatherType + " " + sky.weatherLevel + (sky.weatherOnAirport ? ", at the destination " + sky.weatherAirportType + " " + sky.weatherAirportLevel : ""));
+        }
+        text.AppendLine("  sounds: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => (a.clip.name != "" ? a.clip.name : a.name) + " " + N(a.volume + 0f))));
+    }
+
+    /// <summary>A point's distance and bearing from the plane.</summary>
+    static string Place(Transform plane, Vector3 point)
+    {
+        return N(Vector3.Distance(new Vector3(point.x, 0f, point.z), new Vector3(plane.position.x, 0f, plane.position.z))) + " m at " + Bearing(plane, point - plane.position);
+    }
+
+    /// <summary>The angle of a direction on the ground from the plane's nose, positive to the right.</summary>
+    static string Bearing(Transform plane, Vector3 direction)
+    {
+        return N(Vector3.SignedAngle(new Vector3(plane.forward.x, 0f, plane.forward.z), new Vector3(direction.x, 0f, direction.z), Vector3.up)) + "°";
+    }
+
+    static string N(float value) { return value.ToString("0.#", CultureInfo.InvariantCulture); }
 
     /// <summary>Carries out one command line; returns what it prints.</summary>
     public string Run(string line)

@@ -60,11 +60,11 @@ public class FlightTests
         Plane.position = Position("Runway(Clone)_Airport_Berlin") + new Vector3(-100f, height, 0f);
     }
 
-    /// <summary>The last point of the navigation line drawn on the ground (the line renderer keeps it).</summary>
+    /// <summary>The last point of the navigation line drawn on the ground.</summary>
     static Vector3 LineEnd()
     {
         LineRenderer line = GameObject.Find("LineRendererGuidance(Clone)").GetComponent<LineRenderer>();
-        return ((Vector3[])typeof(LineRenderer).GetField("positions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(line)).Last();
+        return line.GetPosition(line.positionCount - 1);
     }
 
     [Fact]

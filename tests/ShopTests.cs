@@ -82,10 +82,11 @@ public class ShopTests
     {
         using (GameRun run = GarageRun())
         {
-            run.Run("click ChangePlaneButton", "wait 3", "click LeftArrowButton", "wait 1", "click SubscribeButton", "wait 1", "click SubscribeButton", "click SubscribeIOSButton", "click SubscribeButton");
+            run.Run("click ChangePlaneButton", "wait 3", "click LeftArrowButton", "wait 1", "click SubscribeButton", "wait 1", "click SubscribeButton");
             Assert.False(run.Status.Subscription);
             Assert.False(run.Status.OwnedPlane(PlaneName.AirForceOne));
-            Assert.Contains("popup: SubscriptionDetails", run.Run("screen"));
+            // The store's details button is for another platform: the game hides it here.
+            Assert.Contains("SubscribeIOSButton is not shown", run.Run("click SubscribeIOSButton"));
             Assert.DoesNotContain("popup:", run.Run("click CloseButton", "wait 1", "screen"));
             int coins = run.Status.TotalCoins;
             StoreStandIn.AnswerPaid = product => product.definition.type == ProductType.Subscription;

@@ -9,7 +9,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
+        float level = 1f;
+        /// <summary>Between 0 and 1, as Unity keeps it.</summary>
+        public float volume { get { return level; } set { level = System.Math.Max(0f, System.Math.Min(1f, value)); } }
         public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;

@@ -1,6 +1,7 @@
 // Stand-in for Unity's WheelCollider and WheelHit. Each fixed step the wheel casts a ray down its suspension: it is grounded
 // when a collider lies within radius + suspensionDistance, and then a spring with a damper pushes its rigidbody up, the motor
-// and brake torques push along the (steered) wheel's forward, and the tyre holds against sliding sideways.
+// and brake torques push along the (steered) wheel's forward and the tyre holds against sliding sideways, each as far as
+// the tyre's grip (its load) allows.
 using System;
 
 namespace UnityEngine
@@ -62,6 +63,7 @@ namespace UnityEngine
             float loadMass = load / Math.Max(Physics.gravity.magnitude, 1e-3f);
             float drive = motorTorque / radius;
             if (brakeTorque > 0f) drive -= Math.Sign(forwardSpeed) * Math.Min(brakeTorque / radius, Math.Abs(forwardSpeed) * loadMass / dt);
+            drive = Math.Max(-load, Math.Min(load, drive));
             float grip = Math.Max(-load, Math.Min(load, -sideSpeed * loadMass / dt));
             ground = new WheelHit { collider = hit.collider, point = hit.point, normal = hit.normal, force = load };
             wheelRpm = forwardSpeed / (2f * (float)Math.PI * radius) * 60f;

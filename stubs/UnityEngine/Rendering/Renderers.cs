@@ -36,6 +36,8 @@ namespace UnityEngine
             set { Array.Resize(ref positions, Math.Max(0, value)); }
         }
 
+        public Vector3 GetPosition(int index) { return positions[index]; }
+
         public void SetPositions(Vector3[] newPositions)
         {
             Array.Copy(newPositions, positions, Math.Min(newPositions.Length, positions.Length));
