@@ -155,7 +155,7 @@ public class Host
             Vector3 away = view.myCamera.transform.position - plane.position;
             text.AppendLine("  camera: " + view.name + (away.magnitude < 0.05f ? " in the plane" : ", " + N(away.magnitude) + " m from the plane at " + Bearing(plane, away) + ", " + N((float)Math.Asin(away.y / away.magnitude) * Mathf.Rad2Deg) + "° up") + ", field of view " + N(view.myCamera.fieldOfView) + "°");
         }
-        text.AppendLine("  plane: heading " + N((plane.eulerAngles.y + 360f) % 360f) + "°, pitch " + N(-Mathf.DeltaAngle(0f, plane.eulerAngles.x)) + "°, roll " + N(Mathf.DeltaAngle(0f, plane.eulerAngles.z)) + "°");
+        text.AppendLine("  plane: heading " + N((plane.eulerAngles.y + 360f) % 360f) + "°, pitch " + N(-Mathf.DeltaAngle(0f, plane.eulerAngles.x)) + "°, roll " + N(-Mathf.DeltaAngle(0f, plane.eulerAngles.z)) + "°");
         LineRenderer line = GameObject.Find("LineRendererGuidance(Clone)")?.GetComponent<LineRenderer>();
         RadarManager radar = UnityEngine.Object.FindObjectOfType<RadarManager>();
         if (line != null && line.positionCount > 1)
@@ -186,7 +186,7 @@ public class Host
         return N(Vector3.SignedAngle(new Vector3(plane.forward.x, 0f, plane.forward.z), new Vector3(direction.x, 0f, direction.z), Vector3.up)) + "°";
     }
 
-    static string N(float value) { return value.ToString("0.#", CultureInfo.InvariantCulture); }
+    static string N(float value) { return value.ToString("0.##", CultureInfo.InvariantCulture); }
 
     /// <summary>Carries out one command line; returns what it prints.</summary>
     public string Run(string line)

@@ -98,11 +98,13 @@ public class ControlTests
             ExteriorCamera camera = UnityEngine.Object.FindObjectOfType<ExteriorCamera>();
             run.Run("touch 0 900 500 MoveCameraButton", "touch 0 1000 500", "touch 0 1100 500", "wait 1");
             Assert.NotEqual(0f, camera.rotateAroundTransform.localEulerAngles.y);
+            Assert.DoesNotContain("from the plane at 180°", run.Run("screen"));
             float zoom = camera.zoomTransform.localPosition.z;
             run.Run("touch 1 1300 500 MoveCameraButton", "touch 0 1150 500", "touch 1 1250 500", "wait 0.2");
             Assert.True(camera.zoomTransform.localPosition.z < zoom);
             run.Run("touch 1 up", "touch 0 up", "click ResetCameraButton", "wait 3");
             Assert.Equal(Quaternion.identity, camera.rotateAroundTransform.localRotation);
+            Assert.Contains("from the plane at 180°", run.Run("screen"));
         }
     }
 
@@ -257,6 +259,7 @@ public class ControlTests
             // The title's music has faded out; the airport's ambience loops at the volume set.
             AudioSource airport = Source("AmbientAirport");
             Assert.True(!Source("Music").isPlaying && airport.isPlaying && airport.volume == 0.5f && Source("PopupClose").volume == 0.5f);
+            Assert.Contains("AmbientAirport 0.5", run.Run("screen"));
             run.Run("click PauseButton", "wait 0.5");
             Assert.False(airport.isPlaying);
             run.Run("click GarageButton", "wait 3");

@@ -79,19 +79,18 @@ public class FlightTests
             // Level 0: four destinations at most, none beyond 4500 km, each with its distance and prize.
             Assert.Equal(4, run.Status.missionInfo.Count);
             Assert.All(run.Status.missionInfo, m => Assert.InRange(m.distance, 1f, 4500f));
-            MissionInfo first = run.Status.missionInfo[0];
+            MissionInfo first = run.Status.missionInfo[0], second = run.Status.missionInfo[1];
             Assert.Contains("AirportButton/distanceText: " + GeneralFunctions.GetDistance(first.distance).ToString("N0") + " NM", screen);
             Assert.Contains("AirportButton/prizeText: " + first.prize, screen);
-
-            run.Run("click AirportButton", "wait 0.5");
-            Assert.Equal(first.airportName.ToString(), run.Status.GetDestinationAirport());
+            run.Run("click AirportButton 2", "wait 0.5");
+            Assert.Equal(second.airportName.ToString(), run.Status.GetDestinationAirport());
             ControlTower tower = LevelManager.Instance.GetComponent<ControlTower>();
             Assert.True(tower.GetCruiseAltitude() > 0);
             Assert.NotEmpty(tower.GetPathpoints());
             Assert.True(UnityEngine.Object.FindObjectOfType<WeatherManager>().GetWeatherProperties().weatherOnAirport || GameObject.Find("FS_Airport_FOG(Clone)") != null);
             Assert.Equal(Position("Airport_GuidancePoints(Clone)_Airport_London/TakeOff_1").x, LineEnd().x, 1);
             run.Start();
-            Assert.Equal(first.airportName.ToString(), run.Status.GetDestinationAirport());
+            Assert.Equal(second.airportName.ToString(), run.Status.GetDestinationAirport());
         }
     }
 

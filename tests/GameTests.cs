@@ -76,7 +76,9 @@ public class GameTests
             int first = LevelManager.Instance.GetIntCameraNumber();
             run.Run("click CameraButton", "click CameraButton", "wait 1");
             Assert.NotEqual(first, LevelManager.Instance.GetIntCameraNumber());
-            Assert.Contains("displayManager/gradationSpeed/indicatorText: 0 KN", run.Run("screen"));
+            string screen = run.Run("screen");
+            Assert.Contains("displayManager/gradationSpeed/indicatorText: 0 KN", screen);
+            Assert.Contains("camera: CameraNose(Clone) in the plane", screen);
             run.Run("click CameraButton", "wait 1");
             Assert.DoesNotContain("displayManager", run.Run("screen"));
         }
@@ -198,7 +200,9 @@ public class GameTests
         using (GameRun run = new GameRun().Fly())
         {
             Hud.SelectMission();
-            run.Run("wait 1", "click AirportButton", "wait 1", "click CloseButton", "wait 1");
+            // The first list of destinations hides its close button.
+            Assert.Contains("CloseButton is not shown", run.Run("wait 1", "click CloseButton"));
+            run.Run("click AirportButton", "wait 1", "click CloseButton", "wait 1");
             string destination = run.Status.GetDestinationAirport();
             string screen = run.Run("click MapButton", "wait 1", "screen");
             Assert.Contains("Airports/" + destination + "/nameTag: " + GeneralFunctions.AddSpaceInString(destination).ToUpper(), screen);
