@@ -162,16 +162,16 @@ public class Host
             text.AppendLine("  route: " + string.Join(", then ", Enumerable.Range(1, line.positionCount - 1).Select(i => Place(plane, line.GetPosition(i)))));
         else if (radar != null && radar.GetDistanceToDestination() != "-")
             text.AppendLine("  radar: " + radar.GetDistanceToDestination() + " at " + N(radar.GetAngleToDestination()) + "°");
-        GameObject runway = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("Runway(Clone)")).OrderBy(t => Vector3.Distance(t.position, plane.position)).FirstOrDefault()?.gameObject;
+        Transform runway = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("Runway(Clone)")).OrderBy(t => Vector3.Distance(t.position, plane.position)).FirstOrDefault();
         if (runway != null)
-            text.AppendLine("  " + runway.name.Replace("(Clone)", "") + ": " + Place(plane, runway.transform.position) + ", " + N(plane.position.y - runway.transform.position.y) + " m above it, its axis at " + Bearing(plane, runway.transform.right));
+            text.AppendLine("  " + runway.name.Replace("(Clone)", "") + ": " + Place(plane, runway.position) + ", " + N(plane.position.y - runway.position.y) + " m above it, its axis at " + Bearing(plane, runway.right));
         WeatherManager weather = UnityEngine.Object.FindObjectOfType<WeatherManager>();
         if (weather != null && weather.GetDirectionalLight() != null)
         {
             WeatherProperties sky = weather.GetWeatherProperties();
             text.AppendLine("  sky: sun " + N((float)Math.Asin(-weather.GetDirectionalLight().transform.forward.y) * Mathf.Rad2Deg) + "° up, weather " + sky.weatherType + " " + sky.weatherLevel + (sky.weatherOnAirport ? ", at the destination " + sky.weatherAirportType + " " + sky.weatherAirportLevel : ""));
         }
-        text.AppendLine("  sounds: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => (a.clip.name != "" ? a.clip.name : a.name) + " " + N(a.volume + 0f))));
+        text.AppendLine("  sounds: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => (a.clip.name != "" ? a.clip.name : a.name) + " " + N(a.volume))));
     }
 
     /// <summary>A point's distance and bearing from the plane.</summary>
