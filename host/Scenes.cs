@@ -40,6 +40,14 @@ public static class Scenes
                 Camera canvasCamera = Placeholder("CanvasCamera").AddComponent<Camera>();
                 canvasCamera.orthographic = true;
                 canvasCamera.transform.position = new Vector3(0f, 97.1f, 0f);
+                // The terrain is art: one ground under the whole map at the airports' level (370 in every map tile), its top
+                // just under the runways', carried by the tile holder that the level makes and moves.
+                GameObject ground = Placeholder("Ground");
+                ground.tag = "Ground";
+                BoxCollider box = ground.AddComponent<BoxCollider>();
+                box.center = new Vector3(0f, 369.49f, 0f);
+                box.size = new Vector3(1e7f, 1f, 1e7f);
+                AsyncLoadManager.onLoadComplete += () => { if (ground != null) ground.transform.SetParent(GameObject.Find("TileHolder").transform, false); };
                 break;
             case "ARScene":
                 GameObject target = Placeholder("ImageTarget");

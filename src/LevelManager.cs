@@ -412,6 +412,7 @@ public class LevelManager : Singleton<LevelManager>
             seatBeltOn = planeEngine.GetSeatBeltStatus(),
             RPM = planeEngine.GetRPM(),
             prize = GameStatus.GetCurrentMissionPrize(),
+            missionDistance = GameStatus.GetCurrentMissionDistance(),
             destinationAirport = GameStatus.GetDestinationAirport(),
             weatherProperties = weatherManager.GetWeatherProperties(),
             missionXP = Singleton<XPManager>.Instance.MissionXP,

@@ -141,7 +141,7 @@ public class PlaneSounds : MonoBehaviour
         }
 
 
-        engineLoopSpecialSound.SetVolume((appRotation - 10) * (1 / (startStopEngineValue - 10)));
+        engineLoopSpecialSound.SetVolume(Mathf.Clamp01((appRotation - 10) * (1 / (startStopEngineValue - 10))));
 
         engineLoopSpecialSound.SetPitch(minPitch + ((maxPitch - minPitch )* (appRotation / maxEngineValue)));
 

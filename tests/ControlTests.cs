@@ -240,7 +240,7 @@ public class ControlTests
             // Landing asks for the seat belt again, and fastening it now earns XP.
             run.Run("click NoHelpButton", "wait 0.5", "key X down", "key X up", "wait 0.5");
             Assert.Equal(xp, XPManager.Instance.BonusXP);
-            Plane.position = new Vector3(Plane.position.x, GameObject.Find("Ground(Clone)_Airport_Paris").transform.position.y - 0.8f, Plane.position.z);
+            Plane.position = new Vector3(Plane.position.x, GameObject.Find("Runway(Clone)_Airport_Paris").transform.position.y - 0.8f, Plane.position.z);
             run.Run("wait 0.2", "click ContinueButton", "wait 1");
             Assert.Equal(0, run.Status.PlaneDamage);
         }
@@ -254,12 +254,14 @@ public class ControlTests
     [Fact]
     public void MusicAndEffectsFollowTheVolumeAndLoopsStartAndStop()
     {
-        using (GameRun run = Seen("ArrowsButton", "click SettingsButton", "slide volumeStructure/slider 0.5", "click CloseButton"))
+        using (GameRun run = Seen("KeyBoardButton", "click SettingsButton", "slide volumeStructure/slider 0.5", "click CloseButton"))
         {
             // The title's music has faded out; the airport's ambience loops at the volume set.
             AudioSource airport = Source("AmbientAirport");
             Assert.True(!Source("Music").isPlaying && airport.isPlaying && airport.volume == 0.5f && Source("PopupClose").volume == 0.5f);
             Assert.Contains("AmbientAirport 0.5", run.Run("screen"));
+            // Above idle the engine's loop too plays at the volume set.
+            Assert.Contains("engineLoopAudioSource 0.5", run.Run("key LeftShift down", "wait 1.1", "key LeftShift up", "wait 4", "screen"));
             run.Run("click PauseButton", "wait 0.5");
             Assert.False(airport.isPlaying);
             run.Run("click GarageButton", "wait 3");

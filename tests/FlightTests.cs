@@ -89,6 +89,9 @@ public class FlightTests
             Assert.NotEmpty(tower.GetPathpoints());
             Assert.True(UnityEngine.Object.FindObjectOfType<WeatherManager>().GetWeatherProperties().weatherOnAirport || GameObject.Find("FS_Airport_FOG(Clone)") != null);
             Assert.Equal(Position("Airport_GuidancePoints(Clone)_Airport_London/TakeOff_1").x, LineEnd().x, 1);
+            Plane.position = Position("Airport_GuidancePoints(Clone)_Airport_London/TakeOff_2") + Vector3.up * 0.5f;
+            run.Run("wait 1");
+            Assert.True(LevelManager.Instance.ReadyForTakeOff);
             run.Start();
             Assert.Equal(second.airportName.ToString(), run.Status.GetDestinationAirport());
         }
@@ -122,14 +125,18 @@ public class FlightTests
     [Fact]
     public void PlaneComputerWarnsOfLowAltitudeAndStall()
     {
-        // Paris is near enough to skip to, and its landing options come late enough to fly low before.
-        using (GameRun run = NearDestination(AirportsEnum.Paris))
+        using (GameRun run = OnMission(AirportsEnum.SantiagoDeChile))
         {
-            Assert.DoesNotContain("popup:", run.Run("screen"));
+            // In cruise far from the airports the ground lies far below: no warning.
+            run.Run("key LeftShift down", "wait 1.1", "key LeftShift up");
+            Plane.position += new Vector3(0f, 1500f, 30000f);
+            Plane.GetComponent<Rigidbody>().velocity = Plane.forward * 60f;
+            Assert.DoesNotContain("popup:", run.Run("wait 3", "screen"));
+            Assert.DoesNotContain("Low Altitude Warning", run.Log.ToString());
             Plane.GetComponent<Rigidbody>().velocity = Plane.forward;
             Assert.Contains("messageText: <color=#FF0000>STALL SPEED", run.Run("wait 1.2", "screen"));
-            Plane.GetComponent<Rigidbody>().velocity = Plane.forward * 8f;
-            Plane.position -= Vector3.up * 300f;
+            Plane.GetComponent<Rigidbody>().velocity = Plane.forward * 60f;
+            Plane.position = new Vector3(Plane.position.x, Position("Runway(Clone)_Airport_London").y + 20f, Plane.position.z);
             Assert.Contains("messageText: LOW ALTITUDE", run.Run("wait 3", "screen"));
         }
     }
@@ -195,6 +202,11 @@ public class FlightTests
             Plane.GetComponent<Rigidbody>().velocity = Plane.forward * 4f;
             Assert.Matches(@"messageText: \+ (100|300|500) XP", run.Run("wait 3", "screen"));
             Assert.Equal("Berlin", run.Status.GetCurrentAirport());
+            // Turned off the runway's side, the plane rolls on onto the ground beside it: no crash.
+            Plane.rotation = Quaternion.Euler(0f, 180f, 0f);
+            Assert.DoesNotContain("popup:", run.Run("wait 10", "screen"));
+            Assert.True(Plane.position.z < Position("Runway(Clone)_Airport_Berlin").z - 30f);
+            Assert.True(LevelManager.Instance.PlaneIsGrounded());
         }
     }
 
@@ -203,7 +215,8 @@ public class FlightTests
     {
         using (GameRun run = NearDestination())
         {
-            run.Run("click NoHelpButton");
+            // A garage visit on the way saves a checkpoint, which keeps the mission's distance.
+            run.Run("click NoHelpButton", "click GarageButton", "wait 3", "click BackButton", "wait 3");
             run.Status.JobsDone = 2;
             int dollars = run.Status.TotalDollars, coins = run.Status.TotalCoins, xp = run.Status.TotalXP;
             Plane.position = Position("MissionCompletePoint(Clone)_Airport_Berlin") + Vector3.up * 0.5f;
@@ -231,7 +244,7 @@ public class FlightTests
         using (GameRun run = NearDestination())
         {
             run.Run("click NoHelpButton");
-            Plane.position = new Vector3(Plane.position.x, Position("Ground(Clone)_Airport_Berlin").y - 0.8f, Plane.position.z);
+            Plane.position = new Vector3(Plane.position.x, Position("Runway(Clone)_Airport_Berlin").y - 0.8f, Plane.position.z);
             Assert.Contains("popup: LevelFailedPopup", run.Run("wait 0.2", "screen"));
             Assert.False(run.Status.ActiveMission);
             run.Run("click RescueRewardVideoButton", "click AutolandingRewardVideoButton");

@@ -120,7 +120,7 @@ namespace UnityEngine
             return result;
         }
 
-        private static float Clamp01(float t) => t < 0f ? 0f : (t > 1f ? 1f : t);
+        public static float Clamp01(float t) => t < 0f ? 0f : (t > 1f ? 1f : t);
 
         private static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
     }
