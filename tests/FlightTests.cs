@@ -45,9 +45,9 @@ public class FlightTests
     }
 
     /// <summary>Full throttle, then skip time to the destination's approach (where LandingOptionsPopup opens for Berlin).</summary>
-    static GameRun NearDestination(AirportsEnum airport = AirportsEnum.Berlin)
+    static GameRun NearDestination()
     {
-        GameRun run = OnMission(airport);
+        GameRun run = OnMission();
         run.Run("key LeftShift down", "wait 1.1", "key LeftShift up");
         LevelManager.Instance.SkipToDestination();
         run.Run("wait 0.5");
