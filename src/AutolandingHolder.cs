@@ -133,7 +133,7 @@ public class AutolandingHolder : MonoBehaviour
 
 	public void WheelOnGround()
 	{
-		for (int i = 1; i < planeVisual.tireSmoke.Length; i++)
+		for (int i = 0; i < planeVisual.tireSmoke.Length; i++)
 		{
 			planeVisual.tireSmoke[i].gameObject.SetActive(true);
 			planeVisual.tireSmoke[i].Play();

@@ -94,6 +94,8 @@ public class CameraManager: MonoBehaviour
         shakeDuration = UnityEngine.Random.Range(10, 20);
         for (int i = 0; i < allCameras.Length; i++)
         {
+            if (allCameras[i] == null)
+                continue;
             if (shakeCamera)
             {
                 allCameras[i].GetOriginalCamPosition();

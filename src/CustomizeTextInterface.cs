@@ -437,6 +437,10 @@ public class CustomizeTextInterface : GenericInterfaceController
 
                 keyboard = null;
             }
+            else if (keyboard.status != TouchScreenKeyboard.Status.Visible)
+            {
+                keyboard = null;
+            }
         }
     }
 

@@ -324,7 +324,7 @@ public class ExteriorCamera : GenericCameraScript
     /// </summary>
     public override void SetCameraPosition(float oldXPoz, float oldZPoz, float oldXPozTarget, float oldZPozTarget)
     {
-        base.SetCameraPosition(oldXPoz, oldZPoz, oldXPozTarget, oldXPozTarget);
+        base.SetCameraPosition(oldXPoz, oldZPoz, oldXPozTarget, oldZPozTarget);
         transform.position += new Vector3(-oldXPoz, 0, -oldZPoz);
     }
 

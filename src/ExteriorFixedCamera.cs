@@ -55,7 +55,7 @@ public class ExteriorFixedCamera : GenericCameraScript
     }
 
     public override void SetCameraPosition(float oldXPoz, float oldZPoz, float oldXPozTarget, float oldZPozTarget){
-        base.SetCameraPosition(oldXPoz, oldZPoz, oldXPozTarget, oldXPozTarget);
+        base.SetCameraPosition(oldXPoz, oldZPoz, oldXPozTarget, oldZPozTarget);
         transform.position = transform.position + new Vector3(-oldXPoz, 0, -oldZPoz);
         target.position = target.position + new Vector3(-oldXPozTarget, 0, -oldZPozTarget);
     }

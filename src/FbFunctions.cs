@@ -244,6 +244,7 @@ public class FbFunctions : MonoBehaviour, ICustomFacebook
 		FB.API (url, HttpMethod.GET, delegate (IGraphResult result) {
 			if (result.Error != null) {
 				Util.LogError (result.Error);
+				callback (null, id);
 				return;
 			}
 			string var = Util.DeserializePictureURLString (result.RawResult);

@@ -263,10 +263,10 @@ public class GameStatusTracker : MonoBehaviour
                     Color c = planeVisual.bodyColor.materials[i].GetColor("_Color");
                     localBodyColor.Add(new CustomColor(c.r, c.g, c.b, c.a));
                 }
-                Color localTopWingColor = new Color(0f, 0f, 0f, 255f);
-                Color localBottomWingColor = new Color(0f, 0f, 0f, 255f);
-                Color localBodyClothiseColor = new Color(0f, 0f, 0f, 255f);
-                Color localFullClothiseColor = new Color(0f, 0f, 0f, 255f);
+                Color localTopWingColor = new Color(0f, 0f, 0f, 1f);
+                Color localBottomWingColor = new Color(0f, 0f, 0f, 1f);
+                Color localBodyClothiseColor = new Color(0f, 0f, 0f, 1f);
+                Color localFullClothiseColor = new Color(0f, 0f, 0f, 1f);
                 string localLeftWingText = planeVisual.leftWingText.GetComponent<TextMeshPro>().text;
                 string localRightWingText = planeVisual.rightWingText.GetComponent<TextMeshPro>().text;
                 string localBodyLeftText = planeVisual.bodyLeftText.GetComponent<TextMeshPro>().text;
@@ -497,6 +497,7 @@ public class GameStatusTracker : MonoBehaviour
         }
         else
         {
+            saveGameRequested = true;
             Debug.LogError(message);
         }
     }
@@ -594,6 +595,7 @@ public class GameStatusTracker : MonoBehaviour
         {
             Debug.Log("Set " + value);
             CheckpointInformation.planeDamage = value;
+            saveGameRequested = true;
         }
     }
 

@@ -81,6 +81,7 @@ public class GameTimeManager
     public void Disable()
     {
         initialized = false;
+        deltaTime = 0;
     }
 
     /// <summary>
@@ -131,7 +132,7 @@ public class GameTimeManager
             if (altitude > maxAltitude)
                 return maxSpeedFactor;
             else
-                return altitude * speedDifference / altitudeDifference;
+                return minSpeedFactor + (altitude - minAltitude) * speedDifference / altitudeDifference;
         }
     }
 

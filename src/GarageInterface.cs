@@ -300,5 +300,6 @@ public class GarageInterface : GenericInterfaceController
     {
         base.OnDestroy();
         onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+        onCanWatchRewardedVideo -= DailyRewardPopup_onCanWatchRewardedVideo;
     }
 }

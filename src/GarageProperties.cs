@@ -147,6 +147,8 @@ public class GarageProperties : Singleton<GarageProperties>
 	public void ShowGarage(bool show)
 	{
 		gameObject.SetActive(show);
+		// Hiding stops the reset coroutine before it clears its flag.
+		resetPress = false;
 
 		if (show)
 		{
@@ -195,12 +197,12 @@ public class GarageProperties : Singleton<GarageProperties>
 		rotateAroundCamera.RotateAround(planeHolder.transform.position, Vector3.up, -inputValue.y / 3.5f);
 
 		//Flip Vertically	
-		if (xStep + inputValue.x > rotateAroundXUpLimit)
+		if (xStep + inputValue.x / 3.5f > rotateAroundXUpLimit)
 		{
 			rotateAroundCamera.RotateAround(planeHolder.transform.position, rotateAroundCamera.right, rotateAroundXUpLimit - xStep);
 			xStep = rotateAroundXUpLimit;
 		}
-		else if (xStep + inputValue.x < rotateAroundXDownLimit)
+		else if (xStep + inputValue.x / 3.5f < rotateAroundXDownLimit)
 		{
 			rotateAroundCamera.RotateAround(planeHolder.transform.position, rotateAroundCamera.right, rotateAroundXDownLimit - xStep);
 			xStep = rotateAroundXDownLimit;

@@ -71,34 +71,34 @@ public class LandingHelp : MonoBehaviour
         point3.name = "point3";
 
         point3Forward = Instantiate(emptyObject, first.position, Quaternion.LookRotation(circleDirection), helpHolder).transform;
-        point3Forward.Translate(circleDirection.normalized * -2500);
+        point3Forward.Translate(circleDirection.normalized * -2500, Space.World);
         point3Forward.name = "point3Forward";
 
         point3Left = Instantiate(emptyObject, first.position, first.rotation, helpHolder).transform;
-        point3Left.Translate(Quaternion.AngleAxis(-90, Vector3.up) * airportDirection * 5000);
+        point3Left.Translate(Quaternion.AngleAxis(-90, Vector3.up) * airportDirection * 5000, Space.World);
         point3Left.position = new Vector3(point3Left.position.x, point3Forward.position.y, point3Left.position.z);
         point3Left.name = "point3Left";
 
         point3LefBackwards = Instantiate(emptyObject, point3Left.position, point3Left.rotation, helpHolder).transform;
-        point3LefBackwards.Translate(airportDirection * 5000);
+        point3LefBackwards.Translate(airportDirection * 5000, Space.World);
         point3LefBackwards.name = "point3LefBackwards";
 
         point3leftForward = Instantiate(emptyObject, point3Left.position, point3Left.rotation, helpHolder).transform;
-        point3leftForward.Translate(airportDirection * -5000);
+        point3leftForward.Translate(airportDirection * -5000, Space.World);
         point3leftForward.name = "point3leftForward";
 
         point3Right = Instantiate(emptyObject, first.position, first.rotation, helpHolder).transform;
-        point3Right.Translate(Quaternion.AngleAxis(90, Vector3.up) * airportDirection * 5000);
+        point3Right.Translate(Quaternion.AngleAxis(90, Vector3.up) * airportDirection * 5000, Space.World);
         point3Right.position = new Vector3(point3Right.position.x, point3Forward.position.y, point3Right.position.z);
         point3Right.position = CheckPoint(point3Right);
         point3Right.name = "point3Right";
 
         point3RightBackwards = Instantiate(emptyObject, point3Right.position, point3Right.rotation, helpHolder).transform;
-        point3RightBackwards.Translate(airportDirection * 5000);
+        point3RightBackwards.Translate(airportDirection * 5000, Space.World);
         point3RightBackwards.name = "point3RightBackwards";
 
         point3RightForward = Instantiate(emptyObject, point3Right.position, point3Right.rotation, helpHolder).transform;
-        point3RightForward.Translate(airportDirection * -5000);
+        point3RightForward.Translate(airportDirection * -5000, Space.World);
         point3RightForward.name = "point3RightForward";
 
         point4 = Instantiate(emptyObject, last.position, last.rotation, helpHolder).transform;
@@ -108,11 +108,11 @@ public class LandingHelp : MonoBehaviour
         point1.name = "point1";
 
         point2 = Instantiate(emptyObject, plane.position, Quaternion.LookRotation(plane.forward), helpHolder).transform;
-        point2.Translate(plane.forward * 1000);
+        point2.Translate(plane.forward * 1000, Space.World);
         point2.name = "point2";
 
         point2Forward = Instantiate(emptyObject, point2.position, Quaternion.LookRotation(point2.forward), helpHolder).transform;
-        point2Forward.Translate(point2.forward * 2500);
+        point2Forward.Translate(point2.forward * 2500, Space.World);
         point2Forward.name = "point2Forward";
 
         left = IsLeft(point1.position, point3Left.position, point3Right.position);
@@ -147,7 +147,7 @@ public class LandingHelp : MonoBehaviour
     {
         Vector3 aux = point3Right.position;
         RaycastHit hit;
-        for (float length = 0; !Physics.Raycast(aux, -Vector3.up,out hit, Mathf.Infinity) || length < 1000; length = hit.distance)
+        for (float length = 0; Physics.Raycast(aux, -Vector3.up,out hit, Mathf.Infinity) && length < 1000; length = hit.distance)
         {
             aux.y= aux.y + 10;
         }
@@ -346,6 +346,7 @@ public class LandingHelp : MonoBehaviour
     public void Deactivate()
     {
         initialized = false;
+        Destroy(emptyObject);
         if (helpHolder != null)
         {
             Destroy(helpHolder.gameObject);

@@ -92,7 +92,7 @@ public class LevelManager : Singleton<LevelManager>
         StartCoroutine(TurbulentZone());
         StartCoroutine(UFOAppear());
 
-        ambientWind = PlaneIsGrounded();
+        ambientWind = !PlaneIsGrounded();
         ambientAirport = PlaneIsGrounded();
         if (GameStatus.CanShow(ShowOneTime.IntroCamera) && planeVisuals.tutorialIntroCamera != null)
         {
@@ -284,6 +284,7 @@ public class LevelManager : Singleton<LevelManager>
     public void ResetLevel(bool resetTileHolder)
     {
         cameraManager.DestroyAllCameras();
+        Destroy(cameraManager);
         if (resetTileHolder)
         {
             asyncLoadManager.ResetTileHolder();
@@ -371,10 +372,14 @@ public class LevelManager : Singleton<LevelManager>
             checkpoint.landingType = LandingType.None;
             GameStatus.CheckpointInformation = checkpoint;
             Debug.Log("WTF???" + GameStatus.CheckpointInformation.landingType + " " + checkpoint.landingType);
-            LandingTypeProperty = GameStatus.CheckpointInformation.landingType;
-            Debug.Log("ASTA SETEZ " + LandingTypeProperty);
-            landingPopupWasSeen = true;
-            SaveCheckpoint();
+            // At Start the interface, level and plane are not loaded yet: LoadLevel sets the landing type.
+            if (inGameInterface != null)
+            {
+                LandingTypeProperty = GameStatus.CheckpointInformation.landingType;
+                Debug.Log("ASTA SETEZ " + LandingTypeProperty);
+                landingPopupWasSeen = true;
+                SaveCheckpoint();
+            }
         }
         acc = GameStatus.CheckpointInformation.accPercent;
         landingGear = GameStatus.CheckpointInformation.landingGear;

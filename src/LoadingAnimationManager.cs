@@ -59,7 +59,7 @@ public class LoadingAnimationManager : MonoBehaviour {
         loadingPrefab = Instantiate(Resources.Load("Loading/" + graphicForLoad)) as GameObject;
 
 		loadingPrefab.transform.SetParent(GameObject.Find ("PopupCanvas").transform, false);
-        loadingPrefab.transform.SetSiblingIndex(loadingPrefab.transform.parent.GetSiblingIndex()+1);
+        loadingPrefab.transform.SetSiblingIndex(loadingPrefab.transform.parent.childCount - 1);
 
         // Set appropriate Y position and make sure there are no leftover local position from previous calculations
         loadingPrefab.transform.localPosition = topPosition;

@@ -114,7 +114,8 @@ public class PathFinding : MonoBehaviour
                 break;
         }
 
-        SortedList<float, Waypoint> sortedQueue = new SortedList<float, Waypoint>();
+        // Equal costs are kept apart: the queue is only read from its front.
+        SortedList<float, Waypoint> sortedQueue = new SortedList<float, Waypoint>(Comparer<float>.Create((a, b) => a < b ? -1 : 1));
         List<Waypoint> visitedWaypoints = new List<Waypoint>();
         sortedQueue.Add(0, startPos.GetComponent<Waypoint>());
         int aux = 0;
@@ -210,9 +211,9 @@ public class PathFinding : MonoBehaviour
             {
                 // We need to ignore the takeOffPoint or MissionCompletePoint if is what we are where we are 
                 // we don't need them to set third collider
-                if (_point.name != ServicesPointType.SelectMission.ToString() ||
-                    _point.name != ServicesPointType.MissionComplete.ToString() ||
-                    _point.name != ServicesPointType.TakeOff.ToString())
+                if (_point.name != ServicesPointType.SelectMission.ToString() &&
+                    _point.name != ServicesPointType.MissionComplete.ToString() &&
+                    !_point.name.StartsWith(ServicesPointType.TakeOff.ToString()))
                 {
                     if (lastWaypointSeen != _point)
                     {

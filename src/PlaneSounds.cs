@@ -145,7 +145,7 @@ public class PlaneSounds : MonoBehaviour
 
         engineLoopSpecialSound.SetPitch(minPitch + ((maxPitch - minPitch )* (appRotation / maxEngineValue)));
 
-        if (appRotation >= startStopEngineValue && currentSoundType == SoundType.StopEngine)
+        if (appRotation >= startStopEngineValue && currentSoundType == SoundType.StartEngine)
         {
             currentSoundType = SoundType.LoopEngine;
         }

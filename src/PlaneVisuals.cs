@@ -66,8 +66,11 @@ public class PlaneVisuals : MonoBehaviour
         }
 
 
-        var getvel = leftWingEffect.velocityOverLifetime;
-        maxWingVelocityParticle = getvel.zMultiplier;
+        if (leftWingEffect != null)
+        {
+            var getvel = leftWingEffect.velocityOverLifetime;
+            maxWingVelocityParticle = getvel.zMultiplier;
+        }
 
         EnableDisablePlaneEffects(false);
 

@@ -82,6 +82,7 @@ public class PlayFabManager : MonoBehaviour
 
     private void LoginFacebookFail(PlayFabError obj)
     {
+        PlayFabManager.TriggerCloudOperation(Operation.Login, ResultOperation.Fail);
         print(obj.ErrorMessage);
     }
 

@@ -105,6 +105,7 @@ public class SoundsEffects : Singleton<SoundsEffects>
         if (snd != null && snd.sound.IsPlaying())
         {
             var sndFade = new SoundFadeEffects(0, snd);
+            soundFadeEffects.RemoveAll(cond => cond.sound == snd);
 
             soundFadeEffects.Add(sndFade);
         }

@@ -78,6 +78,7 @@ public class SpecialOfferPopup : GenericPopup
         string rightWingText = pv.rightWingText.GetComponent<TextMeshPro>().text;
         string bodyText = pv.bodyLeftText.GetComponent<TextMeshPro>().text;
         string tailFinText = pv.tailLeftText.GetComponent<TextMeshPro>().text;
+        Destroy(planeGraphics);
 
         UpgradeVisual upgradeVisual = new UpgradeVisual(bodyColor, new CustomColor(mainColor.r, mainColor.g, mainColor.b, mainColor.a),
             new CustomColor(secondaryColor.r, secondaryColor.g, secondaryColor.b, secondaryColor.a),

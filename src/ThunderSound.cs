@@ -8,11 +8,13 @@ public class ThunderSound : MonoBehaviour
     [SerializeField] private float waitingTimeToThunderPlay;
 
     private AudioSource audioSource;
+    private float volume;
 
     // Use this for initialization
     void Start()
     {
         audioSource = transform.GetComponent<AudioSource>();
+        volume = audioSource.volume;
         StartCoroutine(ThunderCorutine());
     }
 
@@ -21,7 +23,7 @@ public class ThunderSound : MonoBehaviour
         float timeToWait = Random.Range(waitingTimeToThunderPlay / 1.2f, waitingTimeToThunderPlay * 1.5f);
         float elapsedTime = 0;
 
-        audioSource.volume = audioSource.volume * Singleton<GameManager>.Instance.SoundLoader.GetFxVolume();
+        audioSource.volume = volume * Singleton<GameManager>.Instance.SoundLoader.GetFxVolume();
 
         audioSource.PlayOneShot(thunderClip[Random.Range(0, thunderClip.Length)]);
 

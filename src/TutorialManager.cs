@@ -3,7 +3,8 @@
  * record which element to point at, the hand direction and whether the tutorial may be shown.
  * LoadInterfaceTutorial builds an overlay under the popup canvas with the tutorial's text, the
  * highlighted element and a hand, and sets the game's time scale. The overlay stays until
- * TriggerInterfaceTutorialDone is raised, which restores normal time and destroys it.
+ * TriggerInterfaceTutorialDone is raised, which restores normal time and destroys it; a new
+ * tutorial replaces the one still shown.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -75,12 +76,12 @@ public class TutorialManager : MonoBehaviour {
     public void LoadInterfaceTutorial(TutorialTypes id, string name, HandDirection mirror, 
             bool showBg, float timeScale) {
 
-        // Set before the target is looked up and restored to 1 only when the done event runs.
-        Time.timeScale = timeScale;
-
         GameObject textObject = GameObject.Find(name);
 
         if (textObject) {
+            // Set once the target is found and restored to 1 only when the done event runs.
+            Time.timeScale = timeScale;
+            Destroy(interfaceAnimation);
             interfaceAnimation = Instantiate(Resources.Load("Loading/TutorialBg")) as GameObject;
             interfaceAnimation.name = id.ToString();
             interfaceAnimation.transform.SetParent(GameObject.Find("PopupCanvas").transform, false);
@@ -123,6 +124,7 @@ public class TutorialManager : MonoBehaviour {
 
             // The static event ties the overlay's end to TriggerInterfaceTutorialDone, which any
             // code can call.
+            onInterfaceTutorialDone -= DestroyInterfaceAnimation;
             onInterfaceTutorialDone += DestroyInterfaceAnimation;
 
             if (!showBg) {
@@ -138,6 +140,10 @@ public class TutorialManager : MonoBehaviour {
     void DestroyInterfaceAnimation() {
         Time.timeScale = 1f;
         Destroy(interfaceAnimation);
+        onInterfaceTutorialDone -= DestroyInterfaceAnimation;
+    }
+
+    void OnDestroy() {
         onInterfaceTutorialDone -= DestroyInterfaceAnimation;
     }
 

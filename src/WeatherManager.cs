@@ -511,10 +511,11 @@ public class WeatherManager : MonoBehaviour
     {
         WeatherCloudsProperties cloud = poolingManager.GetCloud(_type, _level);
         Vector3 planeForward = Singleton<LevelManager>.Instance.GetPlaneForward();
+        Vector3 localPosition = Singleton<LevelManager>.Instance.GetPlaneLocalPosition();
 
         planeForward.y = 0;
         planeForward *= 40000;
-        cloud.cloudPrefab.transform.position = new Vector3(planeForward.x, 0, planeForward.z);
+        cloud.cloudPrefab.transform.position = new Vector3(localPosition.x + planeForward.x, 0, localPosition.z + planeForward.z);
         cloud.cloudPrefab.transform.localPosition = new Vector3(cloud.cloudPrefab.transform.localPosition.x, Random.Range(1500, 2000), cloud.cloudPrefab.transform.localPosition.z);
 
         CloudsProperties cloudsProperties = new CloudsProperties();
