@@ -260,8 +260,11 @@ public class ControlTests
             AudioSource airport = Source("AmbientAirport");
             Assert.True(!Source("Music").isPlaying && airport.isPlaying && airport.volume == 0.5f && Source("PopupClose").volume == 0.5f);
             Assert.Contains("AmbientAirport 0.5", run.Run("screen"));
-            // Above idle the engine's loop too plays at the volume set.
+            // Above idle the engine's loop too plays at the volume set; the air brake's sound, pressed briefly, dies away.
             Assert.Contains("engineLoopAudioSource 0.5", run.Run("key LeftShift down", "wait 1.1", "key LeftShift up", "wait 4", "screen"));
+            Assert.DoesNotContain("AirBrake", run.Run("key Z down", "wait 0.4", "key Z up", "wait 2", "screen"));
+            // Past idle the engine's sound is in its loop, from which it falls to the stop sound.
+            Assert.Equal(SoundType.LoopEngine, Hidden(typeof(PlaneSounds), "currentSoundType").GetValue(LevelManager.Instance.GetPlaneTransform().gameObject.GetComponentInChildren<PlaneSounds>()));
             run.Run("click PauseButton", "wait 0.5");
             Assert.False(airport.isPlaying);
             run.Run("click GarageButton", "wait 3");

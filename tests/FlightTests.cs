@@ -186,6 +186,13 @@ public class FlightTests
             Transform[] rings = GameObject.Find("HelpHolder").transform.Cast<Transform>().ToArray();
             Assert.Contains(rings, r => r.name.StartsWith("Curve-"));
             Assert.Contains(rings, r => r.name.StartsWith("Line-"));
+            // The helper points lie along the plane's nose and the runway's axis and beside it.
+            Transform help = GameObject.Find("HelpHolder").transform;
+            Vector3 start = help.Find("point3").position, runway = help.Find("point4").position - start;
+            Assert.True(Vector3.Distance(help.Find("point2").position - help.Find("point1").position, help.Find("point1").forward * 1000) < 1f);
+            Assert.True(Vector3.Distance(help.Find("point3Forward").position - start, runway.normalized * -2500) < 1f);
+            Vector3 left = help.Find("point3Left").position - start;
+            Assert.True(Vector3.Distance(new Vector3(left.x, 0, left.z), Quaternion.AngleAxis(-90, Vector3.up) * new Vector3(runway.x, 0, runway.z).normalized * 5000) < 1f);
             Plane.position = Position("MissionCompletePoint(Clone)_Airport_Berlin") + Vector3.up * 0.5f;
             string screen = run.Run("wait 1", "screen");
             Assert.Contains("xpPointsValueText: " + (XPManager.Instance.MissionXP + XPManager.Instance.BonusXP + 200).ToString("N0"), screen);

@@ -125,6 +125,8 @@ public class GameTests
             screen = run.Run("click WatchVideoButton", "wait 1", "click ShowVideoButton", "click ShowVideoButton", "click CancelButton", "click FlyButton", "wait 3", "click GarageButton", "wait 3", "screen");
             Assert.Contains("coinsValueText: 50,000", screen);
             Assert.Matches("  watchText: 05:[0-9]{2}:[0-9]{2}", screen);
+            // The garage left behind no longer listens for the video.
+            Assert.Single(((System.Delegate)typeof(GarageInterface).GetField("onCanWatchRewardedVideo", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).GetInvocationList());
         }
     }
 

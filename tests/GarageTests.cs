@@ -161,6 +161,12 @@ public class GarageTests
             Assert.Equal(999, run.Status.TotalDollars);
             Assert.NotEqual("HELLO", SavedVisual(run).textRightText);
             Assert.Equal(SavedVisual(run).textRightText, GaragePlanePart<TMPro.TextMeshPro>("rightWingText").text);
+            // A keyboard cancelled writes no more, on this slot or the next.
+            run.Run("click WriteButton");
+            TouchScreenKeyboard.current.text = "BYE";
+            TouchScreenKeyboard.current.status = TouchScreenKeyboard.Status.Canceled;
+            run.Run("wait 1", "click RightArrow", "wait 1");
+            Assert.NotEqual("BYE", GaragePlanePart<TMPro.TextMeshPro>("leftWingText").text);
         }
     }
 
