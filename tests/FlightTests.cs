@@ -183,11 +183,11 @@ public class FlightTests
         using (GameRun run = NearDestination())
         {
             run.Run("click GuidedButton", "wait 0.5");
-            Transform[] rings = GameObject.Find("HelpHolder").transform.Cast<Transform>().ToArray();
+            Transform help = GameObject.Find("HelpHolder").transform;
+            Transform[] rings = help.Cast<Transform>().ToArray();
             Assert.Contains(rings, r => r.name.StartsWith("Curve-"));
             Assert.Contains(rings, r => r.name.StartsWith("Line-"));
             // The helper points lie along the plane's nose and the runway's axis and beside it.
-            Transform help = GameObject.Find("HelpHolder").transform;
             Vector3 start = help.Find("point3").position, runway = help.Find("point4").position - start;
             Assert.True(Vector3.Distance(help.Find("point2").position - help.Find("point1").position, help.Find("point1").forward * 1000) < 1f);
             Assert.True(Vector3.Distance(help.Find("point3Forward").position - start, runway.normalized * -2500) < 1f);
