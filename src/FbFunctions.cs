@@ -122,12 +122,12 @@ public class FbFunctions : MonoBehaviour, ICustomFacebook
 			CompleteMethodLoginFailed ();
 		} else if (!string.IsNullOrEmpty (result.RawResult)) {
 
-			bool flag = false;
-			foreach (var i in AccessToken.CurrentAccessToken.Permissions) {
-				if (i == "publish_actions")
-					flag = true;
+			bool hasPublishPermission = false;
+			foreach (var permission in AccessToken.CurrentAccessToken.Permissions) {
+				if (permission == "publish_actions")
+					hasPublishPermission = true;
 			}
-			if (!flag && requestPublish) {
+			if (!hasPublishPermission && requestPublish) {
 				requestPublish = false;
 				FB.LogInWithPublishPermissions (publishPermisions, LoginResult);
 			} else {
@@ -247,9 +247,9 @@ public class FbFunctions : MonoBehaviour, ICustomFacebook
 				callback (null, id);
 				return;
 			}
-			string var = Util.DeserializePictureURLString (result.RawResult);
-			logMessage = logMessage + "\n image url: " + var;
-			StartCoroutine (LoadPictureEnumerator (id, var, callback));
+			string pictureUrl = Util.DeserializePictureURLString (result.RawResult);
+			logMessage = logMessage + "\n image url: " + pictureUrl;
+			StartCoroutine (LoadPictureEnumerator (id, pictureUrl, callback));
 			return;
 		});
 	}
