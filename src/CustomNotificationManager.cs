@@ -10,10 +10,10 @@ public class CustomNotificationManager : MonoBehaviour
         {
             if (instance == null)
             {
-                GameObject obj = new GameObject();
-                obj.name = "NotificationManager";
-                instance = obj.AddComponent<CustomNotificationManager>();
-                DontDestroyOnLoad(obj);
+                GameObject managerObject = new GameObject();
+                managerObject.name = "NotificationManager";
+                instance = managerObject.AddComponent<CustomNotificationManager>();
+                DontDestroyOnLoad(managerObject);
             }
 
             return instance;
