@@ -64,7 +64,7 @@ public static class ExtensionMethods
 
     public static T AddComponent<T>(this GameObject go, T toAdd) where T : Component
     {
-        return go.AddComponent<T>().GetCopyOf(toAdd) as T;
+        return go.AddComponent<T>().GetCopyOf(toAdd);
     }
 
 }
