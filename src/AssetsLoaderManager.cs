@@ -30,7 +30,7 @@ public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
 	public static event PopupWasClosed onPopupWasClosed;
 
 	public delegate void PopupWasOpened(string name);
-	public static event PopupWasClosed onPopupWasOpened;
+	public static event PopupWasOpened onPopupWasOpened;
 
 	public static bool stopAnimation = false;
 
