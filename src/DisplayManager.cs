@@ -39,7 +39,7 @@ public class DisplayManager : MonoBehaviour
         SetPitchGradations(gradationPitch.holder, gradationPitch.prefab, 50, 180);
     }
 
-    private void SetSpeedGradations(Transform holder, GameObject obj, int step, int limit)
+    private void SetSpeedGradations(Transform holder, GameObject prefab, int step, int limit)
     {
         float size = GetSpeedStep(step);
 
@@ -47,7 +47,7 @@ public class DisplayManager : MonoBehaviour
         VerticalLayoutGroup layoutGroup = holder.GetComponent<VerticalLayoutGroup>();
         layoutGroup.spacing = layoutGroup.spacing - 2;
 
-        obj.transform.GetChild(0).GetComponent<Text>().text = "0";
+        prefab.transform.GetChild(0).GetComponent<Text>().text = "0";
 
         int iterations = limit / step;
         float recalculatedSize = iterations * size + (iterations + 1) * 7;
@@ -56,14 +56,14 @@ public class DisplayManager : MonoBehaviour
 
         for (int i = 0; i < iterations; i++)
         {
-            GameObject ob = Instantiate(obj);
-            ob.transform.SetParent(holder, false);
-            ob.transform.GetChild(0).GetComponent<Text>().text = ((i + 1) * step).ToString();
-            ob.transform.SetAsFirstSibling();
+            GameObject gradation = Instantiate(prefab);
+            gradation.transform.SetParent(holder, false);
+            gradation.transform.GetChild(0).GetComponent<Text>().text = ((i + 1) * step).ToString();
+            gradation.transform.SetAsFirstSibling();
         }
     }
 
-    private void SetAltitudeGradations(Transform holder, GameObject obj, int step, int limit)
+    private void SetAltitudeGradations(Transform holder, GameObject prefab, int step, int limit)
     {
         float size = GetAltitudeStep(step);
 
@@ -71,7 +71,7 @@ public class DisplayManager : MonoBehaviour
         VerticalLayoutGroup layoutGroup = holder.GetComponent<VerticalLayoutGroup>();
         layoutGroup.spacing = size / 2 - 7;
 
-        obj.transform.GetChild(0).GetComponent<Text>().text = "0";
+        prefab.transform.GetChild(0).GetComponent<Text>().text = "0";
 
         int iterations = limit / step;
         float recalculatedSize = iterations * size + (iterations + 1) * 7;
@@ -80,22 +80,22 @@ public class DisplayManager : MonoBehaviour
 
         for (int i = 0; i < iterations; i++)
         {
-            GameObject ob = Instantiate(obj);
-            ob.transform.SetParent(holder, false);
+            GameObject gradation = Instantiate(prefab);
+            gradation.transform.SetParent(holder, false);
             if (Singleton<GameManager>.Instance.SettingsManager.Metric == Metrics.Metric)
             {
-                ob.transform.GetChild(0).GetComponent<Text>().text = ((i + 1) * step).ToString();
+                gradation.transform.GetChild(0).GetComponent<Text>().text = ((i + 1) * step).ToString();
             }
             else
             {
-                ob.transform.GetChild(0).GetComponent<Text>().text = ((i + 1) * 300).ToString();
+                gradation.transform.GetChild(0).GetComponent<Text>().text = ((i + 1) * 300).ToString();
             }
 
-            ob.transform.SetAsFirstSibling();
+            gradation.transform.SetAsFirstSibling();
         }
     }
 
-    private void SetPitchGradations(Transform holder, GameObject obj, int step, int limit)
+    private void SetPitchGradations(Transform holder, GameObject prefab, int step, int limit)
     {
         float size = step;
         int refreshStep = 5;
@@ -104,10 +104,10 @@ public class DisplayManager : MonoBehaviour
         VerticalLayoutGroup layoutGroup = holder.GetComponent<VerticalLayoutGroup>();
         layoutGroup.spacing = size - 2;
 
-        obj.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "5";
-        obj.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = "5";
+        prefab.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "5";
+        prefab.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = "5";
 
-        obj.transform.SetAsFirstSibling();
+        prefab.transform.SetAsFirstSibling();
         int iterations = limit / refreshStep;
         float recalculatedSize = iterations * size + (iterations + 1) * 2;
 
@@ -115,23 +115,23 @@ public class DisplayManager : MonoBehaviour
 
         for (int i = 1; i < iterations; i++)
         {
-            GameObject ob = Instantiate(obj);
-            ob.transform.SetParent(holder, false);
+            GameObject gradation = Instantiate(prefab);
+            gradation.transform.SetParent(holder, false);
             if (i < 18)
             {
-                ob.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = ((i + 1) * refreshStep).ToString();
-                ob.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = ((i + 1) * refreshStep).ToString();
+                gradation.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = ((i + 1) * refreshStep).ToString();
+                gradation.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = ((i + 1) * refreshStep).ToString();
 
-                ob.transform.SetAsFirstSibling();
+                gradation.transform.SetAsFirstSibling();
             }
             else
             {
-                ob.transform.GetChild(0).GetChild(0).GetComponent<Text>().text =
+                gradation.transform.GetChild(0).GetChild(0).GetComponent<Text>().text =
                     ((i - 18 + 1) * refreshStep).ToString();
-                ob.transform.GetChild(1).GetChild(0).GetComponent<Text>().text =
+                gradation.transform.GetChild(1).GetChild(0).GetComponent<Text>().text =
                     ((i - 18 + 1) * refreshStep).ToString();
 
-                ob.transform.SetAsLastSibling();
+                gradation.transform.SetAsLastSibling();
             }
         }
     }
