@@ -321,10 +321,10 @@ public class BuyPlanesInterface : GenericInterfaceController
 
 
 		//default colors
-		Color spinnerHolderColor2 = new Color(0, 0, 0, 255);
-		Color spinnerColor2 = new Color(0, 0, 0, 255);
-		Color wheelsColor2 = new Color(0, 0, 0, 255);
-		Color cockpitColor2 = new Color(0, 0, 0, 255);
+		Color spinnerHolderColor = new Color(0, 0, 0, 255);
+		Color spinnerColor = new Color(0, 0, 0, 255);
+		Color wheelsColor = new Color(0, 0, 0, 255);
+		Color cockpitColor = new Color(0, 0, 0, 255);
 
 		//text
 		string leftWing = null, rightWing = null, bodyLeft = null, tailLeft = null;
@@ -342,8 +342,8 @@ public class BuyPlanesInterface : GenericInterfaceController
 		tailLeft = planeVisual.tailLeftText.GetComponent<TMPro.TextMeshPro>().text;  
 
 		//finish
-		UpgradeVisual myPlaneVisual = new UpgradeVisual(bodyColor, new CustomColor(spinnerHolderColor2.r, spinnerHolderColor2.g, spinnerHolderColor2.b, spinnerHolderColor2.a), new CustomColor(spinnerColor2.r, spinnerColor2.g, spinnerColor2.b, spinnerColor2.a),
-																  new CustomColor(wheelsColor2.r, wheelsColor2.g, wheelsColor2.b, wheelsColor2.a), new CustomColor(cockpitColor2.r, cockpitColor2.g, cockpitColor2.b, cockpitColor2.a), leftWing, rightWing, bodyLeft, tailLeft);
+		UpgradeVisual myPlaneVisual = new UpgradeVisual(bodyColor, new CustomColor(spinnerHolderColor.r, spinnerHolderColor.g, spinnerHolderColor.b, spinnerHolderColor.a), new CustomColor(spinnerColor.r, spinnerColor.g, spinnerColor.b, spinnerColor.a),
+																  new CustomColor(wheelsColor.r, wheelsColor.g, wheelsColor.b, wheelsColor.a), new CustomColor(cockpitColor.r, cockpitColor.g, cockpitColor.b, cockpitColor.a), leftWing, rightWing, bodyLeft, tailLeft);
 
 		MyPlane plane = new MyPlane(currentPlane, myPlaneVisual);
 
