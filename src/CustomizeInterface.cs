@@ -54,14 +54,14 @@ public class CustomizeInterface : GenericInterfaceController
 		{
 			SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
 			AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-			GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+			GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
 		}
 		if (button.name == "CoinsButton")
 		{
 			SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
 
 			AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-			GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+			GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
 		}
 		if (button.name == "MainMenuButton")
 		{
@@ -89,7 +89,7 @@ public class CustomizeInterface : GenericInterfaceController
 		}
 	}
 
-	void BuyPlanesInterface_onMoneyChanged()
+	void GarageInterface_onMoneyChanged()
 	{
 		RefreshPlayerStats();
 	}
@@ -100,13 +100,13 @@ public class CustomizeInterface : GenericInterfaceController
 
 		RefreshPlayerStats();
 
-		GarageInterface.onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+		GarageInterface.onMoneyChanged -= GarageInterface_onMoneyChanged;
 	}
 
 	public override void OnDestroy()
 	{
 		base.OnDestroy();
 
-		GarageInterface.onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+		GarageInterface.onMoneyChanged -= GarageInterface_onMoneyChanged;
 	}
 }

@@ -214,14 +214,14 @@ public class CustomizePaintInterface : GenericInterfaceController
             SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
 
             AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-            GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+            GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
         }
         if (button.name == "CoinsButton")
         {
             SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
 
             AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-            GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+            GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
         }
         if (button.name == "MainMenuButton")
         {
@@ -302,7 +302,7 @@ public class CustomizePaintInterface : GenericInterfaceController
         else
         {
             AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-            GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+            GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
         }
     }
 
@@ -322,7 +322,7 @@ public class CustomizePaintInterface : GenericInterfaceController
         SetColorPickerListener(BodyColorChange, defaultBodyColorList[intCurrentSlot]);
     }
 
-    void BuyPlanesInterface_onMoneyChanged()
+    void GarageInterface_onMoneyChanged()
     {
         RefreshPlayerStats();
     }
@@ -330,7 +330,7 @@ public class CustomizePaintInterface : GenericInterfaceController
     public override void PopupWasClosed(string name)
     {
         base.PopupWasClosed(name);
-        GarageInterface.onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+        GarageInterface.onMoneyChanged -= GarageInterface_onMoneyChanged;
         RefreshPlayerStats();
     }
 
@@ -338,6 +338,6 @@ public class CustomizePaintInterface : GenericInterfaceController
     {
         base.OnDestroy();
 
-        GarageInterface.onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+        GarageInterface.onMoneyChanged -= GarageInterface_onMoneyChanged;
     }
 }

@@ -283,7 +283,7 @@ public class CustomizeTextInterface : GenericInterfaceController
             SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
 
             AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-            GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+            GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
         }
 
         if (button.name == "CoinsButton")
@@ -291,7 +291,7 @@ public class CustomizeTextInterface : GenericInterfaceController
             SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
 
             AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-            GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+            GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
         }
 
         if (button.name == "MainMenuButton")
@@ -509,7 +509,7 @@ public class CustomizeTextInterface : GenericInterfaceController
         else
         {
             AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-            GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+            GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
         }
     }
 
@@ -535,7 +535,7 @@ public class CustomizeTextInterface : GenericInterfaceController
         else
         {
             AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-            GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+            GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
         }
     }
 
@@ -581,7 +581,7 @@ public class CustomizeTextInterface : GenericInterfaceController
         DisableTextButtons(false);
     }
 
-    private void BuyPlanesInterface_onMoneyChanged()
+    private void GarageInterface_onMoneyChanged()
     {
         RefreshPlayerStats();
     }
@@ -590,7 +590,7 @@ public class CustomizeTextInterface : GenericInterfaceController
     {
         base.PopupWasClosed(name);
 
-        GarageInterface.onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+        GarageInterface.onMoneyChanged -= GarageInterface_onMoneyChanged;
 
         RefreshPlayerStats();
     }
@@ -599,6 +599,6 @@ public class CustomizeTextInterface : GenericInterfaceController
     {
         base.OnDestroy();
 
-        GarageInterface.onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+        GarageInterface.onMoneyChanged -= GarageInterface_onMoneyChanged;
     }
 }
