@@ -61,7 +61,7 @@ public class CustomizePaintInterface : GenericInterfaceController
         UpdateDefaultColors();
         UpdatePrice();
 
-        DisableButtons(false);
+        EnableColorButtons(false);
 	}
 
     void UpdatePrice()
@@ -125,7 +125,7 @@ public class CustomizePaintInterface : GenericInterfaceController
     }
 
 
-    void DisableButtons(bool val)
+    void EnableColorButtons(bool val)
     {
         buyColorTextButton.interactable = val;
 
@@ -141,7 +141,7 @@ public class CustomizePaintInterface : GenericInterfaceController
 
 	void BodyColorChange(Color color)
     {
-        DisableButtons(true);
+        EnableColorButtons(true);
 
         defaultBodyColorList[intCurrentSlot] = new CustomColor(color.r, color.g, color.b, color.a);
 	    bodyRederer.materials[intCurrentSlot].color = color;
@@ -173,7 +173,7 @@ public class CustomizePaintInterface : GenericInterfaceController
         if (disableButtons)
         {
             disableButtons = false;
-            DisableButtons(false);
+            EnableColorButtons(false);
         }
     }
 
@@ -308,7 +308,7 @@ public class CustomizePaintInterface : GenericInterfaceController
 
     void ApplyColorChanges()
     {
-        DisableButtons(false);
+        EnableColorButtons(false);
 
         planeUpgradeVisual.bodyColor = new List<CustomColor>(defaultBodyColorList);
 

@@ -120,7 +120,7 @@ public class CustomizeTextInterface : GenericInterfaceController
         UpdateDefaultColors();
         UpdateDefaultTexts();
         UpdatePrice();
-        DisableTextButtons(false);
+        EnableTextButtons(false);
     }
 
     void UpdatePrice()
@@ -161,7 +161,7 @@ public class CustomizeTextInterface : GenericInterfaceController
 
     void LeftWingTextColorChange(Color color)
     {
-        DisableColorButtons(true);
+        EnableColorButtons(true);
 
         defaultLeftWingTextColor = new CustomColor(color.r, color.g, color.b, color.a);
         leftWingTextMesh.color = color;
@@ -169,7 +169,7 @@ public class CustomizeTextInterface : GenericInterfaceController
 
     void RightWingTextColorChange(Color color)
     {
-        DisableColorButtons(true);
+        EnableColorButtons(true);
 
         defaultRightWingTextColor = new CustomColor(color.r, color.g, color.b, color.a);
         rightWingTextMesh.color = color;
@@ -177,7 +177,7 @@ public class CustomizeTextInterface : GenericInterfaceController
 
     void BodyTextColorChange(Color color)
     {
-        DisableColorButtons(true);
+        EnableColorButtons(true);
 
         defaultBodyTextColor = new CustomColor(color.r, color.g, color.b, color.a);
         bodyLeftTextMesh.color = color;
@@ -186,7 +186,7 @@ public class CustomizeTextInterface : GenericInterfaceController
 
     void TailTextColorChange(Color color)
     {
-        DisableColorButtons(true);
+        EnableColorButtons(true);
 
         defaultTailTextColor = new CustomColor(color.r, color.g, color.b, color.a);
         tailLeftTextMesh.color = color;
@@ -217,11 +217,11 @@ public class CustomizeTextInterface : GenericInterfaceController
         if (disableButtons)
         {
             disableButtons = false;
-            DisableColorButtons(false);
+            EnableColorButtons(false);
         }
     }
 
-    void DisableColorButtons(bool val)
+    void EnableColorButtons(bool val)
     {
         buyColorTextButton.interactable = val;
         if(val)
@@ -230,7 +230,7 @@ public class CustomizeTextInterface : GenericInterfaceController
             colorTextBgImage.sprite = colorTextBgInactiveSprite;
     }
 
-    void DisableTextButtons(bool val)
+    void EnableTextButtons(bool val)
     {
         buyTextButton.gameObject.SetActive(val);
         discardTextButton.gameObject.SetActive(val);
@@ -417,22 +417,22 @@ public class CustomizeTextInterface : GenericInterfaceController
                 if (intCurrentSlot == 0 && newInputText != defaultRightWingText)
                 {
                     defaultRightWingText = newInputText;
-                    DisableTextButtons(true);
+                    EnableTextButtons(true);
                 }
                 else if (intCurrentSlot == 1 && newInputText != defaultLeftWingText)
                 {
                     defaultLeftWingText = newInputText;
-                    DisableTextButtons(true);
+                    EnableTextButtons(true);
                 }
                 else if (intCurrentSlot == 2 && newInputText != defaultBodyText)
                 {
                     defaultBodyText = newInputText;
-                    DisableTextButtons(true);
+                    EnableTextButtons(true);
                 }
                 else if (intCurrentSlot == 3 && newInputText != defaultTailText)
                 {
                     defaultTailText = newInputText;
-                    DisableTextButtons(true);
+                    EnableTextButtons(true);
                 }
 
                 keyboard = null;
@@ -459,7 +459,7 @@ public class CustomizeTextInterface : GenericInterfaceController
 
         RevertTextChanges();
         RevertColorChanges();
-        DisableTextButtons(false);
+        EnableTextButtons(false);
 
         if (intCurrentSlot == 0)
         {
@@ -504,7 +504,7 @@ public class CustomizeTextInterface : GenericInterfaceController
 
             RefreshPlayerStats();
 
-            DisableTextButtons(false);
+            EnableTextButtons(false);
         }
         else
         {
@@ -541,7 +541,7 @@ public class CustomizeTextInterface : GenericInterfaceController
 
     void ApplyColorChanges()
     {
-        DisableColorButtons(false);
+        EnableColorButtons(false);
 
         planeUpgradeVisual.textLeftColor = defaultLeftWingTextColor;
         planeUpgradeVisual.textRightColor = defaultRightWingTextColor;
@@ -578,7 +578,7 @@ public class CustomizeTextInterface : GenericInterfaceController
     {
         UpdateDefaultTexts();
 
-        DisableTextButtons(false);
+        EnableTextButtons(false);
     }
 
     private void GarageInterface_onMoneyChanged()
