@@ -255,8 +255,8 @@ public class GameStatusTracker : MonoBehaviour
         {
             if (string.IsNullOrEmpty(savedPlayerProperties.selectedPlane))
             {
-                var asd = Instantiate<GameObject>(Resources.Load<GameObject>("Airplanes/Graphics/" + defaultPlane.ToString() + "-Graphics"));
-                var planeVisual = asd.GetComponent<PlaneVisuals>();
+                var planeGraphics = Instantiate<GameObject>(Resources.Load<GameObject>("Airplanes/Graphics/" + defaultPlane.ToString() + "-Graphics"));
+                var planeVisual = planeGraphics.GetComponent<PlaneVisuals>();
                 List<CustomColor> localBodyColor = new List<CustomColor>();
                 for (int i = 0; i < planeVisual.bodyColor.materials.Length; i++)
                 {
@@ -277,7 +277,7 @@ public class GameStatusTracker : MonoBehaviour
                 MyPlane planeData = new MyPlane(defaultPlane, upgradeVisualData);
                 savedPlayerProperties.selectedPlane = defaultPlane.ToString();
                 BuyPlane(planeData);
-                Destroy(asd);
+                Destroy(planeGraphics);
                 return defaultPlane;
             }
             var p = (PlaneName)Enum.Parse(typeof(PlaneName), savedPlayerProperties.selectedPlane, true);
@@ -296,9 +296,9 @@ public class GameStatusTracker : MonoBehaviour
         }
     }
 
-    public void BuyPlane(MyPlane planeName)
+    public void BuyPlane(MyPlane plane)
     {
-        savedPlayerProperties.owenedPlanes.Add(planeName);
+        savedPlayerProperties.owenedPlanes.Add(plane);
         saveGameRequested = true;
     }
     
@@ -567,8 +567,8 @@ public class GameStatusTracker : MonoBehaviour
 
     public bool CheckIfExistInTimeHolder(string timeName)
     {
-        var holderExists = savedPlayerProperties.timeHolder.FirstOrDefault(cond => cond.timeName == timeName);
-        if (holderExists != null)
+        var existingHolder = savedPlayerProperties.timeHolder.FirstOrDefault(cond => cond.timeName == timeName);
+        if (existingHolder != null)
         {
             return true;
         }
@@ -577,8 +577,7 @@ public class GameStatusTracker : MonoBehaviour
 
     public string GetValueFromKeyTimeHodler(string timeName)
     {
-        var returnValue = savedPlayerProperties.timeHolder.First(cond => cond.timeName == timeName).time;
-        return returnValue;
+        return savedPlayerProperties.timeHolder.First(cond => cond.timeName == timeName).time;
     }
 
     public List<TimeHolder> GetTimeHodler()
