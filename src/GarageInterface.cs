@@ -110,9 +110,9 @@ public class GarageInterface : GenericInterfaceController
         watchText.text = TextLoaderManager.GetText(TextIds.Watch.ToString(), true) + " " + TextLoaderManager.GetText(TextIds.Video.ToString(), true);
     }
 
-    internal void RenewTimeManager(bool val)
+    internal void RenewTimeManager(bool writeInSave)
     {
-        rewardedVideoTimeManager = Singleton<GameManager>.Instance.TimeManagerWrapper.CreateNewTimeManager("RewardedVideo_Time", timeToWatchRewardedVideo, ReadyToWatchRewardedVideo, val);
+        rewardedVideoTimeManager = Singleton<GameManager>.Instance.TimeManagerWrapper.CreateNewTimeManager("RewardedVideo_Time", timeToWatchRewardedVideo, ReadyToWatchRewardedVideo, writeInSave);
         InvokeRepeating("ShowRemainingTime", 0f, 0.3f);		
 		watchText.text = string.Empty;
     }
