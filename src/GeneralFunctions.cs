@@ -57,18 +57,18 @@ public static class GeneralFunctions
 
     }
 
-    public static int[] ConvertMatrixToArray(int[][] sir)
+    public static int[] ConvertMatrixToArray(int[][] matrix)
     {
         // Treats the input as square and uses the outer length for both dimensions. A 7×7 grid
         // becomes 49 values, in the same order ConvertArrayToMatrix reads them.
-        int[] finalSir = new int[sir.Length * sir.Length];
+        int[] finalSir = new int[matrix.Length * matrix.Length];
         int poz = 0;
 
-        for (int i = 0; i < sir.Length; i++)
+        for (int i = 0; i < matrix.Length; i++)
         {
-            for (int j = 0; j < sir.Length; j++)
+            for (int j = 0; j < matrix.Length; j++)
             {
-                finalSir[poz] = sir[i][j];
+                finalSir[poz] = matrix[i][j];
                 poz++;
             }
         }
@@ -114,7 +114,7 @@ public static class GeneralFunctions
     static float nauticalMileConverter = 0.539957f;
     static float footConverter = 3.28084f;
     static float usTonConverter = 1.10231f;
-    static float cmInchConverter = 0.0393701f;
+    static float mmInchConverter = 0.0393701f;
 
 
     #region Matricea -> sir & sir -> Matrice
@@ -169,21 +169,21 @@ public static class GeneralFunctions
             index += radius * 8;
 
         index = index % (radius * 8);
-        int val = radius * 2;
+        int sideLength = radius * 2;
 
-        if (index < val)
+        if (index < sideLength)
             point.X = point.X + index;
-        else if ((index = index - val) < val)
+        else if ((index = index - sideLength) < sideLength)
         {
             point.X = radius;
             point.Y = point.Y + index;
         }
-        else if ((index = index - val) < val)
+        else if ((index = index - sideLength) < sideLength)
         {
             point.X = radius - index;
             point.Y = radius;
         }
-        else if ((index = index - val) < val)
+        else if ((index = index - sideLength) < sideLength)
             point.Y = radius - index;
 
         return point;
@@ -356,7 +356,7 @@ public static class GeneralFunctions
         if (GameManager.Instance.SettingsManager.Metric == Metrics.Metric)
             return pressure;
         // Rounded to two decimals rather than truncated, so 760 becomes 29.92.
-        return (float)System.Math.Round(pressure * cmInchConverter, 2);
+        return (float)System.Math.Round(pressure * mmInchConverter, 2);
     }
 
     internal static string GetAtmosphericPressureUnit()
