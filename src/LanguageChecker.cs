@@ -11,8 +11,8 @@ public class LanguageChecker : MonoBehaviour
 	public int speed = 1;
 	public bool cutText;
 	public float cutTextAt = 8.5f;
-	bool auto;
-	int nr = 0;
+	bool autoChangeStarted;
+	int languageIndex = 0;
 	
 	void Start () 
 	{
@@ -26,9 +26,9 @@ public class LanguageChecker : MonoBehaviour
 	
 		if (autoChangeLanguage)
 		{
-			if (auto == false)
+			if (autoChangeStarted == false)
 			{
-				auto = true;
+				autoChangeStarted = true;
 				InvokeRepeating("ChangeLanguage", speed, speed);
 			}
 		}
@@ -40,13 +40,13 @@ public class LanguageChecker : MonoBehaviour
 
 	void ChangeLanguage()
 	{
-		nr++;
+		languageIndex++;
 
-		if (nr > 13)
+		if (languageIndex > 13)
 		{
-			nr = 0;
+			languageIndex = 0;
 		}
-		TextLoaderManager.SetCurrentLanguage ((SuportedLanguages)nr);
+		TextLoaderManager.SetCurrentLanguage ((SuportedLanguages)languageIndex);
 		currentLanguage = TextLoaderManager.GetCurrentLanguage();
 	}
 }
