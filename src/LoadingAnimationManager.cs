@@ -18,9 +18,9 @@ public class LoadingAnimationManager : MonoBehaviour {
 		}
 	}
 
-	public void StartInterfaceTransition(GameObject interfaceToDestroy, InterfaceLoadingType direction, string loadingPrefabName = "LoadingPrefab"){
+	public void StartInterfaceTransition(GameObject interfaceToDestroy, InterfaceLoadingType interfaceLoadingType, string loadingPrefabName = "LoadingPrefab"){
 
-		if (direction == InterfaceLoadingType.UseInterfaceAnimation) {
+		if (interfaceLoadingType == InterfaceLoadingType.UseInterfaceAnimation) {
 
 			useAnimation = true;
 
