@@ -331,24 +331,19 @@ public class MapPopup : GenericPopup
 
     Vector3 CalculateAirportMapPosition(AirportSettings airport)
     {
-        Vector3 pos;
         float newX = airport.tileIIndex * AsyncLoadManager.iMapStep + airport.airportLocalPosition.x;
         float newZ = airport.tileJIndex * AsyncLoadManager.jMapStep + airport.airportLocalPosition.z;
-        pos = new Vector3(mapScale * newX, mapScale * (newZ), 0f);
-        return pos;
+        return new Vector3(mapScale * newX, mapScale * (newZ), 0f);
     }
 
 
     Vector3 CalculatePointMapPosition(Vector3 pos)
     {
-        Vector3 pointPosition;        
-        pointPosition = new Vector3(mapScale * pos.x, mapScale * (pos.z), 0f);
-        return pointPosition;
+        return new Vector3(mapScale * pos.x, mapScale * (pos.z), 0f);
     }
 
     Vector3 CalculatePlaneMapPosition(int tileI, int tileJ, Vector3 currentPos)
     {
-        Vector3 pos;
         Vector3 planeCurrentPos = Singleton<LevelManager>.Instance.GetPlaneLocalPosition();
         float newX = tileI * AsyncLoadManager.iMapStep - currentPos.x + planeCurrentPos.x;
         float newZ = tileJ * AsyncLoadManager.jMapStep - currentPos.z + planeCurrentPos.z;
@@ -362,8 +357,7 @@ public class MapPopup : GenericPopup
         if (newZ > AsyncLoadManager.jMapStep * AsyncLoadManager.jMapLength)
             newZ %= (AsyncLoadManager.jMapStep * AsyncLoadManager.jMapLength);
         
-        pos = new Vector3(mapScale * (newX), mapScale * newZ, 0f);
-        return pos;
+        return new Vector3(mapScale * (newX), mapScale * newZ, 0f);
     }
 
     public override void BackButtonPresssed()
