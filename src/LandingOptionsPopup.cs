@@ -76,7 +76,7 @@ public class LandingOptionsPopup : GenericPopup
 
     #endregion
 
-    #region Original Functions
+    #region Functions
 
     public override void Start()
     {

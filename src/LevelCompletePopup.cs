@@ -46,7 +46,7 @@ public class LevelCompletePopup : GenericPopup
 
     #endregion
 
-    #region Original Functions
+    #region Functions
 
     public override void Start()
     {

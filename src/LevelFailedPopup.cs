@@ -34,7 +34,7 @@ public class LevelFailedPopup : GenericPopup
 
     #endregion
 
-    #region Original Functions
+    #region Functions
 
     public override void Start()
     {
