@@ -2,9 +2,6 @@ public class PrizeManager
 {
     public static int GetPrize(float distance, PlaneName currentPlane)
     {
-        var prize = (int) (distance*35)/100*100;
-
-
-        return prize;
+        return (int) (distance*35)/100*100;
     }
 }

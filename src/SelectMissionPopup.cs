@@ -95,8 +95,7 @@ public class SelectMissionPopup : GenericPopup
                 info.distance = CalculateDistance(airportProperties.airportList[i]);
                 if (info.distance <= maxDistance)
                 {
-                    AirportsEnum enumName = (AirportsEnum)System.Enum.Parse(typeof(AirportsEnum), airportProperties.airportList[i].airportName);
-                    info.airportName = enumName;
+                    info.airportName = (AirportsEnum)System.Enum.Parse(typeof(AirportsEnum), airportProperties.airportList[i].airportName);
                     info.prize = PrizeManager.GetPrize(info.distance, GameStatus.SelectedPlane);
                     GameStatus.missionInfo.Add(info);
                 }

@@ -83,9 +83,7 @@ public class StatisticsPopup : GenericPopup
 
         TimeSpan time = GameStatus.RealGameTime;
 
-        string timeFormated = String.Format("{0:D2}:{1:D2}:{2:D2}:{3:D2}", time.Days, time.Hours, time.Minutes, time.Seconds);
-
-        this.playTimeValueText.text = timeFormated;
+        this.playTimeValueText.text = String.Format("{0:D2}:{1:D2}:{2:D2}:{3:D2}", time.Days, time.Hours, time.Minutes, time.Seconds);
         this.jobsDoneValueText.text = GameStatus.JobsDone.ToString("N0");
     }
 
