@@ -38,7 +38,7 @@ public class PlayFabManager : MonoBehaviour
         PlayFabClientAPI.LinkFacebookAccount(request, result =>
         {
       
-        }, obj =>
+        }, error =>
         {
       
         });
@@ -59,14 +59,14 @@ public class PlayFabManager : MonoBehaviour
                 CreateAccount = true,
                 AccessToken = AccessToken.CurrentAccessToken.TokenString
             };
-            PlayFabClientAPI.LoginWithFacebook(request, obj =>
+            PlayFabClientAPI.LoginWithFacebook(request, result =>
             {
-                LoginFacebookSucces(obj);
+                LoginFacebookSucces(result);
                 print("LOGAT CU SUCCES PE PLAYFAB");
-            }, obj =>
+            }, error =>
             {
                 print("FAIL LA LOGIN PE PLAYFAB");
-                LoginFacebookFail(obj);
+                LoginFacebookFail(error);
             });
         }
         else
@@ -80,15 +80,15 @@ public class PlayFabManager : MonoBehaviour
         PlayFabManager.TriggerCloudOperation(Operation.Login, ResultOperation.Fail);
     }
 
-    private void LoginFacebookFail(PlayFabError obj)
+    private void LoginFacebookFail(PlayFabError error)
     {
         PlayFabManager.TriggerCloudOperation(Operation.Login, ResultOperation.Fail);
-        print(obj.ErrorMessage);
+        print(error.ErrorMessage);
     }
 
-    private void LoginFacebookSucces(LoginResult obj)
+    private void LoginFacebookSucces(LoginResult result)
     {
-        playFabID = obj.PlayFabId;
+        playFabID = result.PlayFabId;
 
         if (currentOperation == Operation.Save)
         {
@@ -109,11 +109,11 @@ public class PlayFabManager : MonoBehaviour
         {
             string data = JsonUtility.ToJson(Singleton<GameManager>.Instance.GameStatus.GetUserSavedProperties());
 
-            byte[] d = BinarySerializationUtility.GetBytes(data);
+            byte[] bytes = BinarySerializationUtility.GetBytes(data);
 
-            BinarySerializationUtility.EncryptData(ref d);
+            BinarySerializationUtility.EncryptData(ref bytes);
 
-            data = System.Convert.ToBase64String(d);
+            data = System.Convert.ToBase64String(bytes);
 
             var request = new UpdateUserDataRequest()
             {
@@ -131,14 +131,14 @@ public class PlayFabManager : MonoBehaviour
         }
     }
 
-    private void SaveOnCloudError(PlayFabError obj)
+    private void SaveOnCloudError(PlayFabError error)
     {
         PlayFabManager.TriggerCloudOperation(Operation.Save, ResultOperation.Fail);
         print("SAVE ON CLOUD FAILLLLLLLLLLLL");
-        print(obj.ErrorMessage);
+        print(error.ErrorMessage);
     }
 
-    private void SaveOnCloudSuccess(UpdateUserDataResult obj)
+    private void SaveOnCloudSuccess(UpdateUserDataResult result)
     {
         PlayFabManager.TriggerCloudOperation(Operation.Save, ResultOperation.Success);
         print("SAVE ON CLOUD SUCCESSSSSSSS");
@@ -180,10 +180,10 @@ public class PlayFabManager : MonoBehaviour
 
                 LoadFromCloudSuccess(result);
 
-            }, obj =>
+            }, error =>
              {
 
-                 LoadFromCloudFail(obj);
+                 LoadFromCloudFail(error);
 
              });
         }
@@ -193,11 +193,11 @@ public class PlayFabManager : MonoBehaviour
         }
     }
 
-    private void LoadFromCloudFail(PlayFabError obj)
+    private void LoadFromCloudFail(PlayFabError error)
     {
         PlayFabManager.TriggerCloudOperation(Operation.Load, ResultOperation.Fail);
         print("LOAD FROM CLOUD FAILLLLLLLLLLLLLL");
-        print(obj.ErrorMessage);
+        print(error.ErrorMessage);
     }
 
     private void LoadFromCloudSuccess(GetUserDataResult result)
