@@ -65,7 +65,7 @@ public class SettingsManager : MonoBehaviour {
                                                                         _metric: Metrics.Knots,
                                                                         _defaultDeviceResolution: new DeviceResolution(Screen.width, Screen.height),
                                                                         _quality: new Quality(GraphicQualityLevelAtStart(), ResolutionLevelAtStart()),
-                                                                        _language: SetDefaultLanguage(),
+                                                                        _language: GetDefaultLanguage(),
                                                                         _input: InputOptions.Arrows,
                                                                         _tiltSensitivity: 1f,
                                                                         _controlType: GeneralControlType.Normal);
@@ -80,7 +80,7 @@ public class SettingsManager : MonoBehaviour {
         } else
             return GameStatus.Settings;
     }
-    private SuportedLanguages SetDefaultLanguage() {
+    private SuportedLanguages GetDefaultLanguage() {
         return LanguageDetection.GetDeviceLanguage();
     }
 
