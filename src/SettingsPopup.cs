@@ -214,17 +214,17 @@ public class SettingsPopup : GenericPopup
 
     private void UpdateGraphicsValue(int val)
     {
-        int level = Enum.GetValues(typeof(QualityLevel)).Length;
+        int levelCount = Enum.GetValues(typeof(QualityLevel)).Length;
         QualityLevel ql = SettingsManager.QualityLevel;
         int intql = (int)ql;
         intql += val;
-        if (intql >= level)
+        if (intql >= levelCount)
         {
             intql = 0;
         }
         else if (intql < 0)
         {
-            intql = level - 1;
+            intql = levelCount - 1;
         }
         ql = ((QualityLevel)intql);
         graphicsStructure.value.text = TextLoaderManager.GetText(ql.ToString());
@@ -240,17 +240,17 @@ public class SettingsPopup : GenericPopup
 
     private void UpdateResolutionValue(int val)
     {
-        int level = Enum.GetValues(typeof(QualityLevel)).Length;
+        int levelCount = Enum.GetValues(typeof(QualityLevel)).Length;
         QualityLevel ql = SettingsManager.ResolutionLevel;
         int intql = (int)ql;
         intql += val;
-        if (intql >= level)
+        if (intql >= levelCount)
         {
             intql = 0;
         }
         else if (intql < 0)
         {
-            intql = level - 1;
+            intql = levelCount - 1;
         }
         ql = ((QualityLevel)intql);
         resolutionStructure.value.text = TextLoaderManager.GetText(ql.ToString());
