@@ -31,14 +31,14 @@ public static class TextLoaderManager
 
 			if (LanguageXMLManager.SavedItems[i].stringID == stringId)
 			{
-				string tmpText = LanguageXMLManager.SavedItems[i].GetTextFromLanguage(currentLanguage);
+				string text = LanguageXMLManager.SavedItems[i].GetTextFromLanguage(currentLanguage);
 
-				if (tmpText != string.Empty)
+				if (text != string.Empty)
 				{
 					if(upperCase)
-						return tmpText.ToUpper();
+						return text.ToUpper();
 					
-					return tmpText;
+					return text;
 
 				}
 			}
