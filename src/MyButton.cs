@@ -4,24 +4,24 @@ using UnityEngine.EventSystems;
 
 public class MyButton : Button
 {
-    ColorBlock colorVar;
+    ColorBlock buttonColors;
 
     public MyButton() { }
     protected override void Start()
     {
         base.Start();
-        colorVar = colors;
-        colorVar.normalColor = new Color(1, 1, 1, 1);
-        colorVar.highlightedColor = new Color(1, 1, 1, 1);
-        colorVar.pressedColor = new Color(118/255f, 221/255f, 1, 1);
-        colors = colorVar;
+        buttonColors = colors;
+        buttonColors.normalColor = new Color(1, 1, 1, 1);
+        buttonColors.highlightedColor = new Color(1, 1, 1, 1);
+        buttonColors.pressedColor = new Color(118/255f, 221/255f, 1, 1);
+        colors = buttonColors;
     }
 
     public override void OnPointerClick(PointerEventData eventData)
     {
         base.OnPointerClick(eventData);
 
-        colorVar.highlightedColor = new Color(1, 1, 1, 1);
+        buttonColors.highlightedColor = new Color(1, 1, 1, 1);
 
         if (this.interactable != false)
         {
@@ -34,14 +34,14 @@ public class MyButton : Button
                 UserInputManager.TriggerButtonClickEvent(gameObject, -1);
             }
         }
-        colors = colorVar;
+        colors = buttonColors;
     }
 
     public override void OnPointerDown(PointerEventData eventData)
     {
         if (this.interactable != false)
         {
-            colorVar.highlightedColor = new Color(118 / 255f, 221 / 255f, 1, 1);
+            buttonColors.highlightedColor = new Color(118 / 255f, 221 / 255f, 1, 1);
 
             if (Input.touchCount > 0)
             {
@@ -52,7 +52,7 @@ public class MyButton : Button
                 UserInputManager.TriggerButtonDownEvent(gameObject, -1);
             }
 
-            colors = colorVar;
+            colors = buttonColors;
         }
     }
 
@@ -60,7 +60,7 @@ public class MyButton : Button
     {
         base.OnPointerUp(eventData);
 
-        colorVar.highlightedColor = new Color(1, 1, 1, 1);
+        buttonColors.highlightedColor = new Color(1, 1, 1, 1);
 
         if (this.interactable != false)
         {
@@ -74,7 +74,7 @@ public class MyButton : Button
             }
         }
 
-        colors = colorVar;
+        colors = buttonColors;
     }
 
 }
