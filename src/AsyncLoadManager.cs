@@ -160,7 +160,7 @@ public class AsyncLoadManager : MonoBehaviour
                                 int randNr = Random.Range(0, zPosList.Count);
                                 float newZPos = zPosList[randNr];
 
-                                GameObject cloudObj = (GameObject)Instantiate(Resources.Load<GameObject>(bedCloudsPath));
+                                GameObject cloudObj = Instantiate(Resources.Load<GameObject>(bedCloudsPath));
                                 cloudObj.transform.SetParent(obj.transform);
                                 cloudObj.transform.localPosition = new Vector3(xPos[k], yPos, newZPos);
                                 zPosList.RemoveAt(randNr);
