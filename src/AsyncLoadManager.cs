@@ -392,15 +392,15 @@ public class AsyncLoadManager : MonoBehaviour
         completeMethod(obj);
     }
 
-    void LoadComplete(AirportBuildings arg0, SaveResult arg1, string arg2)
+    void LoadComplete(AirportBuildings data, SaveResult result, string message)
     {
-        if (arg1 == SaveResult.Success)
+        if (result == SaveResult.Success)
         {
-            airportBuildings = arg0;
+            airportBuildings = data;
         }
         else
         {
-            Debug.Log(arg0 + " " + arg1 + " " + arg2);
+            Debug.Log(data + " " + result + " " + message);
         }
     }
 
