@@ -85,8 +85,8 @@ public class AsyncLoadManager : MonoBehaviour
         {
             for (int i = iCurrentIndex - 1; i <= iCurrentIndex + 1; i++)
             {
-                MapPart tempObj = new MapPart();
-                tempObj.mapObj = new List<GameObject>();
+                MapPart mapPart = new MapPart();
+                mapPart.mapObj = new List<GameObject>();
 
                 if (!CheckIfMapPartExist(i, j))
                 {
@@ -98,12 +98,12 @@ public class AsyncLoadManager : MonoBehaviour
                     if (newJTile < 0)
                         newJTile = jMapLength - Mathf.Abs(newJTile);
 
-                    tempObj.iIndex = i;
-                    tempObj.jIndex = j;
+                    mapPart.iIndex = i;
+                    mapPart.jIndex = j;
 
                     string path = "Map/A_" + newITile + "_" + newJTile;
 
-                    GameObject obj;
+                    GameObject mapTile;
 
                     if (async)
                     {
@@ -113,9 +113,9 @@ public class AsyncLoadManager : MonoBehaviour
                             yield return null;
                         }
 
-                        obj = (GameObject)Instantiate(request.asset);
-                        obj.transform.SetParent(mapParent);
-                        obj.transform.localPosition = new Vector3(i * iMapStep - originIIndex * iMapStep, 0, j * jMapStep - originJIndex * jMapStep);
+                        mapTile = (GameObject)Instantiate(request.asset);
+                        mapTile.transform.SetParent(mapParent);
+                        mapTile.transform.localPosition = new Vector3(i * iMapStep - originIIndex * iMapStep, 0, j * jMapStep - originJIndex * jMapStep);
                         yield return new WaitForSeconds(timeToWait);
 
                         List<float> zPosList = zPos.ToList();
@@ -136,7 +136,7 @@ public class AsyncLoadManager : MonoBehaviour
                                 float newZPos = zPosList[randNr];
 
                                 GameObject cloudObj = (GameObject)Instantiate(requestCloud.asset);
-                                cloudObj.transform.SetParent(obj.transform);
+                                cloudObj.transform.SetParent(mapTile.transform);
                                 cloudObj.transform.localPosition = new Vector3(xPos[k], yPos, newZPos);
                                 zPosList.RemoveAt(randNr);
 
@@ -147,9 +147,9 @@ public class AsyncLoadManager : MonoBehaviour
                     }
                     else
                     {
-                        obj = Instantiate(Resources.Load<GameObject>(path));
-                        obj.transform.SetParent(mapParent);
-                        obj.transform.localPosition = new Vector3(i * iMapStep - originIIndex * iMapStep, 0, j * jMapStep - originJIndex * jMapStep);
+                        mapTile = Instantiate(Resources.Load<GameObject>(path));
+                        mapTile.transform.SetParent(mapParent);
+                        mapTile.transform.localPosition = new Vector3(i * iMapStep - originIIndex * iMapStep, 0, j * jMapStep - originJIndex * jMapStep);
 
                         List<float> zPosList = zPos.ToList();
 
@@ -161,7 +161,7 @@ public class AsyncLoadManager : MonoBehaviour
                                 float newZPos = zPosList[randNr];
 
                                 GameObject cloudObj = Instantiate(Resources.Load<GameObject>(bedCloudsPath));
-                                cloudObj.transform.SetParent(obj.transform);
+                                cloudObj.transform.SetParent(mapTile.transform);
                                 cloudObj.transform.localPosition = new Vector3(xPos[k], yPos, newZPos);
                                 zPosList.RemoveAt(randNr);
                             }
@@ -169,23 +169,23 @@ public class AsyncLoadManager : MonoBehaviour
                         
                     }
 
-                    for(int childId = 0; childId < obj.transform.childCount; childId++)
+                    for(int childId = 0; childId < mapTile.transform.childCount; childId++)
                     {
-                        if (obj.transform.GetChild(childId).name.Contains("Airport"))
+                        if (mapTile.transform.GetChild(childId).name.Contains("Airport"))
                         {
                             if (!async)
-                                StartCoroutine(LoadAirport(obj.transform.GetChild(childId).name.Split('_')[1], obj.transform.GetChild(childId), timeToWait, async));
+                                StartCoroutine(LoadAirport(mapTile.transform.GetChild(childId).name.Split('_')[1], mapTile.transform.GetChild(childId), timeToWait, async));
                             else
                             {
-                                yield return StartCoroutine(LoadAirport(obj.transform.GetChild(childId).name.Split('_')[1], obj.transform.GetChild(childId), timeToWait, async));
+                                yield return StartCoroutine(LoadAirport(mapTile.transform.GetChild(childId).name.Split('_')[1], mapTile.transform.GetChild(childId), timeToWait, async));
                                 yield return new WaitForSeconds(timeToWait);
                             }
 
                         }
                     }
 
-                    tempObj.mapObj.Add(obj);
-                    mapList.Add(tempObj);
+                    mapPart.mapObj.Add(mapTile);
+                    mapList.Add(mapPart);
                 }
             }
         }
