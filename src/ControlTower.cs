@@ -176,10 +176,10 @@ public class ControlTower : MonoBehaviour
 
     private void CreatePath(GameObject origin, GameObject destination)
     {
-        int distance1 = (int)(Vector3.Distance(origin.transform.position, destination.transform.position) / scaleFactor);
+        int pathDistance = (int)(Vector3.Distance(origin.transform.position, destination.transform.position) / scaleFactor);
         Vector3 direction = destination.transform.position - origin.transform.position;
 
-        nrOfpoints = distance1 / minDistance;
+        nrOfpoints = pathDistance / minDistance;
         for (int i = 0; i < nrOfpoints; i++)
         {
             GameObject point = new GameObject("Point" + i);
@@ -190,21 +190,21 @@ public class ControlTower : MonoBehaviour
             int randomOffset = Random.Range(minDeviation, maxDeviation);
             if (randomDeviation == 1)
             {
-                Vector3 aux = Vector3.Cross(direction, Vector3.up).normalized;
-                point.transform.Translate(aux * randomOffset * scaleFactor);
+                Vector3 sideDirection = Vector3.Cross(direction, Vector3.up).normalized;
+                point.transform.Translate(sideDirection * randomOffset * scaleFactor);
                 if (point.transform.position.x < 0 || point.transform.position.x > AsyncLoadManager.iMapStep * AsyncLoadManager.iMapLength) {
                     Debug.Log("RESET 1");
-                    point.transform.Translate(-aux * randomOffset * scaleFactor);
+                    point.transform.Translate(-sideDirection * randomOffset * scaleFactor);
                 }
             }
             if (randomDeviation == 2)
             {
-                Vector3 aux =Vector3.Cross(direction, Vector3.up).normalized;
-                point.transform.Translate(-aux * randomOffset * scaleFactor);
+                Vector3 sideDirection =Vector3.Cross(direction, Vector3.up).normalized;
+                point.transform.Translate(-sideDirection * randomOffset * scaleFactor);
                 if (point.transform.position.x < 0 || point.transform.position.x > AsyncLoadManager.iMapStep * AsyncLoadManager.iMapLength)
                 {
                     Debug.Log("RESET 2");
-                    point.transform.Translate(aux * randomOffset * scaleFactor);
+                    point.transform.Translate(sideDirection * randomOffset * scaleFactor);
                 }
             }
             pointList.Add(point.transform.position);
@@ -254,12 +254,12 @@ public class ControlTower : MonoBehaviour
         {
             if (lastPoint == false)
             {
-                Vector3 aux = radarManager.CalculatePlanePosition();
-                if (Vector3.Distance(aux, pointList[0]) < 3500)
+                Vector3 planePosition = radarManager.CalculatePlanePosition();
+                if (Vector3.Distance(planePosition, pointList[0]) < 3500)
                 {
                     UpdatePointList();
                 }
-                else if (Vector3.Magnitude(aux - pointList[0]) < (minDistance * 100) && Vector3.Magnitude(aux - pointList[0]) > Vector3.Magnitude(aux - pointList[1]))
+                else if (Vector3.Magnitude(planePosition - pointList[0]) < (minDistance * 100) && Vector3.Magnitude(planePosition - pointList[0]) > Vector3.Magnitude(planePosition - pointList[1]))
                 {
                     UpdatePointList();
                 }
@@ -291,14 +291,14 @@ public class ControlTower : MonoBehaviour
         float landingDistance = distance - 250;
 
         float planeSpeedPerMeter = plane.topSpeed / 60;
-        float max = landingDistance / planeSpeedPerMeter;
+        float flightTime = landingDistance / planeSpeedPerMeter;
 
-        float finalAltitude = (int)(plane10Miles5k * max) / 100 * 100;
+        float finalAltitude = (int)(plane10Miles5k * flightTime) / 100 * 100;
         if (finalAltitude > plane.maxAltitude)
             finalAltitude = plane.maxAltitude;
         cruiseAltitude = (int)(finalAltitude);
         maxAltitude = plane.maxAltitude;
-        minLandingDistance = (int)(planeSpeedPerMeter * max);
+        minLandingDistance = (int)(planeSpeedPerMeter * flightTime);
         if (minLandingDistance > maxlandingDistance)
             minLandingDistance = maxlandingDistance;
         minLandingDistance = GeneralFunctions.GetDistance(minLandingDistance);
