@@ -12,7 +12,6 @@ public class EarthDistance : MonoBehaviour
     static float coeficientLaEcuator = 16 * 2;          // 16x DE LA POLI // 32x LA ECUATOR, ( 32 /  2 = 16)
     public static float GetEarthCoefficient(int firstAirportIndex, float firstAirportLatitude, int secondAirportIndex, float secondAirportLatitude)
     {
-        float distance = 0;
         float firstLatitudeCoeff, secondLatitudeCoeff;
 
         // Indices below 7 and indices from 7 up form two groups. For a pair that crosses groups,
@@ -30,8 +29,7 @@ public class EarthDistance : MonoBehaviour
             secondLatitudeCoeff = GetCoefficient(secondAirportLatitude);
         }
 
-        distance = (firstLatitudeCoeff + secondLatitudeCoeff) / 2;
-        return distance;
+        return (firstLatitudeCoeff + secondLatitudeCoeff) / 2;
     }
 
     public static float GetCoefficient(float degree)
