@@ -87,17 +87,17 @@ public class DayTimeLightProperties : MonoBehaviour
 		float rotateX = GetRotationVal(hour);
 
 
-		float val = 0;
+		float lightAngle = 0;
 
 		if (rotateX != 0 && rotateX != 180)
 		{
-			val = rotateX + (90 - 90 * Mathf.Abs(lightCurve.Evaluate(hour)));
+			lightAngle = rotateX + (90 - 90 * Mathf.Abs(lightCurve.Evaluate(hour)));
 		}
 		else
 		{
-			val = rotateX + 90 * Mathf.Abs(lightCurve.Evaluate(hour));
+			lightAngle = rotateX + 90 * Mathf.Abs(lightCurve.Evaluate(hour));
 		}
-		transform.rotation = Quaternion.Euler(val, 0, 0);
+		transform.rotation = Quaternion.Euler(lightAngle, 0, 0);
 
 	}
 
