@@ -33,9 +33,9 @@ public class CloudsBedColor : MonoBehaviour
 			Color cloudColor = dayTimeLightProperties.GetClearSkyCloudsColor( LevelManager.Instance.gameTimeManager.GetHourOfDay() );
 
 
-			ParticleSystemRenderer pr = transform.GetComponent<ParticleSystemRenderer>();
+			ParticleSystemRenderer particleRenderer = transform.GetComponent<ParticleSystemRenderer>();
 
-			pr.material.SetColor("_EmisColor", cloudColor);
+			particleRenderer.material.SetColor("_EmisColor", cloudColor);
 
 
 
