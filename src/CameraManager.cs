@@ -193,9 +193,9 @@ public class CameraManager: MonoBehaviour
     }
 
 
-    public void ChangeTarget(Transform tar)
+    public void ChangeTarget(Transform target)
     {
-        activeCamera.SetTarget(tar);
+        activeCamera.SetTarget(target);
     }
 
     public Transform GetActiveCameraTransform()
