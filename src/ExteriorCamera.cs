@@ -85,20 +85,20 @@ public class ExteriorCamera : GenericCameraScript
 
         float currenntFlatAngle = Mathf.Atan2(targetForward.x, targetForward.z) * Mathf.Rad2Deg;
         // Heading change per second: a 3° change in a 0.02 s frame gives 150.
-        float turnAngle = Mathf.Abs(Mathf.DeltaAngle(m_LastFlatAngle, currenntFlatAngle)) / Time.deltaTime;
+        float spinSpeed = Mathf.Abs(Mathf.DeltaAngle(m_LastFlatAngle, currenntFlatAngle)) / Time.deltaTime;
         // Maps yaw rate to a turn factor: 67.5 or less gives 1, 90 or more gives 0, and 78.75
         // gives 0.5. Fast spins therefore freeze the camera's heading instead of whipping it
         // around.
-        float turnSpeed = Mathf.InverseLerp(m_SpinTurnLimit, m_SpinTurnLimit*.75f , turnAngle);
-        float m_SpinTurnLimitDynamic;
+        float desiredTurnAmount = Mathf.InverseLerp(m_SpinTurnLimit, m_SpinTurnLimit*.75f , spinSpeed);
+        float turnSmoothTime;
         // The factor falls quickly, with 0.1 s smoothing, and recovers slowly, with 1 s.
-        if (m_CurrentTurnAmount > turnSpeed)
-            m_SpinTurnLimitDynamic = 0.1f;
+        if (m_CurrentTurnAmount > desiredTurnAmount)
+            turnSmoothTime = 0.1f;
         else
-            m_SpinTurnLimitDynamic = 1f;
+            turnSmoothTime = 1f;
 
-        m_CurrentTurnAmount = Mathf.SmoothDamp(m_CurrentTurnAmount, turnSpeed,
-            ref m_TurnSpeedVelocityChange, m_SpinTurnLimitDynamic);
+        m_CurrentTurnAmount = Mathf.SmoothDamp(m_CurrentTurnAmount, desiredTurnAmount,
+            ref m_TurnSpeedVelocityChange, turnSmoothTime);
         m_LastFlatAngle = currenntFlatAngle;
 
         // Lerp clamps t at 1, so at frame times of 0.02 s or more this snaps straight onto the
