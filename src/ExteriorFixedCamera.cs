@@ -41,10 +41,10 @@ public class ExteriorFixedCamera : GenericCameraScript
         var up = target.up;
 
         float currentFlatAngle = Mathf.Atan2 (fwd.x, fwd.z) * Mathf.Rad2Deg;
-        float newFlatAngle = Mathf.Abs (Mathf.DeltaAngle (m_LastFlatAngle, currentFlatAngle)) / Time.deltaTime;
-        float turnamount = Mathf.InverseLerp (m_SpinTurnLimit, m_SpinTurnLimit * .75f, newFlatAngle);
-        float turnSpeed = m_CurrentTurnAmount > turnamount ? .1f : 1f;
-        m_CurrentTurnAmount = Mathf.SmoothDamp (m_CurrentTurnAmount, turnamount, ref m_TurnSpeedVelocityChange, turnSpeed);
+        float spinSpeed = Mathf.Abs (Mathf.DeltaAngle (m_LastFlatAngle, currentFlatAngle)) / Time.deltaTime;
+        float turnamount = Mathf.InverseLerp (m_SpinTurnLimit, m_SpinTurnLimit * .75f, spinSpeed);
+        float turnSmoothTime = m_CurrentTurnAmount > turnamount ? .1f : 1f;
+        m_CurrentTurnAmount = Mathf.SmoothDamp (m_CurrentTurnAmount, turnamount, ref m_TurnSpeedVelocityChange, turnSmoothTime);
         m_LastFlatAngle = currentFlatAngle;
 
         transform.position = Vector3.Lerp (transform.position, target.position, Time.deltaTime * m_MoveSpeed);
