@@ -103,7 +103,7 @@ public class GameTimeManager
 
         if (initialized)
         {
-            speedLevel= SetSpeedLevel(altitude);
+            speedLevel= SpeedLevelForAltitude(altitude);
             deltaTime = Time.deltaTime * speedLevel * scaleforTime;
             time = time + deltaTime;
         }
@@ -111,7 +111,7 @@ public class GameTimeManager
     }
 
     /// <summary>
-    /// Sets the speed level depending on the altitude of the player.
+    /// Gives the speed level for the altitude of the player.
     /// </summary>
     /// <param name="altitude">
     /// The altitude of the player.
@@ -119,7 +119,7 @@ public class GameTimeManager
     /// <returns> 
     /// Returns the coresponding speed factor depending on the altitude.
     /// </returns>
-    private float SetSpeedLevel(float altitude)
+    private float SpeedLevelForAltitude(float altitude)
     {
         if (altitude < minAltitude)
             return defaultSpeed;
