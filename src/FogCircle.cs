@@ -141,16 +141,16 @@ public class FogCircle : MonoBehaviour
 	}
 
 
-	IEnumerator FogParticle(float valPrimary, float valSecondary)
+	IEnumerator FogParticle(float targetPrimary, float targetSecondary)
 	{
 		float maxPrimaryParticle = mainPrimaryParticleSystem.maxParticles;
 		float maxSecondaryParticle = mainSecondaryParticleSystem.maxParticles;
 
 
-		while (mainPrimaryParticleSystem.maxParticles != valPrimary || mainSecondaryParticleSystem.maxParticles != valSecondary)
+		while (mainPrimaryParticleSystem.maxParticles != targetPrimary || mainSecondaryParticleSystem.maxParticles != targetSecondary)
 		{
-			maxPrimaryParticle = Mathf.MoveTowards(maxPrimaryParticle, valPrimary, maxPrimary / (1f * 60 * 60) * gameTimeManager.GetDeltaTime());
-			maxSecondaryParticle = Mathf.MoveTowards(maxSecondaryParticle, valSecondary, maxSecondary / (1f * 60 * 60) * gameTimeManager.GetDeltaTime());
+			maxPrimaryParticle = Mathf.MoveTowards(maxPrimaryParticle, targetPrimary, maxPrimary / (1f * 60 * 60) * gameTimeManager.GetDeltaTime());
+			maxSecondaryParticle = Mathf.MoveTowards(maxSecondaryParticle, targetSecondary, maxSecondary / (1f * 60 * 60) * gameTimeManager.GetDeltaTime());
 
 			mainPrimaryParticleSystem.maxParticles = (int)maxPrimaryParticle;
 			mainSecondaryParticleSystem.maxParticles = (int)maxSecondaryParticle;
