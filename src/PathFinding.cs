@@ -28,12 +28,12 @@ public class PathFinding : MonoBehaviour
 
     public void Initialize()
     {
-        GameObject _obj = Instantiate(Resources.Load("LineRendererGuidance")) as GameObject;
+        GameObject lineObject = Instantiate(Resources.Load("LineRendererGuidance")) as GameObject;
 
-        _obj.transform.position = Vector3.zero;
-        _obj.transform.eulerAngles = new Vector3(90f, 0, 0);
+        lineObject.transform.position = Vector3.zero;
+        lineObject.transform.eulerAngles = new Vector3(90f, 0, 0);
 
-        lineRenderer = _obj.GetComponent<LineRenderer>();
+        lineRenderer = lineObject.GetComponent<LineRenderer>();
     }
 
     public void SetPointsList(Transform pointsList)
@@ -118,13 +118,13 @@ public class PathFinding : MonoBehaviour
         SortedList<float, Waypoint> sortedQueue = new SortedList<float, Waypoint>(Comparer<float>.Create((a, b) => a < b ? -1 : 1));
         List<Waypoint> visitedWaypoints = new List<Waypoint>();
         sortedQueue.Add(0, startPos.GetComponent<Waypoint>());
-        int aux = 0;
+        int lastWaypointSkips = 0;
         currentWaypoint = closestWaypoint;
         while (sortedQueue.Count > 0)
         {
             currentWaypoint = sortedQueue.Values[0];
             sortedQueue.RemoveAt(0);
-            float d = currentWaypoint.distance;
+            float currentDistance = currentWaypoint.distance;
             visitedWaypoints.Add(currentWaypoint);
             if (currentWaypoint == destinationWaypoint)
             {
@@ -133,22 +133,22 @@ public class PathFinding : MonoBehaviour
             foreach (Waypoint w in currentWaypoint.neighbors)
             {
                 if ((visitedWaypoints.Contains(w) || sortedQueue.ContainsValue(w)
-                    || (w == lastWaypointSeen && aux < 1)) == true)
+                    || (w == lastWaypointSeen && lastWaypointSkips < 1)) == true)
                 {
                     if (w == lastWaypointSeen)
                     {
-                        aux++;
+                        lastWaypointSkips++;
                     }
                     continue;
                 }
                 w.previous = currentWaypoint;
-                w.distance = d + (w.transform.position - currentWaypoint.transform.position).magnitude;
-                float fDistance = (w.transform.position - destinationWaypoint.transform.position).magnitude;
+                w.distance = currentDistance + (w.transform.position - currentWaypoint.transform.position).magnitude;
+                float distanceToDestination = (w.transform.position - destinationWaypoint.transform.position).magnitude;
                 if (!sortedQueue.ContainsValue(w))
                 {
                     try
                     {
-                        sortedQueue.Add(w.distance + fDistance, w);
+                        sortedQueue.Add(w.distance + distanceToDestination, w);
                     }
                     catch
                     {
@@ -201,13 +201,13 @@ public class PathFinding : MonoBehaviour
 
     public void CheckLastCheckpoint(Transform startPos)
     {
-        float minDistance = 5;
+        float maxSqrDistance = 5;
 
         for (int i = 0; i < pointsHolder.childCount; i++)
         {
             Waypoint _point = pointsHolder.GetChild(i).GetComponent<Waypoint>();
             float sqrDistance = (_point.transform.position - startPos.position).sqrMagnitude;
-            if (sqrDistance <= minDistance)
+            if (sqrDistance <= maxSqrDistance)
             {
                 // We need to ignore the takeOffPoint or MissionCompletePoint if is what we are where we are 
                 // we don't need them to set third collider
@@ -226,30 +226,30 @@ public class PathFinding : MonoBehaviour
 
     Waypoint FindClosestWaypoint(Transform target)
     {
-        List<Transform> closestWaypoint = new List<Transform>();
+        List<Transform> closestWaypoints = new List<Transform>();
 
         for (int i = 0; i < pointsHolder.childCount; i++)
         {
             float _dist = (pointsHolder.GetChild(i).position - target.position).magnitude;
             Waypoint _curWaypoints = pointsHolder.GetChild(i).GetComponent<Waypoint>();
             _curWaypoints.distance = _dist;
-            closestWaypoint.Add(pointsHolder.GetChild(i));
+            closestWaypoints.Add(pointsHolder.GetChild(i));
         }
 
-        closestWaypoint = closestWaypoint.OrderBy(cond => cond.GetComponent<Waypoint>().distance).ToList<Transform>();
+        closestWaypoints = closestWaypoints.OrderBy(cond => cond.GetComponent<Waypoint>().distance).ToList<Transform>();
 
         // If the preffered way don't exist 170 degrees is the grater angle it will chose to escape 
         // the waypoint behind
-        for (int i = 0; i < closestWaypoint.Count; i++)
+        for (int i = 0; i < closestWaypoints.Count; i++)
         {
-            float angle = Vector3.SignedAngle(target.forward, closestWaypoint[i].position - target.position, Vector3.up);
-            if (angle >= -70 && angle <= 70 && closestWaypoint[i].GetComponent<Waypoint>() != lastWaypointSeen)
+            float angle = Vector3.SignedAngle(target.forward, closestWaypoints[i].position - target.position, Vector3.up);
+            if (angle >= -70 && angle <= 70 && closestWaypoints[i].GetComponent<Waypoint>() != lastWaypointSeen)
             {
-                return closestWaypoint[i].GetComponent<Waypoint>();
+                return closestWaypoints[i].GetComponent<Waypoint>();
             }
         }
 
-        return closestWaypoint[0].GetComponent<Waypoint>();
+        return closestWaypoints[0].GetComponent<Waypoint>();
     }
 
     void OnDestroy()
