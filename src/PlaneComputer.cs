@@ -132,7 +132,7 @@ public class PlaneComputer : MonoBehaviour {
 
     private IEnumerator CheckCruiseAltitude(float time)
     {
-        int nr = 0;
+        int warningCount = 0;
         while (true)
         {
             if (!grounded && !isPause && distanceToDestination > minDistanceFromAirports && distanceFromOrigin > minDistanceToOrigin )
@@ -140,14 +140,14 @@ public class PlaneComputer : MonoBehaviour {
                 if(oldCruiseAltitude != cruiseAltitude)
                 {
                     oldCruiseAltitude = cruiseAltitude;
-                    nr = 0;
+                    warningCount = 0;
                 }
 
                 if (planeAltitude < cruiseAltitude- altitudeMargin || planeAltitude > cruiseAltitude + altitudeMargin)
                 {
-                    if (nr < 2)
+                    if (warningCount < 2)
                     {
-                        nr++;
+                        warningCount++;
                         InGameInterface.TriggerShowTextEvent(TextLoaderManager.GetText(TextIds.PleaseReach.ToString(), true)+" "+(GeneralFunctions.GetAltitude(cruiseAltitude) / 100*100) + GeneralFunctions.GetAltitudeUnit(), 2, SoundNames.WarningNormal);
                     }
                     else
