@@ -88,10 +88,10 @@ public class PlaneEngine : MonoBehaviour {
     const float maxAltitudeForScale = 1000f;
     const float liniarWindForce = 2.5f;
 
-    public void InitalizePlane(PlaneVisuals planeVisuals, UpgradeVisual upgradeVisual, float RPM, bool landingGear, float topSpeed, int engineDamage) {
+    public void InitalizePlane(PlaneVisuals planeVisuals, UpgradeVisual upgradeVisual, float RPM, bool landingGear, float topSpeed, int damageSide) {
         this.planeVisuals = planeVisuals;
 
-        this.damageSide = engineDamage;
+        this.damageSide = damageSide;
 
         //Visuals
         this.planeVisuals.Initialize(upgradeVisual, minRPM, maxRPM, landingGear);
@@ -258,7 +258,7 @@ public class PlaneEngine : MonoBehaviour {
 
         pitchInput = input.rotationX;
 
-        speedReductionFactor = (1 - ((float)GetForwardSpeed() / (float)topSpeed));
+        speedReductionFactor = (1 - ((float)GetForwardSpeed() / topSpeed));
 
         if (groundAltitude < 5) {
             speedReductionFactor = 1;
