@@ -237,7 +237,7 @@ public class PlaneEngine : MonoBehaviour {
         if (RPM <= minRPM) {
             power = 0;
         } else {
-            power = RPM / (maxRPM + 1000);
+            power = RPM / (maxRPM + minRPM);
         }
 
         targetRollPower = input.rotationZ;
