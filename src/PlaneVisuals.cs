@@ -68,8 +68,7 @@ public class PlaneVisuals : MonoBehaviour
 
         if (leftWingEffect != null)
         {
-            var getvel = leftWingEffect.velocityOverLifetime;
-            maxWingVelocityParticle = getvel.zMultiplier;
+            maxWingVelocityParticle = leftWingEffect.velocityOverLifetime.zMultiplier;
         }
 
         EnableDisablePlaneEffects(false);
@@ -109,8 +108,8 @@ public class PlaneVisuals : MonoBehaviour
             {
                 if (instant)
                 {
-                    var sett = engineFire[i].emission;
-                    sett.rateOverTime = 50;
+                    var emission = engineFire[i].emission;
+                    emission.rateOverTime = 50;
                 }
                 else
                 {
@@ -121,13 +120,13 @@ public class PlaneVisuals : MonoBehaviour
     }
     IEnumerator IncreaseEmission(ParticleSystem particleSystem, int max)
     {
-        var sett = particleSystem.emission;
-        sett.rateOverTime = 0;
+        var emission = particleSystem.emission;
+        emission.rateOverTime = 0;
         float nrOfParticles = 0;
         while (nrOfParticles < max)
         {
             nrOfParticles += Time.deltaTime*5;
-            sett.rateOverTime = nrOfParticles;
+            emission.rateOverTime = nrOfParticles;
             yield return null;
         }
     }
@@ -152,11 +151,11 @@ public class PlaneVisuals : MonoBehaviour
     {
         for (int i = 0; i < engienFire.Length; i++)
         {
-            var fosc = engienFire[i].forceOverLifetime;
-            fosc.yMultiplier = transform.eulerAngles.x - oldValFire.x;
-            fosc.xMultiplier = oldValFire.y - transform.eulerAngles.y;
+            var forceOverLifetime = engienFire[i].forceOverLifetime;
+            forceOverLifetime.yMultiplier = transform.eulerAngles.x - oldFireEulerAngles.x;
+            forceOverLifetime.xMultiplier = oldFireEulerAngles.y - transform.eulerAngles.y;
         }
-        oldValFire = transform.eulerAngles;
+        oldFireEulerAngles = transform.eulerAngles;
     }
     public void HideJetTrail()
     {
@@ -190,39 +189,39 @@ public class PlaneVisuals : MonoBehaviour
     }
     void ColorPlaneSmallComponents(Material material)
     {
-        var compon = new PlaneComponent();
+        var planeComponent = new PlaneComponent();
         if (material.name.Contains("Body"))
         {
-            compon = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Body);
+            planeComponent = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Body);
 
         }
         else if (material.name.Contains("Model"))
         {
-            compon = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Model);
+            planeComponent = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Model);
         }
         else if (material.name.Contains("Paint"))
         {
-            compon = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Paint);
+            planeComponent = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Paint);
         }
         else if (material.name.Contains("Diff1"))
         {
-            compon = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Diff1);
+            planeComponent = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Diff1);
         }
         else if (material.name.Contains("Diff2"))
         {
-            compon = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Diff2);
+            planeComponent = planeComponents.FirstOrDefault(cond => cond.type == ColorType.Diff2);
         }
 
-        if (compon == null)
+        if (planeComponent == null)
         {
             return;
         }
 
-        if (compon.components.Count > 0)
+        if (planeComponent.components.Count > 0)
         {
-            for (int i = 0; i < compon.components.Count; i++)
+            for (int i = 0; i < planeComponent.components.Count; i++)
             {
-                compon.components[i].material.color = material.color;
+                planeComponent.components[i].material.color = material.color;
             }
         }
     }
@@ -276,7 +275,7 @@ public class PlaneVisuals : MonoBehaviour
         float elapsedTime = 0;
         float duration = 5;
 
-        while (elapsedTime < duration && inputPtCorutina.rotationX!=0)
+        while (elapsedTime < duration && inputForCoroutine.rotationX!=0)
         {
             elapsedTime += Time.deltaTime;
 
@@ -285,14 +284,14 @@ public class PlaneVisuals : MonoBehaviour
                 var color = jetTrail[i].effectMaterial.GetColor("_TintColor");
                 float value = color.a;
 
-                value = Mathf.MoveTowards(value, Mathf.Abs(inputPtCorutina.rotationX)*200/255, Time.deltaTime/5);
+                value = Mathf.MoveTowards(value, Mathf.Abs(inputForCoroutine.rotationX)*200/255, Time.deltaTime/5);
                 
                 jetTrail[i].effectMaterial.SetColor("_TintColor", new Color(color.r, color.g, color.b, value));
 
-                jetTrail[i].forceOverLifetime.yMultiplier= transform.eulerAngles.x - oldVal.x;
-                jetTrail[i].forceOverLifetime.xMultiplier= oldVal.y - transform.eulerAngles.y;
+                jetTrail[i].forceOverLifetime.yMultiplier= transform.eulerAngles.x - oldEulerAngles.x;
+                jetTrail[i].forceOverLifetime.xMultiplier= oldEulerAngles.y - transform.eulerAngles.y;
             }
-            oldVal = transform.eulerAngles;
+            oldEulerAngles = transform.eulerAngles;
             yield return null;
         }
        
@@ -311,10 +310,10 @@ public class PlaneVisuals : MonoBehaviour
 
                 jetTrail[i].effectMaterial.SetColor("_TintColor", new Color(color.r, color.g, color.b, value));
 
-                jetTrail[i].forceOverLifetime.yMultiplier = transform.eulerAngles.x - oldVal.x;
-                jetTrail[i].forceOverLifetime.xMultiplier = oldVal.y - transform.eulerAngles.y;
+                jetTrail[i].forceOverLifetime.yMultiplier = transform.eulerAngles.x - oldEulerAngles.x;
+                jetTrail[i].forceOverLifetime.xMultiplier = oldEulerAngles.y - transform.eulerAngles.y;
             }
-            oldVal = transform.eulerAngles;
+            oldEulerAngles = transform.eulerAngles;
             yield return null;
         }
     }
@@ -368,7 +367,7 @@ public class PlaneVisuals : MonoBehaviour
         }
         UpdateLandingTrain(input.landingGear);
         UpdateWheels();
-        inputPtCorutina = input;
+        inputForCoroutine = input;
         if (interior.activeInHierarchy)
         {
             UpdateInteriors(input.accelerationPercent, input.rotationZ, input.rotationX);
@@ -857,8 +856,8 @@ public class PlaneVisuals : MonoBehaviour
     Vector3[] steersStartRotation;
 
     internal bool enginesJetWasSeen;
-    Vector3 oldVal;
-    InputProperties inputPtCorutina;
+    Vector3 oldEulerAngles;
+    InputProperties inputForCoroutine;
 
-    private Vector3 oldValFire;
+    private Vector3 oldFireEulerAngles;
 }
