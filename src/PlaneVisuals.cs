@@ -99,7 +99,7 @@ public class PlaneVisuals : MonoBehaviour
         HideJetTrail();
         HideJetFire();
     }
-    private void HideJetFire(ParticleSystem[] engineFire, bool show, bool instant)
+    private void SetJetFire(ParticleSystem[] engineFire, bool show, bool instant)
     {
         for (int i = 0; i < engineFire.Length; i++)
         {
@@ -133,18 +133,18 @@ public class PlaneVisuals : MonoBehaviour
     public void HideJetFire()
     {
        
-        HideJetFire(leftEngineFire,false,true);
-        HideJetFire(rightEngineFire,false,true);
+        SetJetFire(leftEngineFire,false,true);
+        SetJetFire(rightEngineFire,false,true);
     }
     public void ShowLeftJetFire(bool instant)
     {
-        HideJetFire(leftEngineFire, true, instant);
-        HideJetFire(rightEngineFire, false, instant);
+        SetJetFire(leftEngineFire, true, instant);
+        SetJetFire(rightEngineFire, false, instant);
     }
     public void ShowRightJetFire(bool instant)
     {
-        HideJetFire(leftEngineFire, false, instant);
-        HideJetFire(rightEngineFire, true, instant);
+        SetJetFire(leftEngineFire, false, instant);
+        SetJetFire(rightEngineFire, true, instant);
     }
 
     private void UpdateJetFire(ParticleSystem[] engienFire)
@@ -339,20 +339,20 @@ public class PlaneVisuals : MonoBehaviour
         if (damage == 0)
         {
 
-            HideJetFire(leftEngineFire, false, true);
-            HideJetFire(rightEngineFire, false, true);
+            SetJetFire(leftEngineFire, false, true);
+            SetJetFire(rightEngineFire, false, true);
         }
 
         if (damage == -1)
         {
-            HideJetFire(leftEngineFire, true, false);
-            HideJetFire(rightEngineFire, false, true);
+            SetJetFire(leftEngineFire, true, false);
+            SetJetFire(rightEngineFire, false, true);
         }
 
         if (damage == 1)
         {
-            HideJetFire(leftEngineFire, false, true);
-            HideJetFire(rightEngineFire, true, false);
+            SetJetFire(leftEngineFire, false, true);
+            SetJetFire(rightEngineFire, true, false);
 
         }
     }
@@ -443,21 +443,21 @@ public class PlaneVisuals : MonoBehaviour
         TurnOnLights(input.lightsOn);
     }
 
-    private void ActivateSignalLights(bool grounded, bool engineOn)
+    private void ActivateSignalLights(bool landingGearOn, bool engineOn)
     {
         {
             {
                 if (engineOn)
                 {
-                    if (landingLights[0].gameObject.activeSelf != grounded)
+                    if (landingLights[0].gameObject.activeSelf != landingGearOn)
                     {
                         for (int i = 0; i < landingLights.Length; i++)
                         {
-                            landingLights[i].gameObject.SetActive(grounded);
+                            landingLights[i].gameObject.SetActive(landingGearOn);
                         }
                         for (int i = 0; i < strobeLights.Length; i++)
                         {
-                            strobeLights[i].gameObject.SetActive(!grounded);
+                            strobeLights[i].gameObject.SetActive(!landingGearOn);
                         }
                     }
                 }
