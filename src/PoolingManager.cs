@@ -27,7 +27,7 @@ public class PoolingManager : MonoBehaviour {
 
         for (int i = 0; i < weatherCloudsProperties.Length; i++){
             WeatherCloudsProperties _aux = new WeatherCloudsProperties();
-            _aux.cloudPrefab = Instantiate(weatherCloudsProperties[i].cloudPrefab) as GameObject;
+            _aux.cloudPrefab = Instantiate(weatherCloudsProperties[i].cloudPrefab);
             _aux.cloudPrefab.SetActive(false);
             _aux.weatherType = weatherCloudsProperties[i].weatherType;
             _aux.precipitationsLevel = weatherCloudsProperties[i].precipitationsLevel;
@@ -50,7 +50,7 @@ public class PoolingManager : MonoBehaviour {
         for (int i = 0; i < weatherCloudsProperties.Length; i++){
             if (weatherCloudsProperties[i].weatherType == _weatherType && weatherCloudsProperties[i].precipitationsLevel == _level){
                 WeatherCloudsProperties _aux = new WeatherCloudsProperties();
-                _aux.cloudPrefab = Instantiate(weatherCloudsProperties[i].cloudPrefab) as GameObject;
+                _aux.cloudPrefab = Instantiate(weatherCloudsProperties[i].cloudPrefab);
                 _aux.cloudPrefab.SetActive(false);
                 _aux.weatherType = weatherCloudsProperties[i].weatherType;
                 _aux.precipitationsLevel = weatherCloudsProperties[i].precipitationsLevel;

@@ -97,7 +97,7 @@ public class TutorialManager : MonoBehaviour {
             // so it shows above the background image; without one the hand points at the original
             // and the background image is turned off below.
             if (showBg) {
-                shownElement = Instantiate(textObject) as GameObject;
+                shownElement = Instantiate(textObject);
                 shownElement.name = name;
                 shownElement.transform.SetParent(interfaceAnimation.transform, false);
                 shownElement.transform.position = textObject.transform.position;

@@ -639,7 +639,7 @@ public class WeatherManager : MonoBehaviour
 
         FogProperties fogProperties = new FogProperties();
 
-        Transform fog = ((GameObject)Instantiate(Resources.Load<GameObject>("FS_Airport_FOG"))).transform;
+        Transform fog = Instantiate(Resources.Load<GameObject>("FS_Airport_FOG")).transform;
         fog.localRotation = Quaternion.identity;
         fog.SetParent(Singleton<LevelManager>.Instance.asyncLoadManager.GetTileHolder());
         fog.position = Singleton<LevelManager>.Instance.GetDestinationAirportPosition() +
