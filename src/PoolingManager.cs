@@ -26,13 +26,13 @@ public class PoolingManager : MonoBehaviour {
         cloudsObjects = new List<WeatherCloudsProperties>();
 
         for (int i = 0; i < weatherCloudsProperties.Length; i++){
-            WeatherCloudsProperties _aux = new WeatherCloudsProperties();
-            _aux.cloudPrefab = Instantiate(weatherCloudsProperties[i].cloudPrefab);
-            _aux.cloudPrefab.SetActive(false);
-            _aux.weatherType = weatherCloudsProperties[i].weatherType;
-            _aux.precipitationsLevel = weatherCloudsProperties[i].precipitationsLevel;
-            _aux.cloudPrefab.transform.SetParent( cloudParent );
-            cloudsObjects.Add(_aux);
+            WeatherCloudsProperties cloud = new WeatherCloudsProperties();
+            cloud.cloudPrefab = Instantiate(weatherCloudsProperties[i].cloudPrefab);
+            cloud.cloudPrefab.SetActive(false);
+            cloud.weatherType = weatherCloudsProperties[i].weatherType;
+            cloud.precipitationsLevel = weatherCloudsProperties[i].precipitationsLevel;
+            cloud.cloudPrefab.transform.SetParent( cloudParent );
+            cloudsObjects.Add(cloud);
             
 
         }
@@ -49,14 +49,14 @@ public class PoolingManager : MonoBehaviour {
 
         for (int i = 0; i < weatherCloudsProperties.Length; i++){
             if (weatherCloudsProperties[i].weatherType == _weatherType && weatherCloudsProperties[i].precipitationsLevel == _level){
-                WeatherCloudsProperties _aux = new WeatherCloudsProperties();
-                _aux.cloudPrefab = Instantiate(weatherCloudsProperties[i].cloudPrefab);
-                _aux.cloudPrefab.SetActive(false);
-                _aux.weatherType = weatherCloudsProperties[i].weatherType;
-                _aux.precipitationsLevel = weatherCloudsProperties[i].precipitationsLevel;
-                _aux.cloudPrefab.transform.SetParent( cloudParent );
-                cloudsObjects.Add(_aux);
-                return _aux;
+                WeatherCloudsProperties cloud = new WeatherCloudsProperties();
+                cloud.cloudPrefab = Instantiate(weatherCloudsProperties[i].cloudPrefab);
+                cloud.cloudPrefab.SetActive(false);
+                cloud.weatherType = weatherCloudsProperties[i].weatherType;
+                cloud.precipitationsLevel = weatherCloudsProperties[i].precipitationsLevel;
+                cloud.cloudPrefab.transform.SetParent( cloudParent );
+                cloudsObjects.Add(cloud);
+                return cloud;
             }
         }
 

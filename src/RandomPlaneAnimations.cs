@@ -33,21 +33,21 @@ public class RandomPlaneAnimations : MonoBehaviour {
 
     void InstantiatePlane(string planeName, Transform parent)
     {
-        PlaneVisuals _obj = Instantiate(Resources.Load<GameObject>("Airplanes/Graphics/" + planeName + "-Graphics"), parent).GetComponent<PlaneVisuals>();
-        _obj.transform.localPosition = Vector3.zero;
-        _obj.transform.localRotation = Quaternion.identity;
-        _obj.HideJetFire();
+        PlaneVisuals planeVisuals = Instantiate(Resources.Load<GameObject>("Airplanes/Graphics/" + planeName + "-Graphics"), parent).GetComponent<PlaneVisuals>();
+        planeVisuals.transform.localPosition = Vector3.zero;
+        planeVisuals.transform.localRotation = Quaternion.identity;
+        planeVisuals.HideJetFire();
 
         if (Singleton<LevelManager>.Instance.gameTimeManager.GetHourOfDay() < 7 || Singleton<LevelManager>.Instance.gameTimeManager.GetHourOfDay() > 19)
         {
-            _obj.TurnOnLights(true);
+            planeVisuals.TurnOnLights(true);
         }
         else
         {
-            _obj.TurnOnLights(false);
+            planeVisuals.TurnOnLights(false);
         }
-        _obj.planeShadow.SetActive(false);
-        objectToDestroy.Add(_obj.gameObject);
+        planeVisuals.planeShadow.SetActive(false);
+        objectToDestroy.Add(planeVisuals.gameObject);
         StartCoroutine(DestroyObject());
     }
 
