@@ -98,11 +98,10 @@ public class RadarManager : MonoBehaviour {
 
         for (int i=0; i < airportProperties.airportList.Count; i++)
         {
-            AirportsOnLatitude airportInfo = new AirportsOnLatitude(
+            airportsOnLatitude.Add(new AirportsOnLatitude(
                 airportProperties.airportList[i].airportName,
                 airportProperties.airportList[i].tileJIndex * AsyncLoadManager.jMapStep + airportProperties.airportList[i].airportLocalPosition.z,
-                airportProperties.airportList[i].airportLatitude);
-            airportsOnLatitude.Add(airportInfo);
+                airportProperties.airportList[i].airportLatitude));
 		}
 
         airportsOnLatitude = airportsOnLatitude.OrderBy((cond) => cond.positionY).ToList();
@@ -113,8 +112,7 @@ public class RadarManager : MonoBehaviour {
         GameObject pointsObject = GameObject.Find(currentAirport.airportPrefab + "_GuidancePoints(Clone)_" + currentAirport.airportPrefab + "_" + currentAirport.airportName);
         if (pointsObject != null)
         {
-            Transform pointsTransform = pointsObject.transform;
-            pathfindingManager.SetPointsList(pointsTransform);
+            pathfindingManager.SetPointsList(pointsObject.transform);
         }
 
         if (Singleton<LevelManager>.Instance.PlaneIsGrounded())
@@ -257,20 +255,17 @@ public class RadarManager : MonoBehaviour {
             downLatitude = new AirportsOnLatitude("South Pole", 0f, 90f);
         }
 
-        float kref = (upLatitude.latitude - downLatitude.latitude) / (upLatitude.positionY - downLatitude.positionY);
+        float latitudePerUnit = (upLatitude.latitude - downLatitude.latitude) / (upLatitude.positionY - downLatitude.positionY);
 
-        float planeLatitude = downLatitude.latitude + (planePos - downLatitude.positionY) * kref;
-
-        return planeLatitude;
+        return downLatitude.latitude + (planePos - downLatitude.positionY) * latitudePerUnit;
     }
 
 	public Vector3 CalculatePlanePosition()
     {        
-        Vector3 position;
-        Vector3 tempLocalPos = Singleton<LevelManager>.Instance.GetPlaneLocalPosition();
+        Vector3 planeLocalPosition = Singleton<LevelManager>.Instance.GetPlaneLocalPosition();
 
-		float start_i = asyncLoadManager.GetStartIIndex() * AsyncLoadManager.iMapStep - asyncLoadManager.GetTileHolderPosition().x + tempLocalPos.x;
-		float start_j = asyncLoadManager.GetStartJIndex() * AsyncLoadManager.jMapStep - asyncLoadManager.GetTileHolderPosition().z + tempLocalPos.z;
+		float start_i = asyncLoadManager.GetStartIIndex() * AsyncLoadManager.iMapStep - asyncLoadManager.GetTileHolderPosition().x + planeLocalPosition.x;
+		float start_j = asyncLoadManager.GetStartJIndex() * AsyncLoadManager.jMapStep - asyncLoadManager.GetTileHolderPosition().z + planeLocalPosition.z;
         if (start_i < 0)
         {
             start_i = AsyncLoadManager.iMapStep * AsyncLoadManager.iMapLength + start_i % (AsyncLoadManager.iMapStep * AsyncLoadManager.iMapLength);
@@ -287,26 +282,21 @@ public class RadarManager : MonoBehaviour {
         {
             start_j = start_j % (AsyncLoadManager.jMapStep * AsyncLoadManager.jMapLength);
         }
-        position = new Vector3(start_i, 0, start_j);
-        return position;
+        return new Vector3(start_i, 0, start_j);
     }
 
     public Vector3 CalculateAirportMapPosition(AirportSettings airport)
     {
-        Vector3 position;
         float airport_i = airport.tileIIndex * AsyncLoadManager.iMapStep + airport.airportLocalPosition.x;
         float airport_j = airport.tileJIndex * AsyncLoadManager.jMapStep + airport.airportLocalPosition.z;
-        position = new Vector3(airport_i, 0, airport_j);
-        return position;
+        return new Vector3(airport_i, 0, airport_j);
     }
 
     private Vector3 CalculateAirportPointPosition(AirportSettings airport,Vector3 point)
     {
-        Vector3 position;
         float airport_i = airport.tileIIndex * AsyncLoadManager.iMapStep + point.x;
         float airport_j = airport.tileJIndex * AsyncLoadManager.jMapStep + point.z;
-        position = new Vector3(airport_i, 0, airport_j);
-        return position;
+        return new Vector3(airport_i, 0, airport_j);
     }
 
     public float CalculateDistanceBetweenPlaneAndAirport(AirportSettings airport)
