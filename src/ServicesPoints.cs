@@ -158,8 +158,7 @@ public class ServicesPoints : MonoBehaviour
         {
             return false;
         }
-        float dist = Vector3.Distance(gameObject.transform.position, Singleton<LevelManager>.Instance.GetPlaneLocalPosition());
-        if (dist <= 2f)
+        if (Vector3.Distance(gameObject.transform.position, Singleton<LevelManager>.Instance.GetPlaneLocalPosition()) <= 2f)
         {
             return true;
         }

@@ -150,10 +150,7 @@ public class TimeManager : MonoBehaviour
         }
         else
         {
-            long temp = Convert.ToInt64(GameStatus.GetValueFromKeyTimeHodler(saveName));
-            DateTime lastSavedTime = DateTime.FromBinary(temp);
-
-            return lastSavedTime;
+            return DateTime.FromBinary(Convert.ToInt64(GameStatus.GetValueFromKeyTimeHodler(saveName)));
         }
         
     }
