@@ -11,9 +11,9 @@ public class SpecialSounds
     public AudioSource audioSource;
     float volume;
 
-    public SpecialSounds(AudioClip _name, AudioSource _audioSource = null)
+    public SpecialSounds(AudioClip _audioClip, AudioSource _audioSource = null)
     {
-        audioClip = _name;
+        audioClip = _audioClip;
         audioSource = _audioSource;
     }
 

@@ -10,19 +10,19 @@ public class TimeManagerWrapper : MonoBehaviour {
 
     public TimeManager CreateNewTimeManager(string name, TimeSpan time, UnityAction<string> _method, bool writeInSave = true)
     {
-        GameObject temp = GameObject.Find(name);
-        if (temp)
+        GameObject timerObject = GameObject.Find(name);
+        if (timerObject)
         {
             // The found timer is returned as is; the new length and callback are not applied.
-            return temp.GetComponent<TimeManager>();
+            return timerObject.GetComponent<TimeManager>();
         }
         else
         {
-            temp = new GameObject(name);
-            temp.transform.SetParent(Singleton<GameManager>.Instance.transform, false);
-            TimeManager r = temp.AddComponent<TimeManager>();
-            r.Init(name, time, _method, writeInSave);
-            return r;
+            timerObject = new GameObject(name);
+            timerObject.transform.SetParent(Singleton<GameManager>.Instance.transform, false);
+            TimeManager timeManager = timerObject.AddComponent<TimeManager>();
+            timeManager.Init(name, time, _method, writeInSave);
+            return timeManager;
         }
         
     }
