@@ -76,9 +76,9 @@ public class TutorialManager : MonoBehaviour {
     public void LoadInterfaceTutorial(TutorialTypes id, string name, HandDirection mirror, 
             bool showBg, float timeScale) {
 
-        GameObject textObject = GameObject.Find(name);
+        GameObject targetObject = GameObject.Find(name);
 
-        if (textObject) {
+        if (targetObject) {
             // Set once the target is found and restored to 1 only when the done event runs.
             Time.timeScale = timeScale;
             Destroy(interfaceAnimation);
@@ -97,12 +97,12 @@ public class TutorialManager : MonoBehaviour {
             // so it shows above the background image; without one the hand points at the original
             // and the background image is turned off below.
             if (showBg) {
-                shownElement = Instantiate(textObject);
+                shownElement = Instantiate(targetObject);
                 shownElement.name = name;
                 shownElement.transform.SetParent(interfaceAnimation.transform, false);
-                shownElement.transform.position = textObject.transform.position;
+                shownElement.transform.position = targetObject.transform.position;
             } else {
-                shownElement = textObject;
+                shownElement = targetObject;
             }
 
 

@@ -451,13 +451,13 @@ public class WeatherManager : MonoBehaviour
             yield return null;
         }
 
-        Vector3 planeWorldPosition = Singleton<LevelManager>.Instance.GetPlaneLocalPosition();
+        Vector3 planeLocalPosition = Singleton<LevelManager>.Instance.GetPlaneLocalPosition();
         float planeDistance = Vector3.Distance(originPosition, Singleton<LevelManager>.Instance.GetPlaneWorldPosition());
 
         for (int i = cloudsList.Count - 1; i >= 0; i--)
         {
             Vector3 cloudPos = cloudsList[i].cloud.cloudPrefab.transform.position;
-            float distance = Vector3.Distance(planeWorldPosition, new Vector3(cloudPos.x, 0, cloudPos.z));
+            float distance = Vector3.Distance(planeLocalPosition, new Vector3(cloudPos.x, 0, cloudPos.z));
             if (distance >= distanceToDestroy && cloudsList[i].cloudAboveAirport == false)
             {
                 cloudsList[i].cloud.cloudPrefab.SetActive(false);

@@ -13,7 +13,7 @@ public class Yoke : MonoBehaviour {
 	private float xValue;
 	private float zValue;
 
-	private float maxYaw = 30f;
+	private float maxPitch = 30f;
 	private float maxRoll = 80f;
 
 	void Start () {
@@ -25,14 +25,14 @@ public class Yoke : MonoBehaviour {
 		xValue = transform.localEulerAngles.x;
 		zValue = objToRotate.localEulerAngles.z;
 
-		if(xValue > maxYaw)
+		if(xValue > maxPitch)
 			xValue -= 360;
 
 		if (zValue > maxRoll)
 			zValue -= 360;
 
 		input = Singleton<JoystickScript>.Instance.GetInput();
-		xValue = Mathf.Lerp(xValue, -input.y * maxYaw, Time.deltaTime * 5);
+		xValue = Mathf.Lerp(xValue, -input.y * maxPitch, Time.deltaTime * 5);
 		zValue = Mathf.Lerp(zValue, input.x * maxRoll, Time.deltaTime * 5);
 
 		transform.position = pointToFollow.position;
