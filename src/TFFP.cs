@@ -10,7 +10,7 @@ public class TFFP: MonoBehaviour
 	private Camera cam;
 	private CharacterController body;
 	private float rx, ry;
-	private Vector3 lmp;
+	private Vector3 lastMousePosition;
 
 	private float lastTouchTime;
 	private bool running;
@@ -23,27 +23,27 @@ public class TFFP: MonoBehaviour
 			Destroy(orbit);
 		}
 		body = GetComponent<CharacterController>();
-		lmp = Input.mousePosition;
+		lastMousePosition = Input.mousePosition;
 	}
 
 	private void Update() {
-		Vector3 m = Vector3.zero;
+		Vector3 move = Vector3.zero;
 		if(Input.GetKey(KeyCode.W)) {
-			m.z = 1;
+			move.z = 1;
 		}
 		if(Input.GetKey(KeyCode.S)) {
-			m.z = -1;
+			move.z = -1;
 		}
 		if(Input.GetKey(KeyCode.A)) {
-			m.x = -1;
+			move.x = -1;
 		}
 		if(Input.GetKey(KeyCode.D)) {
-			m.x = 1;
+			move.x = 1;
 		}
-		m *= 4;
+		move *= 4;
 		if(Input.GetKey(KeyCode.LeftShift)) {
 			// Walking speed is 4 units per second, or 20 with Shift held (4 × 5).
-			m *= 5;
+			move *= 5;
 		}
 		if(Input.GetMouseButtonDown(0)) {
 			// A press within 0.5 s of the last press sets running, which forces forward speed to
@@ -53,30 +53,30 @@ public class TFFP: MonoBehaviour
 			}
 			lastFrameTouched = true;
 			lastTouchTime = Time.time;
-			lmp = Input.mousePosition;
+			lastMousePosition = Input.mousePosition;
 		}
 		else {
 			lastFrameTouched = false;
 		}
 		if(Input.GetMouseButton(0)) {
-			Vector3 d = lmp - Input.mousePosition;
-			rx -= d.y * 0.2f;
-			ry -= d.x * 0.2f;
+			Vector3 mouseDelta = lastMousePosition - Input.mousePosition;
+			rx -= mouseDelta.y * 0.2f;
+			ry -= mouseDelta.x * 0.2f;
 			if(running) {
-				m.z = 20;
+				move.z = 20;
 			}
 		}
 		else {
 			running = false;
 		}
-		Quaternion rot1 = Quaternion.AngleAxis(ry, Vector3.up);
-		Quaternion rot2 = Quaternion.AngleAxis(rx, Vector3.left);
-		cam.transform.rotation = rot1 * rot2;
-		m.y = -100;
+		Quaternion yawRotation = Quaternion.AngleAxis(ry, Vector3.up);
+		Quaternion pitchRotation = Quaternion.AngleAxis(rx, Vector3.left);
+		cam.transform.rotation = yawRotation * pitchRotation;
+		move.y = -100;
 		// Movement is turned by yaw only, so looking up or down never tilts the walking direction;
 		// the y of -100 pulls the body down.
-		body.Move((rot1 * m) * Time.deltaTime);
+		body.Move((yawRotation * move) * Time.deltaTime);
 		cam.transform.position = transform.position + new Vector3(0, 0.8f, 0);
-		lmp = Input.mousePosition;
+		lastMousePosition = Input.mousePosition;
 	}
 }

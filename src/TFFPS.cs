@@ -31,9 +31,9 @@ public class TFFPS : MonoBehaviour {
 	void OnGUI() 
 	{
 		Rect labelPos = new Rect(10,10,200,30);
-		Rect labelPos2 = new Rect(11,11,200,30);
+		Rect shadowLabelPos = new Rect(11,11,200,30);
 		GUI.color = Color.black;
-		GUI.Label(labelPos2, fps);
+		GUI.Label(shadowLabelPos, fps);
 		GUI.color = Color.white;
 		GUI.Label(labelPos, fps);
 	}

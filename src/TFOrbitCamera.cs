@@ -11,7 +11,7 @@ public class TFOrbitCamera: MonoBehaviour
 	private float rx = 45;
 	private float zoom = 300;
 	private Vector3 pos = Vector3.zero;
-	private Vector3 lmp = Vector3.zero;
+	private Vector3 lastMousePosition = Vector3.zero;
 
 	private void Start() {
 		UpdateTransform();
@@ -19,13 +19,13 @@ public class TFOrbitCamera: MonoBehaviour
 
 	private void Update() {
 		if(Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(2)) {
-			lmp = Input.mousePosition;
+			lastMousePosition = Input.mousePosition;
 		}
 		if(Input.GetMouseButton(0)) {
-			Vector3 d = Input.mousePosition-lmp;
-			lmp = Input.mousePosition;
-			float dx = d.x*0.5f;
-			float dy = d.y*0.5f;
+			Vector3 mouseDelta = Input.mousePosition-lastMousePosition;
+			lastMousePosition = Input.mousePosition;
+			float dx = mouseDelta.x*0.5f;
+			float dy = mouseDelta.y*0.5f;
 			rx -= dy;
 			ry += dx;
 			while(ry > 360) {
@@ -40,11 +40,11 @@ public class TFOrbitCamera: MonoBehaviour
 			UpdateTransform();
 		}
 		if(Input.GetMouseButton(2)) {
-			Vector3 d = Input.mousePosition-lmp;
-			lmp = Input.mousePosition;
+			Vector3 mouseDelta = Input.mousePosition-lastMousePosition;
+			lastMousePosition = Input.mousePosition;
 			Vector3 shift = Vector3.zero;
-			shift.z = -d.y;
-			shift.x = -d.x;
+			shift.z = -mouseDelta.y;
+			shift.x = -mouseDelta.x;
 			// Panning scales with zoom: at zoom 300, a 10-pixel drag moves the point 15 units
 			// along the yaw-turned ground axes.
 			pos += Quaternion.AngleAxis(ry, Vector3.up)*shift*zoom*0.005f;
