@@ -145,14 +145,14 @@ public class LandingHelp : MonoBehaviour
 
     private Vector3 CheckPoint(Transform point3Right)
     {
-        Vector3 aux = point3Right.position;
+        Vector3 position = point3Right.position;
         RaycastHit hit;
-        for (float length = 0; Physics.Raycast(aux, -Vector3.up,out hit, Mathf.Infinity) && length < 1000; length = hit.distance)
+        for (float length = 0; Physics.Raycast(position, -Vector3.up,out hit, Mathf.Infinity) && length < 1000; length = hit.distance)
         {
-            aux.y= aux.y + 10;
+            position.y= position.y + 10;
         }
 
-        return aux;
+        return position;
 
     }
 
@@ -223,10 +223,10 @@ public class LandingHelp : MonoBehaviour
             helperPosition = CalculateCubicBezierPoint(t, point1, point2, point3, point4);
             circle = Instantiate(torus, helperPosition, Quaternion.LookRotation(circleDirection), helpHolder).transform;
             circle.name = "Curve-" + index;
-            int auxScale = initialScale + nrOfCircles - index;
-            if (auxScale > maxScale)
-                auxScale = maxScale;
-            circle.localScale = new Vector3(auxScale, auxScale, auxScale);
+            int scale = initialScale + nrOfCircles - index;
+            if (scale > maxScale)
+                scale = maxScale;
+            circle.localScale = new Vector3(scale, scale, scale);
             circleDirection = circlePrevoiusPosition - circle.position;
             circlePrevoiusPosition = circle.position;
         }
@@ -259,11 +259,11 @@ public class LandingHelp : MonoBehaviour
             Vector3 helperPosition = CalculateStraightLine(t, point1, point2);
             Transform circle = Instantiate(torus, helperPosition, Quaternion.LookRotation(circleDirection), helpHolder).transform;
             circle.name = "Line-" + index;
-            int auxScale = initialScale + nrOfCircles - index;
-            if (auxScale > maxScale)
-                auxScale = maxScale;
+            int scale = initialScale + nrOfCircles - index;
+            if (scale > maxScale)
+                scale = maxScale;
 
-            circle.localScale = new Vector3(auxScale, auxScale, auxScale);
+            circle.localScale = new Vector3(scale, scale, scale);
 
         }
     }
@@ -322,8 +322,7 @@ public class LandingHelp : MonoBehaviour
     /// </returns>
     Vector3 CalculateStraightLine(float t, Vector3 p0, Vector3 p1)
     {
-        Vector3 result = p0 + t * (p1 - p0);
-        return result;
+        return p0 + t * (p1 - p0);
     }
 
     private void Update()
