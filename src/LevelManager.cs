@@ -510,7 +510,6 @@ public class LevelManager : Singleton<LevelManager>
 
     public Vector3 GetPlaneWorldPosition()
     {
-        Vector3 worldPos;
         Vector3 myPlanePos = GetPlaneLocalPosition();
         float myPlaneXPos = (asyncLoadManager.GetStartIIndex()) * AsyncLoadManager.iMapStep - asyncLoadManager.GetTileHolderPosition().x + myPlanePos.x;
         float myPlaneZPos = (asyncLoadManager.GetStartJIndex()) * AsyncLoadManager.jMapStep - asyncLoadManager.GetTileHolderPosition().z + myPlanePos.z;
@@ -530,8 +529,7 @@ public class LevelManager : Singleton<LevelManager>
         {
             myPlaneZPos %= AsyncLoadManager.jMapStep * AsyncLoadManager.jMapLength;
         }
-        worldPos = new Vector3(myPlaneXPos, 0, myPlaneZPos);
-        return worldPos;
+        return new Vector3(myPlaneXPos, 0, myPlaneZPos);
     }
 
     void PlayAnimationsWithPlanes()
