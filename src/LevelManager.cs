@@ -53,16 +53,16 @@ public class LevelManager : Singleton<LevelManager>
             return gameStatus;
         }
     }
-    AssetsLoaderManager assetsLoaded;
+    AssetsLoaderManager assetsLoader;
 	AssetsLoaderManager AssetsLoader
 	{
 		get
 		{
-			if (assetsLoaded == null)
+			if (assetsLoader == null)
 			{
-				assetsLoaded = GameManager.Instance.AssetsLoader;
+				assetsLoader = GameManager.Instance.AssetsLoader;
 			}
-			return assetsLoaded;
+			return assetsLoader;
 		}
 	}
 	#endregion singletons
@@ -455,9 +455,9 @@ public class LevelManager : Singleton<LevelManager>
         if (transformPosition == null)
         {
             currentAirport = airportProperties.airportList.First(cond => cond.airportName == GameStatus.GetCurrentAirport());
-            GameObject tmpPos = GameObject.Find("StartPosition(Clone)_" + currentAirport.airportPrefab + "_" + currentAirport.airportName);
-            planeEngine.transform.position = tmpPos.transform.position;
-            planeEngine.transform.rotation = tmpPos.transform.rotation;
+            GameObject startPosition = GameObject.Find("StartPosition(Clone)_" + currentAirport.airportPrefab + "_" + currentAirport.airportName);
+            planeEngine.transform.position = startPosition.transform.position;
+            planeEngine.transform.rotation = startPosition.transform.rotation;
             planeEngine.RemoveInertia();
             cameraManager.UpdateCamera();
             PlayAnimationsWithPlanes();
@@ -496,14 +496,14 @@ public class LevelManager : Singleton<LevelManager>
             return;
         }
         AirportSettings destination = airportProperties.airportList.First(cond => cond.airportName == GameStatus.GetDestinationAirport());
-        GameObject tmpPos = GameObject.Find("LastCircle(Clone)_" + destination.airportPrefab + "_" + destination.airportName);
-        GameObject destInfr = new GameObject();
-        destInfr.transform.position = tmpPos.transform.position;
-        destInfr.transform.rotation = tmpPos.transform.rotation;
-        destInfr.transform.Translate(0f, 400f, -4500f);
+        GameObject lastCircle = GameObject.Find("LastCircle(Clone)_" + destination.airportPrefab + "_" + destination.airportName);
+        GameObject approachPoint = new GameObject();
+        approachPoint.transform.position = lastCircle.transform.position;
+        approachPoint.transform.rotation = lastCircle.transform.rotation;
+        approachPoint.transform.Translate(0f, 400f, -4500f);
 
-        planeEngine.transform.position = destInfr.transform.position;
-        planeEngine.transform.rotation = destInfr.transform.rotation;
+        planeEngine.transform.position = approachPoint.transform.position;
+        planeEngine.transform.rotation = approachPoint.transform.rotation;
         planeEngine.SetVelocity(planeEngine.ConvertToRigidbodyVelocity(planeEngine.transform.forward * (float)PlanesCharacteristics.GetTopSpeed(selectedPlane)));
         cameraManager.UpdateCamera();
     }
@@ -601,12 +601,12 @@ public class LevelManager : Singleton<LevelManager>
         if (GameStatus.currentLoadingOption == LoadGameOptions.CrashedOnDestination)
         {
             StopAllCoroutines();
-            Transform tmpTransform = GameObject.Find("LoadingPosition(Clone)_" + currentAirport.airportPrefab + "_" + currentAirport.airportName).transform;
-            Vector3 currentPosition = tmpTransform.position;
-            tmpTransform.localPosition = new Vector3(tmpTransform.localPosition.x - PlanesCharacteristics.GetLandingCorrection(selectedPlane), tmpTransform.localPosition.y, tmpTransform.localPosition.z);
+            Transform loadingPosition = GameObject.Find("LoadingPosition(Clone)_" + currentAirport.airportPrefab + "_" + currentAirport.airportName).transform;
+            Vector3 currentPosition = loadingPosition.position;
+            loadingPosition.localPosition = new Vector3(loadingPosition.localPosition.x - PlanesCharacteristics.GetLandingCorrection(selectedPlane), loadingPosition.localPosition.y, loadingPosition.localPosition.z);
 
-            info.planeTransform = new SerializableTransform(tmpTransform);
-            tmpTransform.position = currentPosition;
+            info.planeTransform = new SerializableTransform(loadingPosition);
+            loadingPosition.position = currentPosition;
         }
         if (info.planeTransform.position.y == -1000)
         {
