@@ -208,12 +208,12 @@ public class LevelManager : Singleton<LevelManager>
     int GetSeaLevelAltitude()
     {
         float planeAltitude = (int)((planeEngine.GetSeaLevelAltitude() - asyncLoadManager.GetGroundAltitude()) * 3);
-        float value = planeAltitude / 10000;
-        if (value > 1)
+        float altitudeRatio = planeAltitude / 10000;
+        if (altitudeRatio > 1)
         {
-            value = 1;
+            altitudeRatio = 1;
         }
-        planeAltitude = (int)(planeAltitude - 1250 + 1250 * value);
+        planeAltitude = (int)(planeAltitude - 1250 + 1250 * altitudeRatio);
         if (planeAltitude > maxAltitude)
         {
             planeEngine.MaxAltitudeReached(true);
@@ -844,8 +844,8 @@ public class LevelManager : Singleton<LevelManager>
             {
                 canPlayVoiceSound = false;
                 string sound = "LandingSoundVoice" + UnityEngine.Random.Range(1, 4).ToString();
-                SoundNames itemToConvert = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
-                StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(itemToConvert)));
+                SoundNames voice = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
+                StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(voice)));
             }
         }
     }
@@ -953,8 +953,8 @@ public class LevelManager : Singleton<LevelManager>
         {
             canPlayVoiceSound = false;
             string sound = "FastenSeatBeltVoice" + UnityEngine.Random.Range(1, 3).ToString();
-            SoundNames itemToConvert = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
-            StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(itemToConvert)));
+            SoundNames voice = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
+            StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(voice)));
         }
 
     }
@@ -984,8 +984,8 @@ public class LevelManager : Singleton<LevelManager>
         {
             canPlayVoiceSound = false;
             string sound = "TakeOffSoundVoice"+ UnityEngine.Random.Range(1, 6).ToString();
-            SoundNames itemToConvert = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
-            StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(itemToConvert)));
+            SoundNames voice = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
+            StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(voice)));
         }
 
     }
@@ -1021,8 +1021,8 @@ public class LevelManager : Singleton<LevelManager>
                 canPlayVoiceSound = false;
                 readyForLanding = true;
                 string sound = "ReadyForLanding"+ UnityEngine.Random.Range(1, 3).ToString();
-                SoundNames itemToConvert = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
-                StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(itemToConvert)));
+                SoundNames voice = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
+                StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(voice)));
             }
         }
         elapsedTime = 0;
@@ -1048,8 +1048,8 @@ public class LevelManager : Singleton<LevelManager>
                 sound = "InFlightSoundVoice" + UnityEngine.Random.Range(1, 11).ToString();
             }
             Debug.Log(sound);
-            SoundNames itemToConvert = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
-            StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(itemToConvert)));
+            SoundNames voice = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
+            StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(voice)));
         }
         StartCoroutine("LandingSounds");
 
@@ -1066,8 +1066,8 @@ public class LevelManager : Singleton<LevelManager>
             {
                 canPlayVoiceSound = false;
                 string sound = "InFlightSoundVoice" + UnityEngine.Random.Range(1, 11).ToString();
-                SoundNames itemToConvert = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
-                StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(itemToConvert)));
+                SoundNames voice = (SoundNames)Enum.Parse(typeof(SoundNames), sound);
+                StartCoroutine(CanPlayVoiceSound(SoundLoader.AddFxSoundAndReturnLength(voice)));
 
             }
 
@@ -1374,8 +1374,8 @@ public class LevelManager : Singleton<LevelManager>
         Singleton<GarageProperties>.Instance.ShowGarage(true);
         cameraManager.GetActiveCamera().enabled = false;
         string soundName = "Music" + UnityEngine.Random.Range(1, 4).ToString();
-        SoundNames itemToConvert = (SoundNames)Enum.Parse(typeof(SoundNames), soundName);
-        SoundLoader.AddLoopSound(itemToConvert, true, true);
+        SoundNames music = (SoundNames)Enum.Parse(typeof(SoundNames), soundName);
+        SoundLoader.AddLoopSound(music, true, true);
         SoundLoader.AddFxSound(SoundNames.AmbienGarage, true);
     }
 
