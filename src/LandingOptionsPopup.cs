@@ -76,7 +76,7 @@ public class LandingOptionsPopup : GenericPopup
 
     #endregion
 
-    #region Functions
+    #region Original Functions
 
     public override void Start()
     {

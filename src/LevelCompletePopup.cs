@@ -46,7 +46,7 @@ public class LevelCompletePopup : GenericPopup
 
     #endregion
 
-    #region Functions
+    #region Original Functions
 
     public override void Start()
     {

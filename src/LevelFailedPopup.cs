@@ -34,7 +34,7 @@ public class LevelFailedPopup : GenericPopup
 
     #endregion
 
-    #region Functions
+    #region Original Functions
 
     public override void Start()
     {
