@@ -90,7 +90,7 @@ public class SelectMissionPopup : GenericPopup
         for (int i = 0; i < airportProperties.airportList.Count; i++)
         {
             MissionInfo info = new MissionInfo();
-            if (airportProperties.airportList[i].airportName != (currentAirport.airportName).ToString())
+            if (airportProperties.airportList[i].airportName != currentAirport.airportName)
             {
                 info.distance = CalculateDistance(airportProperties.airportList[i]);
                 if (info.distance <= maxDistance)

@@ -39,7 +39,7 @@ public class TweenManager
         values.Add("name", customTweenName);
         values.Add("easetype", easeType);
         values.Add("islocal", isLocal);
-        if (onCompleteTarget == null) { } else
+        if (onCompleteTarget != null)
         {
             values.Add("oncompletetarget", onCompleteTarget);
             values.Add("oncomplete", OnCompleteMethod);
@@ -96,7 +96,7 @@ public class TweenManager
         values.Add("name", customTweenName);
         values.Add("easetype", easeType);
         values.Add("islocal", isLocal);
-        if (onCompleteTarget == null) { } else
+        if (onCompleteTarget != null)
         {
             values.Add("oncompletetarget", onCompleteTarget);
             values.Add("oncomplete", OnCompleteMethod);
