@@ -108,7 +108,7 @@ public class BuyPlanesInterface : GenericInterfaceController
 		return 0;
 	}
 
-	void BuyPlanesInterface_onMoneyChanged()
+	void GarageInterface_onMoneyChanged()
 	{
 		RefreshPlayerStats();
 	}
@@ -177,14 +177,14 @@ public class BuyPlanesInterface : GenericInterfaceController
 		}
 		if (button.name == "CreditsButton")
 		{
-			GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+			GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
 
 			SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
 			AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
 		}
 		if (button.name == "CoinsButton")
 		{
-			GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+			GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
 
 			SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
 			AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
@@ -239,7 +239,7 @@ public class BuyPlanesInterface : GenericInterfaceController
 		}
 		if (button.name == "ShopButton")
 		{
-			GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+			GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
 
 			SoundLoader.AddFxSound(SoundNames.ButtonGenericTap);
 			AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
@@ -266,7 +266,7 @@ public class BuyPlanesInterface : GenericInterfaceController
 			{
 				if (GameStatus.TotalDollars < planeCharacteristic.price)
 				{
-					GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+					GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
 
 					AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
 					return;
@@ -278,7 +278,7 @@ public class BuyPlanesInterface : GenericInterfaceController
 			{
 				if (GameStatus.TotalCoins < (int)(planeCharacteristic.price / coinsToCreditsConverter))
 				{
-					GarageInterface.onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+					GarageInterface.onMoneyChanged += GarageInterface_onMoneyChanged;
 
 					AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
 					return;
@@ -513,14 +513,14 @@ public class BuyPlanesInterface : GenericInterfaceController
 		base.OnDestroy();
 
 		AssetsLoaderManager.onMiddleTransitionReached -= AssetsLoaderManager_onMiddleTransitionReached;
-		GarageInterface.onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+		GarageInterface.onMoneyChanged -= GarageInterface_onMoneyChanged;
 	}
 
 	public override void PopupWasClosed(string name)
 	{
 		base.PopupWasClosed(name);
 
-		GarageInterface.onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+		GarageInterface.onMoneyChanged -= GarageInterface_onMoneyChanged;
 
 		RefreshPlayerStats();
 		RefreshButtons();

@@ -204,14 +204,14 @@ public class GarageInterface : GenericInterfaceController
         {
             SoundLoader.AddFxSound(SoundNames.ButtonGenericTap, false);
             AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-            onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+            onMoneyChanged += GarageInterface_onMoneyChanged;
         }
 
         if (button.name == "CoinsButton")
         {
             SoundLoader.AddFxSound(SoundNames.ButtonGenericTap, false);
             AssetsLoader.Load(PopupNames.DollarsShopPopup.ToString(), this);
-            onMoneyChanged += BuyPlanesInterface_onMoneyChanged;
+            onMoneyChanged += GarageInterface_onMoneyChanged;
         }
 
         if (button.name == "MainMenuButton")
@@ -271,7 +271,7 @@ public class GarageInterface : GenericInterfaceController
     public override void PopupWasClosed(string name)
     {
         base.PopupWasClosed(name);
-        onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+        onMoneyChanged -= GarageInterface_onMoneyChanged;
         RefreshPlayerStats();
         Singleton<GarageProperties>.Instance.otherInputCameraIsActive = false;
         if (name == PopupNames.SOSPopup.ToString() && Singleton<LevelManager>.Instance.SOS)
@@ -289,7 +289,7 @@ public class GarageInterface : GenericInterfaceController
 
     #region events
 
-    void BuyPlanesInterface_onMoneyChanged()
+    void GarageInterface_onMoneyChanged()
     {
         RefreshPlayerStats();
     }
@@ -299,7 +299,7 @@ public class GarageInterface : GenericInterfaceController
     public override void OnDestroy()
     {
         base.OnDestroy();
-        onMoneyChanged -= BuyPlanesInterface_onMoneyChanged;
+        onMoneyChanged -= GarageInterface_onMoneyChanged;
         onCanWatchRewardedVideo -= DailyRewardPopup_onCanWatchRewardedVideo;
     }
 }
